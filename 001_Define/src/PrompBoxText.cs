@@ -1,0 +1,62 @@
+/// <summary>
+/// Values count from zero in order, so adding a message anywhere but the end renumbers every later
+/// one, including the pay results.
+/// </summary>
+public enum PrompBoxText
+{
+    coinNotEnough = 0,
+    DiammandNotEnough,
+    AgreeToMakeFriendFail,
+    SendWaterFail,
+    SetWaterRec,
+    BuypetFail,
+    UpgradePetFail,
+    BuyRoleFail,
+    UpgradeRoleFail,
+    GetLoginRewardFail,
+    GetMailRewardFail,
+    AgreeAddFriendFail,
+    LoginFail,
+    LogOutFail,
+    InputFriendID,
+    BuyGoodsFail,
+    RigsterFail,
+    GetAuthCodeFail,
+    NoNeedGetAuthCode,
+    AddFriendFail,
+    AddFriendSuccess,
+    AgreeAddFriendSuccess,
+    ForceLogin,
+    ConfirmToAddFriendNum,
+    ConfirmToAddFriendNumSuccess,
+    ConfirmBuyGood,
+    GetAssistList4SysFail,
+    GetGainFail,
+    WaterNotEnough,
+    ServerConnectFail,
+    CanNotBuy,
+    UserNameOrPassWordFail,
+    AlreadyOnLine,
+    ForceQuitGame,
+    AssistMoneyNotEnougth,
+    AssistDiammandNotEnougth,
+    /// <summary>
+    /// PaySucceed through PayFailEleven are consecutive, so anything indexing them by offset
+    /// depends on this order.
+    /// </summary>
+    PaySucceed,
+    PayFinishOne,
+    PayFinishTwo,
+    PayFailZero,
+    PayFailOne,
+    PayFailTwo,
+    PayFailThree,
+    PayFailFour,
+    PayFailFive,
+    PayFailSix,
+    PayFailSeven,
+    PayFailEight,
+    PayFailNine,
+    PayFailTen,
+    PayFailEleven,
+}

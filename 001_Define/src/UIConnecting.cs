@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Connecting screen with no behaviour beyond UIBasic.
+/// </summary>
+public class UIConnecting : UIBasic
+{
+}
