@@ -1,0 +1,186 @@
+// Stand-in for the Unity engine (UnityEngine): blank placeholders for the prefabs, scenes and art that are missing (nothing is written to disk).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine.Internal
+{
+    /// <summary>
+    /// Resources.Load and AssetBundle.Load give blank assets. A GameObject asset is a template ("prefab"):
+    /// an active object that is not part of the live scene, so it is never updated and its scripts never wake;
+    /// Instantiate puts live copies in the scene. The template is named after the last part of the path and,
+    /// when that name is a MonoBehaviour class of the game, carries that component. Inspector-wired fields of
+    /// its components get blank child placeholders (see Wire). Placeholder objects and their copies answer
+    /// GetComponent for game and common engine components they lack by adding a blank one.
+    /// </summary>
+    internal static class Placeholders
+    {
+        const int MaxDepth = 4, MaxObjectsPerWire = 2000;
+        static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+        static readonly Type[] common = { typeof(Animation), typeof(Renderer), typeof(MeshRenderer), typeof(SkinnedMeshRenderer), typeof(Collider),
+            typeof(BoxCollider), typeof(SphereCollider), typeof(AudioSource), typeof(Rigidbody), typeof(Camera), typeof(ParticleSystem), typeof(Animator) };
+        static Dictionary<string, Type> gameTypes;
+        static int assemblyCount, created;
+
+        internal static Object Asset(string path, Type type)
+        {
+            path ??= "";
+            if (cache.TryGetValue((path, type), out Object hit) && !Object.IsNull(hit)) return hit;
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            Object o;
+            if (type == null || type == typeof(Object) || type == typeof(GameObject)) o = Template(name);
+            else if (typeof(Component).IsAssignableFrom(type)) o = Template(name).GetComponent(type);
+            else if (type == typeof(Material)) o = new Material(name);
+            else if (type == typeof(Texture)) o = new Texture(name);
+            else if (type == typeof(AudioClip)) o = new AudioClip(name);
+            else if (type == typeof(Font)) o = new Font(name);
+            else if (type == typeof(Shader)) o = new Shader(name);
+            else if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null)
+                o = (Object)Activator.CreateInstance(type, true);
+            else o = null;
+            if (o == null) return null;
+            o.placeholder = true; if (o.name == "") o.name = name;
+            return cache[(path, type)] = o;
+        }
+
+        static GameObject Template(string name)
+        {
+            var go = new GameObject(name, false) { placeholder = true };
+            Type t = GameType(name);
+            if (t != null) AddBlank(go, t);
+            return go;
+        }
+
+        /// <summary>A MonoBehaviour class with this exact name outside the engine (the game's or a plug-in's).</summary>
+        internal static Type GameType(string name)
+        {
+            Assembly[] all = AppDomain.CurrentDomain.GetAssemblies();
+            if (gameTypes == null || all.Length != assemblyCount)
+            {
+                assemblyCount = all.Length; gameTypes = new Dictionary<string, Type>();
+                foreach (Assembly a in all.Where(a => a != typeof(Object).Assembly && !a.IsDynamic))
+                {
+                    string an = a.GetName().Name ?? "";
+                    if (an.StartsWith("System") || an.StartsWith("Microsoft") || an == "netstandard" || an == "mscorlib") continue;
+                    Type[] types; try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+                    foreach (Type t in types)
+                        if (!t.IsAbstract && !t.ContainsGenericParameters && t.IsSubclassOf(typeof(MonoBehaviour))) gameTypes.TryAdd(t.Name, t);
+                }
+            }
+            return gameTypes.TryGetValue(name ?? "", out Type found) ? found : null;
+        }
+
+        internal static Type Concrete(Type t)
+        {
+            if (t == typeof(Renderer)) return typeof(MeshRenderer);
+            if (t == typeof(Collider)) return typeof(BoxCollider);
+            return t == null || t.IsAbstract || t.IsInterface || t.ContainsGenericParameters ? null : t;
+        }
+
+        static bool Wired(Type t) => t.IsSubclassOf(typeof(MonoBehaviour)) && t.Assembly != typeof(Object).Assembly;
+
+        /// <summary>What a placeholder answers to GetComponent for a component it lacks.</summary>
+        internal static Component AddMissing(GameObject go, Type type)
+        {
+            Type t = Concrete(type);
+            if (t == null || !(Wired(t) || common.Contains(type))) return null;
+            return AddBlank(go, t);
+        }
+
+        static Component AddBlank(GameObject go, Type t)
+        {
+            Component c = go.AddComponent(t, false);
+            c.placeholder = true;
+            if (Depth(go) < MaxDepth) Wire(c); else Defaults(c);
+            if (c is MonoBehaviour mb && go.inScene && go.activeInHierarchy && !mb.destroyed) Engine.Wake(mb);
+            return c;
+        }
+
+        static int Depth(GameObject go) { int d = 0; for (Transform t = go.tf.parentT; t != null && t.go.placeholder; t = t.parentT) d++; return d; }
+
+        /// <summary>
+        /// Fills the fields the inspector would wire (public or [SerializeField]) of a game or plug-in component:
+        /// a GameObject or Component field gets a blank child named after the field, carrying that component
+        /// (an array gets one such element). A component type already on the object or above it is not nested
+        /// again: the field points at the one above. Nesting stops MaxDepth levels down and after
+        /// MaxObjectsPerWire objects; deeper components only get the serialization defaults (see Defaults).
+        /// </summary>
+        internal static void Wire(Component c)
+        {
+            if (!Wired(c.GetType())) return;
+            bool top = created == 0; created++;
+            try
+            {
+                foreach (FieldInfo f in Fields(c.GetType()))
+                {
+                    object v = f.GetValue(c); Type ft = f.FieldType;
+                    if (ft.IsArray && (v == null || ((Array)v).Length == 0) && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
+                    {
+                        Object e = Child(c.go, f.Name, ft.GetElementType()); if (e == null) continue;
+                        Array a = Array.CreateInstance(ft.GetElementType(), 1); a.SetValue(e, 0); f.SetValue(c, a);
+                    }
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Child(c.go, f.Name, ft));
+                    else if (v == null) f.SetValue(c, Default(ft));
+                }
+            }
+            finally { if (top) created = 0; }
+        }
+
+        static bool IsWirable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
+
+        static Object Child(GameObject parent, string name, Type t)
+        {
+            if (t != typeof(GameObject))
+            {
+                t = Concrete(t); if (t == null) return null;
+                if (Wired(t))
+                    for (Transform up = parent.tf; up != null; up = up.parentT)
+                        if (up.go.GetComponent(t, false) is Component above) return above;
+            }
+            var child = new GameObject(name, parent.inScene) { placeholder = true, active = true };
+            child.tf.SetParent(parent.tf);
+            created++;
+            if (t == typeof(GameObject)) return child;
+            return t == typeof(Transform) ? child.tf : AddBlank(child, t);
+        }
+
+        /// <summary>What the engine's serializer leaves in an unset field: "" for strings, empty arrays and lists, new curves and [Serializable] objects.</summary>
+        internal static void Defaults(Component c)
+        {
+            if (!Wired(c.GetType())) return;
+            foreach (FieldInfo f in Fields(c.GetType())) if (f.GetValue(c) == null) f.SetValue(c, Default(f.FieldType));
+        }
+
+        static object Default(Type t)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (t == typeof(AnimationCurve)) return new AnimationCurve();
+            if (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+                && !typeof(IDictionary).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                try { return Activator.CreateInstance(t); } catch { return null; }
+            return null;
+        }
+
+        /// <summary>The fields the engine serializes (and so copies on Instantiate): public or [SerializeField], not static, readonly or [NonSerialized], of a serializable type.</summary>
+        internal static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializable(f.FieldType))
+                        yield return f;
+        }
+
+        static bool Serializable(Type t)
+        {
+            if (t.IsArray) t = t.GetElementType();
+            else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) t = t.GetGenericArguments()[0];
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t == typeof(object) || t.IsGenericType || t.IsArray) return false;
+            return t.IsDefined(typeof(SerializableAttribute), false) || t.IsValueType && t.Namespace == "UnityEngine" || t == typeof(AnimationCurve);
+        }
+    }
+}
