@@ -1,5 +1,4 @@
 using UnityEngine;
-using BasicUtil;
 
 /// <summary>
 /// Its hp bar is shown on the first hit at full health; recovery resets the shield tint and returns

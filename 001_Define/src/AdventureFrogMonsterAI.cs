@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using ConstData = ConstDataHelp;
 
 public class AdventureFrogMonsterAI : BaseMonsterAI
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
-using CNET;
 using System;
-using MuGame;
 
 public class Alipay : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BasicUtil;
 using System.Collections.Generic;
 
 // 怪物受伤基类 
@@ -60,7 +59,7 @@ public class BaseDamage : MonoBehaviour {
 	}
 
 	// 初始化数据
-	public void Init ( Hashtable data , MONSTER_SETTING setting , BaseMonsterAI bma ,bool bHp)
+	public void Init ( Hashtable data , MONSTER_SETTING setting , BaseMonsterAI bma ,bool bHp = true)
 	{
 		// 定义初始化操作
 		if (bHp) {

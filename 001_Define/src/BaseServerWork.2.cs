@@ -1,6 +1,5 @@
 using System;
 using Dravalix.MWKShareLib;
-using GameData;
 using System.Security.Cryptography;
 using UtilityLib;
 

@@ -25,18 +25,18 @@ public class BattleServerWork : BaseServerWork<BattleServerWork>
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_AttackMonsterCommand), typeof(Action_AttackMonsterResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_AttackPlayerCommand), typeof(Action_AttackPlayerResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_LeaveBattleCommand), typeof(Action_LeaveBattleResult), false, false);
-        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleDeadCommand), typeof(Action_BattleDeadResult), false, false);
+        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleDeadCommand), typeof(Action_PlayerDeadResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleReviveCommand), typeof(Action_BattleReviveResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleItemEventCommand), typeof(Action_BattleItemEventResult), false, false);
-        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleGameOverCommand), typeof(Action_BattleGameOverResult), false, false);
-        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleReadyGoCommand), typeof(Action_BattleReadyGoResult), false, false);
-        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleBossShowUpCommand), typeof(Action_BattleBossShowUpResult), false, false);
+        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleGameOverCommand), typeof(Action_GameOverResult), false, false);
+        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleReadyGoCommand), typeof(Action_S2C_ReadyGoResult), false, false);
+        Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleBossShowUpCommand), typeof(Action_S2C_BossShowUpResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_UpdatePlayerPosCommand), typeof(Action_UpdatePlayerPosResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_EnterBattleLobbyCommand), typeof(Action_EnterBattleLobbyResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_AutoPairCommand), typeof(Action_AutoPairResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_FriendPairCommand), typeof(Action_FriendPairResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_LeaveRandomPairCommand), typeof(Action_LeaveRandomPairResult), false, false);
-        Singleton<ServerService>.Instance.RegisterService(typeof(Action_CheerUpCommand), typeof(Action_CheerUpResult), false, false);
+        Singleton<ServerService>.Instance.RegisterService(typeof(Action_CheerUpCommand), typeof(Action_S2C_CheerUpPlayerResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleGetRandomEventCommand), typeof(Action_BattleGetRandomEventResult), false, false);
         Singleton<ServerService>.Instance.RegisterService(typeof(Action_BattleResetMonsterHPCommand), typeof(Action_BattleResetMonsterHPResult), false, false);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BasicUtil;
 
 // 炸弹伤害实现
 public class BombDamage : BaseDamage {

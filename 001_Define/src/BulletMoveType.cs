@@ -9,4 +9,5 @@ public enum BulletMoveType
     CurveMove,
     LinerMove,
     DirMove,
+    Path,
 }

@@ -27,7 +27,7 @@ public class CD : MonoBehaviour {
     private bool m_bDown = true;
 
     public void SetCD(CDFinishCallBack callBack, int nWhichOne, float fTotalValue, 
-        float fPercent, bool bDown)
+        float fPercent = 1, bool bDown = false)
     {
         m_fCDSpeed = 0.2f;
 

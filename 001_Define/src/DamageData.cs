@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameData;
 
 /// <summary>
 /// Holds both a flat and a percentage damage; nothing here decides which one applies.

@@ -118,7 +118,7 @@ public class EffectManage : MonoBehaviour
 	/// The size argument is accepted but dropped, because this calls the overload without size; the
 	/// same holds for every Dequeue method below.
 	/// </summary>
-	public BaseEffect PlayerBulletEffectDequeue(Vector3 initPoint, Vector3 size, bool bLoop)
+	public BaseEffect PlayerBulletEffectDequeue(Vector3 initPoint, Vector3 size, bool bLoop = false)
 	{
 		return EffectDequeue(m_playerBulletEffect, m_prePlayerBulletEffect, initPoint, bLoop);
 	}
@@ -132,7 +132,7 @@ public class EffectManage : MonoBehaviour
 		m_playerBulletEffect.Enqueue(effect);
 	}
 	
-	public BaseEffect MonsterDeadEffectDequeue(Vector3 initPoint, Vector3 size, bool bLoop)
+	public BaseEffect MonsterDeadEffectDequeue(Vector3 initPoint, Vector3 size, bool bLoop = false)
 	{
 		return EffectDequeue(m_monsterDeadEffect, m_preMonsterDeadEffect, initPoint, bLoop);
 	}

@@ -55,7 +55,7 @@ public class EquipItem : MonoBehaviour
             mIsSelect = false;
             mData = data;
         }
-        EQUIP_ITEM_SETTING setting = ConstDataHelp.Get<EQUIP_ITEM_SETTING>((int)DATA_TABLE_NAMES.EQUIP_ITEM, data.mEquipData.EquipNo);
+        EQUIP_ITEM_SETTING setting = ConstDataHelp.Get<EQUIP_ITEM_SETTING>((int)ConstTableID.EQUIP_ITEM_SETTING, data.mEquipData.EquipNo);
         SetSetting(setting);
         // This is overridden straight away by the branch below; the level badge shows only above
         // level 1.

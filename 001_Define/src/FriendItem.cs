@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
-using Dravalix.Table;
 using Dravalix.MWKShareLib;
-using GameLogicManage;
-using GameData;
-using MessageBoxConst;
 
 //服务器返回的已经排好序的朋友列表
 public class FriendItem : RankItem
@@ -43,7 +39,7 @@ public class FriendItem : RankItem
 		InitBtn(m_btnNeverSendState, "ClickNeverSendButton", gameObject);
         InitBtn(m_btnBackGivingWater, "CloseBounce", gameObject);
 
-        int value = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.TIME_CAN_ACCEPT_FP);
+        int value = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.GiveFriendPointTime);
         // The table value is in hours and is turned into seconds: 24 gives 86400.
         mGiveFriendPointTimeSeconds = value * 60 * 60;//相差几个小时
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Debug = UtilityLib.Debug;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// 女神彈

@@ -2,29 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 // 模擬匆忙抓捕資訊記錄一條用戶條列
 
-public enum HastilyodsItemType // 匆忙抓捕预制物件對照
-{   // Icon物件模型
-	Coin, // 金幣
-	Exp, // 經驗
-	RedGem, // 紅寶石
-	BlueGem, // 藍寶石
-	GreenGem, // 翡翠
-	Brics, // 磚塊怪
-	BricsButShoot, // 回彈磚塊怪
-}
-
-public enum HastilyodsItemDir
-{	// 事件記錄上獎勵的擺放方向
-	UP, 			// 上
-	Down, 			// 下
-	Left, 			// 左
-	Right, 			// 右
-	Random, 		// 任意
-	All, 			// 四方
-	MaxNum
-}
-	
-
 public class HastilyRodsPoolStack : MonoBehaviour
 {
     // 临时存放Icon的模型字符串

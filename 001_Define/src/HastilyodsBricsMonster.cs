@@ -1,7 +1,4 @@
 using UnityEngine;
-using DataTable;
-using MWKShareLib.Common;
-using GameData;
 using Define;
 public class HastilyodsBricsMonster: HastilyRodsBaseMonster
 {

@@ -17,6 +17,8 @@ public enum ItemType
     MaxLv,
     Lucky,
     Fragment,
+    // Battle item-event numbers for fast mode (GetDrop.OpenFastByServer/EndFastByServer send them).
+    NoTime_open = 0, NoTime_close = 1, speedLow_open = 2, speedMiddle_open = 3, speedHigh_open = 4,
  }
 
 /// <summary>

@@ -403,7 +403,7 @@ public class ItemManage : MonoBehaviour
     /// Dispatch by type. EquipEffect has no case here, so that type, and any unlisted type, returns
     /// null.
     /// </summary>
-    public GameObject ItemDequeue(ItemType itemType, Vector3 position, bool bStatic, int nInitPointNum)
+    public GameObject ItemDequeue(ItemType itemType, Vector3 position, bool bStatic, int nInitPointNum = 0)
     {
         GameObject itemObject = null;
         switch (itemType)

@@ -2,12 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 using System;
-using Dravalix.Table;
 using Dravalix.MWKShareLib;
-using GameData;
-using MessageBoxConst;
-using GameLogicManage;
-using Dravalix.GameData;
 
 /// <summary>
 /// Inbox row; the mail style selects both how the row is drawn and what a click opens.
@@ -75,7 +70,7 @@ public class MailItem : UIListItem
                     mEquipItem = UIManage.m_UIManageInstance.GreateEquipItem(equipParent);
                 }
                 m_labrewardNum.text = string.Empty;
-                EQUIP_ITEM_SETTING setting = ConstDataHelp.Get<EQUIP_ITEM_SETTING>((int)DATA_TABLE_NAMES.EQUIP_ITEM, mailData.mail.FromPID);
+                EQUIP_ITEM_SETTING setting = ConstDataHelp.Get<EQUIP_ITEM_SETTING>((int)ConstTableID.EQUIP_ITEM_SETTING, mailData.mail.FromPID);
                 mEquipItem.SetData(setting);
                 equipParent.gameObject.SetActive(true);
 

@@ -40,7 +40,7 @@ public class PlayerRebirth : MonoBehaviour, TextureAnimationCallBack {
     {
         PetBattleManage.Instance.RecycleAllPetBullet(PetBattleManage.SetWhosePet.SetAll);
         m_bRebirth = false;
-        int rebirthLimit = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.VI_MAX_REVIVE_TIMES);
+        int rebirthLimit = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.ReliveMax);
         // Restart the countdown from the top on every prompt; callbacks resume from
         // m_nCountDownNumber.
         m_nCountDownNumber = m_nCountDown;
@@ -54,9 +54,9 @@ public class PlayerRebirth : MonoBehaviour, TextureAnimationCallBack {
             // mIsCanBirth decides later whether Rebirth asks the server or falls back to the paid
             // path.
             mIsCanBirth = SingletonSystem<GameData>.Instance.GetCurrentReliveCost(out mCurrencyType, out mMoney);
-            if(mCurrencyType == CurrencyType.diamond)           
+            if(mCurrencyType == CurrencyType.Gem)           
                 m_objDiamond.SetActive(true);          
-            else if (mCurrencyType == CurrencyType.coin)
+            else if (mCurrencyType == CurrencyType.Gold)
                 m_objCoin.SetActive(true);
 
             m_labDiamondCount.text = mMoney.ToString();
@@ -168,11 +168,11 @@ public class PlayerRebirth : MonoBehaviour, TextureAnimationCallBack {
     {
         if(SingletonSystem<GameData>.Instance.isBind)
         {
-            CHINAMOBILE_STORE_SETTING ItemConstData = ConstDataHelp.Get<CHINAMOBILE_STORE_SETTING>((int)CHINAMOBILE_STORE_SETTING.EType.STORE_SETTING, 100);
+            CHINAMOBILE_STORE_SETTING ItemConstData = ConstDataHelp.Get<CHINAMOBILE_STORE_SETTING>((int)ConstTableID.CHINAMOBILE_STORE_SETTING, 100);
             // Keeps only the last three characters of the configured ID, e.g. an ID ending in 012
             // gives "012"; the ID must be at least three characters long.
             string ItemId = ItemConstData.s_CHINAMOBIL_ID.Remove(0, ItemConstData.s_CHINAMOBIL_ID.Length - 3);
-            PayManager.BuyGood(CmgpayType.CMGPAY_ALIPAY, ItemId);
+            PayManager.BuyGood(CmgpayType.Relive, ItemId);
         }
         else
         {

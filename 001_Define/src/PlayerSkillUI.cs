@@ -131,7 +131,7 @@ public class PlayerSkillUI : MonoBehaviour ,CDFinishCallBack
     {
         // ConstDataID is one-based, so subtract one to get the array slot.
         m_nRoleID = SingletonSystem<GameData>.Instance.CurrentRole.ConstDataID - 1;
-        ROLE_SETTING data = ConstDataHelp.Get<ROLE_SETTING>((int)ROLE_SETTING.EType.ROLE_SETTING,SingletonSystem<GameData>.Instance.CurrentRole.ConstDataID);
+        ROLE_SETTING data = ConstDataHelp.Get<ROLE_SETTING>((int)ConstTableID.ROLE_SETTING,SingletonSystem<GameData>.Instance.CurrentRole.ConstDataID);
         m_skillCDA.SetTopTexture(MainManage.GetAssetManager().GetSkillHighLightIcon(data.n_SKILL1));
         m_skillCDB.SetTopTexture(MainManage.GetAssetManager().GetSkillHighLightIcon(data.n_SKILL2));
         m_skillCDA.SetBottomTexture(MainManage.GetAssetManager().GetSkillIcon(data.n_SKILL1));

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using BasicUtil;
 
 public class Push : MonoBehaviour {
 

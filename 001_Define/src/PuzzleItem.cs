@@ -25,7 +25,7 @@ public class PuzzleItem : UIListItemComponent
         mpuzzleData.puzzleID = chipdata.ChipID;
         mpuzzleData.count    = chipdata.Count;
 
-        CHIP chipConst = ConstDataHelp.Get<CHIP>((int)ConstDataType.Chip, mpuzzleData.puzzleID);
+        CHIP chipConst = ConstDataHelp.Get<CHIP>((int)ConstTableID.CHIP, mpuzzleData.puzzleID);
         string puzzleNameText = ConstDataHelp.GetChipName(mpuzzleData.puzzleID);
         string puzzleCountText = chipdata.Count.ToString();
         string puzzleSellPriceText = chipConst.n_PRICE.ToString();

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Dravalix.MWKShareLib;
-using GameData;
-using GameLogicManage;
 
 /// <summary>
 /// Shared rank row; subclasses set m_bIsMe before calling InitRankItem.

@@ -509,12 +509,3 @@ public class ResourceManager : Singleton<ResourceManager> {
     #endregion
 }
 
-/// <summary>
-/// Member names are used as asset keys, so renaming one breaks its lookup.
-/// </summary>
-public enum AssetDownloadName
-{
-    FP_Musics,
-    FP_Sounds,
-    FP_Textures,
-}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using JsonFx.Json;
-using MuGame.Game.UILib;
 using UnityEngine;
 
 public class SaveLocalDataManager : ISaveLocalDataManager

@@ -18,4 +18,6 @@ public enum ServerConnectError
     NO_NETWORK,         //无网络连接
     SYSTEM_EXCEPTION,   //系统异常
     TIMEOUT,            //网络超时
+    NONE = SUCCESS,
+    Succeed = SUCCESS,
 }

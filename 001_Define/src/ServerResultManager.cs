@@ -78,7 +78,7 @@ public class ServerResultManager : Singleton<ServerResultManager>
                     // survives into this session.
                     SingletonSystem<GameData>.Instance.ResetData();
 
-                    AccountLoginResult loginResult = resultData.result as AccountLoginResult;
+                    MobileLoginResult loginResult = resultData.result as MobileLoginResult;
                     Singleton<ResourceManager>.Instance.DownloadURL = loginResult.PatchServerAddress;
 
                     // An account-and-password login is treated as a bound account by definition.
@@ -135,7 +135,7 @@ public class ServerResultManager : Singleton<ServerResultManager>
                 {
                     SingletonSystem<GameData>.Instance.ResetData();
 
-                    CMGAccountLoginResult loginResult = resultData.result as CMGAccountLoginResult;
+                    MobileLoginResult loginResult = resultData.result as MobileLoginResult;
                     Singleton<ResourceManager>.Instance.DownloadURL = loginResult.PatchServerAddress;
 
                     SingletonSystem<GameData>.Instance.isBind = true;
@@ -168,7 +168,7 @@ public class ServerResultManager : Singleton<ServerResultManager>
                         callback(true, resultData);
                     }
                 }
-                else if (resultData.result != null && resultData.result.ResultValue == Dravalix.MWKShareLib.Result.ValueType.ActorNotFound)
+                else if (resultData.result != null && resultData.result.ResultValue == (int)MWKResultValue.ActorLogin_ActorNotExist)
                 {
                     hasActor = false;
                     // This flag is set to true only on the no-actor path and is never cleared in
@@ -1224,14 +1224,14 @@ public class ServerResultManager : Singleton<ServerResultManager>
                     SingletonSystem<GameData>.Instance.AddFriend(result.NewFriend);
                 }
             }
-            else if (resultData.result.ResultValue == Dravalix.MWKShareLib.Result.ValueType.HaveBeenInFriendList)
+            else if (resultData.result.ResultValue == (int)MWKResultValue.Friend_Exist)
             {
                 // When the two are already friends or the friend list is full, the invite can
                 // never be accepted, so the invite mail is removed anyway to keep it from
                 // reappearing.
                 SingletonSystem<GameData>.Instance.TakeMail(MailStyle.Friend, FriendPID);
             }
-            else if (resultData.result.ResultValue == Dravalix.MWKShareLib.Result.ValueType.MyFriendSpaceNotEnough)
+            else if (resultData.result.ResultValue == (int)MWKResultValue.Friend_FriendMax)
             {
                 SingletonSystem<GameData>.Instance.TakeMail(MailStyle.Friend, FriendPID);
             }
@@ -1360,11 +1360,11 @@ public class ServerResultManager : Singleton<ServerResultManager>
                     case Dravalix.MWKShareLib.FriendSlotType.Gold:
                         SingletonSystem<GameData>.Instance.ActorData.Gold = result.value;
                         break;
-                    case Dravalix.MWKShareLib.FriendSlotType.Stamina:
+                    case Dravalix.MWKShareLib.FriendSlotType.EP:
                         // The value is truncated to short; amounts above 32767 wrap to negative.
                         SingletonSystem<GameData>.Instance.ActorData.EnergyPoint = (short)result.value;
                         break;
-                    case Dravalix.MWKShareLib.FriendSlotType.Gem:
+                    case Dravalix.MWKShareLib.FriendSlotType.GEM:
                         SingletonSystem<GameData>.Instance.ActorData.Gem = (int)result.value;
                         break;
                     case Dravalix.MWKShareLib.FriendSlotType.Item:
@@ -1372,14 +1372,14 @@ public class ServerResultManager : Singleton<ServerResultManager>
                         break;
                     // Puzzle and Debris both become chip updates keyed by the reward ID.
                     case Dravalix.MWKShareLib.FriendSlotType.Puzzle:
-                    case Dravalix.MWKShareLib.FriendSlotType.Debris:
+                    case Dravalix.MWKShareLib.FriendSlotType.PetChip:
                         SingletonSystem<GameData>.Instance.UpdateChip(result.Reward.ID, (short)result.value, false);
                         break;
-                    case Dravalix.MWKShareLib.FriendSlotType.Exp:
+                    case Dravalix.MWKShareLib.FriendSlotType.EXP:
                         SingletonSystem<GameData>.Instance.ActorData.Level = result.ActorLV;
                         SingletonSystem<GameData>.Instance.ActorData.EXP = (int)result.value;
                         break;
-                    case Dravalix.MWKShareLib.FriendSlotType.Potion:
+                    case Dravalix.MWKShareLib.FriendSlotType.GAIN:
                         SingletonSystem<GameData>.Instance.ActorData.GainID = (int)result.value;
                         break;
                     // Other reward types change no local state; only friend points and StaticAct
@@ -1490,7 +1490,7 @@ public class ServerResultManager : Singleton<ServerResultManager>
     /// 扩充装备栏容量
     /// </summary>
     /// <param name="callback"></param>
-    public void ExpandEquipSpace(Callback callback)
+    public void ExpandEquipSpace(Callback callback = null)
     {
         BaseServerWork<EquipServerWork>.Instance.ExpandEquipSpace((resultData) =>
         {
@@ -1514,7 +1514,7 @@ public class ServerResultManager : Singleton<ServerResultManager>
     /// </summary>
     /// <param name="seqID"></param>
     /// <param name="callback"></param>
-    public void SellEquip(long seqID, Callback callback)
+    public void SellEquip(long seqID, Callback callback = null)
     {
         BaseServerWork<EquipServerWork>.Instance.SellEquip(seqID, (resultData) =>
         {
@@ -1567,7 +1567,7 @@ public class ServerResultManager : Singleton<ServerResultManager>
     /// <param name="isGetOn"></param>
     /// <param name="roleID"></param>
     /// <param name="callback"></param>
-    public void ExchangeEquip(long seqID, int slotID, bool isGetOn, int roleID, Callback callback)
+    public void ExchangeEquip(long seqID, int slotID, bool isGetOn, int roleID, Callback callback = null)
     {
         // The server takes a strip flag, the reverse of isGetOn: putting gear on sends 0, taking
         // it off sends 1.

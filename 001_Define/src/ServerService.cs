@@ -5,9 +5,9 @@ using System.Collections.Generic;
 using System.Threading;
 using JsonFx.Json;
 using UtilityLib;
-using GameData;
 using GameFramework;
 using Dravalix.MWKShareLib;
+using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Routes game commands to the login server, game server or action socket, keeps each pending
@@ -259,7 +259,7 @@ public class ServerService : Singleton<ServerService>
 				mCommandDatas.Clear ();
 		}
 
-		public void RegisterService (Type requestType, Type responseType, bool isShowConnecting, bool isShowError)
+		public void RegisterService (Type requestType, Type responseType, bool isShowConnecting = false, bool isShowError = true)
 		{
 				string serviceName = GetCommandServiceName (requestType);
 
@@ -325,7 +325,7 @@ public class ServerService : Singleton<ServerService>
 
 		public void SendToActionServer (MWKUserCommand command, ServerResultData.ServerResultCallback callback)
 		{
-				command.PID = SingletonSystem<GameData.GameData>.Instance.ActorData.PID;
+				command.PID = SingletonSystem<GameData>.Instance.ActorData.PID;
 				command.Token = token;
 				// Always gives a fresh sequence, unlike the game-server path.
 				command.CommandSeq = currentSeqID++;
@@ -558,7 +558,7 @@ public class ServerService : Singleton<ServerService>
 						resultData.connectingCount++;
 
 						if (resultData.connectingCount >= CHECK_NETWORK_TIMES) {
-								SingletonSystem<GameData.GameData>.Instance.currentState = GameData.GameData.GameState.OFFLINE;
+								SingletonSystem<GameData>.Instance.currentState = GameData.GameState.OFFLINE;
 								UIManage.m_UIManageInstance.SelectUI (ViewState.UISimpleLogin, false);
 						} else {
 								BeginToPost (resultData);
@@ -600,8 +600,8 @@ public class ServerService : Singleton<ServerService>
 						} else if (resultData.result.ResultValue == (int)Dravalix.MWKShareLib.MWKResultValue.NOT_SIGN_IN) {							
 								string message = ConstDataHelp.GetServerResultText (resultData.result.ResultValue);
 								ShowErrorMessage (resultData.command.CommandServiceName, message, () => {
-										SingletonSystem<GameData.GameData>.Instance.currentState
-                                                = GameData.GameData.GameState.OFFLINE;
+										SingletonSystem<GameData>.Instance.currentState
+                                                = GameData.GameState.OFFLINE;
 										UIManage.m_UIManageInstance.SelectUI (ViewState.UISimpleLogin, false);
 								}, isShowError);
 						} else {

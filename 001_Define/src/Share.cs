@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using cn.sharesdk.unity3d;
 
-using BasicUtil;
 
 /// <summary>
 /// The ShareSDK callback object name is set to "Share", so this component must sit on a GameObject

@@ -1,4 +1,3 @@
-using DaldeMex;
 using System;
 using UnityEngine;
 
@@ -6,7 +5,7 @@ using UnityEngine;
 /// List entry for one currency pack; the price label starts in yuan from settings and is replaced
 /// by the store's own price string once a product list arrives.
 /// </summary>
-public class ShopItem : DaldeMex.UIListItem
+public class ShopItem : UIListItem
 {
     public UILabel m_labSellNum;
     public UILabel m_labSellPrice;

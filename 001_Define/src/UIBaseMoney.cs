@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// Currency bar base for panels; subclasses call InitButton once, then UpdateMoney whenever coin,

@@ -15,7 +15,7 @@ public class UIBindRegister : UIUserRigister
             return;
         }
 
-        Singleton<ServerResultManager>.Instance.GetVerificationCode(VerificationCodeType.Phone, m_uiLabels[0].text, (state, datas) =>
+        Singleton<ServerResultManager>.Instance.GetVerificationCode(VerificationCodeType.BindAccount, m_uiLabels[0].text, (state, datas) =>
         {
             if (state)
             {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Dravalix.MWKShareLib;
 using System.Collections.Generic;
+using ModelType = ConstTableID;
 
 /// <summary>
 /// Store screen listing store items and chest 1, with coin and diamond balances that update live.

@@ -1,4 +1,3 @@
-using DaldeMex;
 using System;
 using Dravalix.MWKShareLib;
 using UnityEngine;
@@ -7,7 +6,7 @@ using UnityEngine;
 /// List entry that sells either a store item or a treasure chest, depending on the runtime type of
 /// its data.
 /// </summary>
-public class UIBuyGameItemsItem : DaldeMex.UIListItem
+public class UIBuyGameItemsItem : UIListItem
 {
     private const int PANDORA_ID = 1;
 
@@ -59,7 +58,7 @@ public class UIBuyGameItemsItem : DaldeMex.UIListItem
         if (this.data is STORE_ITEM_SETTING)
         {
             STORE_ITEM_SETTING sTORE_ITEM_SETTING = this.data as STORE_ITEM_SETTING;
-            int itemCount = SingletonSystem<DaldeMex.GameData>.Instance.GetItemCount(sTORE_ITEM_SETTING.n_ID);
+            int itemCount = SingletonSystem<GameData>.Instance.GetItemCount(sTORE_ITEM_SETTING.n_ID);
             // Seeds the count label before the first base redraw, so the value-change effect below
             // starts from the real count instead of animating from a stale one.
             if (!base.isRedraw)
@@ -144,7 +143,7 @@ public class UIBuyGameItemsItem : DaldeMex.UIListItem
     {
         // Clicks within the cooldown of the last store purchase are ignored; the clock is
         // realtime, so pausing the game does not shorten it.
-        if (Time.realtimeSinceStartup - SingletonSystem<DaldeMex.GameData>.Instance.lastBuyItemTime < DataSetting.BUY_ITEM_COLD_DOWN_SECONDS)
+        if (Time.realtimeSinceStartup - SingletonSystem<GameData>.Instance.lastBuyItemTime < DataSetting.BUY_ITEM_COLD_DOWN_SECONDS)
         {
             return;
         }
@@ -157,7 +156,7 @@ public class UIBuyGameItemsItem : DaldeMex.UIListItem
         {
             // The cooldown timestamp is set before the balance check, so a failed check still
             // starts the cooldown; chest purchases never set it.
-            SingletonSystem<DaldeMex.GameData>.Instance.lastBuyItemTime = Time.realtimeSinceStartup;
+            SingletonSystem<GameData>.Instance.lastBuyItemTime = Time.realtimeSinceStartup;
             STORE_ITEM_SETTING sTORE_ITEM_SETTING = this.data as STORE_ITEM_SETTING;
             // Both currencies must cover their prices; a price of zero is passed to the check as
             // well.
@@ -179,12 +178,12 @@ public class UIBuyGameItemsItem : DaldeMex.UIListItem
             // Any need type other than 1 is checked against gems.
             if (chestData.n_NEED_TYPE == 1)
             {
-                if (SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gold >= chestData.n_NEED_COST)
+                if (SingletonSystem<GameData>.Instance.ActorData.Gold >= chestData.n_NEED_COST)
                 {
                     flag = true;
                 }
             }
-            else if (SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gem >= chestData.n_NEED_COST)
+            else if (SingletonSystem<GameData>.Instance.ActorData.Gem >= chestData.n_NEED_COST)
             {
                 flag = true;
             }
@@ -199,13 +198,13 @@ public class UIBuyGameItemsItem : DaldeMex.UIListItem
                         {
                             // The server reply carries the new balance, which replaces the local
                             // one instead of being subtracted.
-                            SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gold = buyChestResult.value;
+                            SingletonSystem<GameData>.Instance.ActorData.Gold = buyChestResult.value;
                         }
                         else if (buyChestResult.CostType == CurrencyType.Diamond)
                         {
-                            SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gem = (int)buyChestResult.value;
+                            SingletonSystem<GameData>.Instance.ActorData.Gem = (int)buyChestResult.value;
                         }
-                        SingletonSystem<DaldeMex.GameData>.Instance.UpdateChip(buyChestResult.ID, (short)buyChestResult.Num);
+                        SingletonSystem<GameData>.Instance.UpdateChip(buyChestResult.ID, (short)buyChestResult.Num);
                         // CommandSeq is reused to carry the chest ID to the success popup.
                         buyChestResult.CommandSeq = chestData.n_ID;
                         UIManage.m_UIManageInstance.PopUpUI(ViewState.UIChestBuySuccess, buyChestResult);

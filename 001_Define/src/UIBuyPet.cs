@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Dravalix;
 using Dravalix.MWKShareLib;
 using UnityEngine;
+using ConstDataType = ConstDataHelp.DataEnum;
 
 public class UIBuyPet : UIBaseMoney
 {
@@ -281,7 +282,7 @@ public class UIBuyPet : UIBaseMoney
         int moneyCost = 0;
         ConstDataHelp.BuyPetData(mSelectID, out buyType, out moneyCost);
         buyCoinTypeSprite.gameObject.SetActive(buyType == CurrencyType.CURRENCY_TYPE_GOLD);
-        buyDiamondTypeSprite.gameObject.SetActive(buyType == CurrencyType.CURRENCY_TYPE_UBI);
+        buyDiamondTypeSprite.gameObject.SetActive(buyType == CurrencyType.Gem);
         buyMoneyLabel.text = moneyCost.ToString();
         buyDiscription.text = ConstDataHelp.GetUIText(mPET_SETTING.n_INTRODUCTION);
     }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Dravalix.MWKShareLib;
+using ConstData = ConstDataHelp;
 
 /// <summary>
 /// Role screen built on the pet screen: the same buy, level-up, lock and max-level flow, driven by

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Dravalix.MWKShareLib;
+using ConstData = ConstDataHelp;
 
 /// <summary>
 /// Chest shop list: pops in with a scale tween and shows every chest whose n_SWITCH is not 0.

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using Dravalix.UI.Data;
 using Dravalix.MWKShareLib;
-using Dravalix.MWKAssets;
+using ConstData = ConstDataHelp;
 
 /// <summary>
 /// Reward reveal after a chest purchase: the chest shakes, then the reward text appears, and the
@@ -139,7 +138,7 @@ public class UIChestBuySuccess : UIList
         }
 
         // Player and role rewards are both given as chips.
-        if (chestResult.RewardType == ChestRewardType.PLAYER || chestResult.RewardType == ChestRewardType.ROLE)
+        if (chestResult.RewardType == ChestRewardType.RoleChip || chestResult.RewardType == ChestRewardType.PetChip)
         {
             CHIP chipConst = ConstDataHelp.Get<CHIP>(ConstData.eType.CHIP, chestResult.ID);
 
@@ -153,7 +152,7 @@ public class UIChestBuySuccess : UIList
             }
 
         }
-        else if (chestResult.RewardType == ChestRewardType.ITEM)
+        else if (chestResult.RewardType == ChestRewardType.Item)
         {
             ITEM_SETTING itemSetting = ConstDataHelp.Get<ITEM_SETTING>(ConstData.eType.ITEM_SETTING, chestResult.ID);
             if (itemSetting != null)

@@ -1,4 +1,3 @@
-using DaldeMex;
 using System;
 using Dravalix.MWKShareLib;
 using UnityEngine;
@@ -7,7 +6,7 @@ using UnityEngine;
 /// List entry for one chest with a buy button; the balance check runs locally before the server
 /// request.
 /// </summary>
-public class UIChestItem : DaldeMex.UIListItem
+public class UIChestItem : UIListItem
 {
     public UILabel nameLabel;
 
@@ -55,12 +54,12 @@ public class UIChestItem : DaldeMex.UIListItem
         string currency = string.Empty;
         if (this.itemData.m_Currency == CurrencyType.Golden)
         {
-            num = SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gold;
+            num = SingletonSystem<GameData>.Instance.ActorData.Gold;
             currency = ConstDataHelp.Get101UIText(20301);
         }
         else if (this.itemData.m_Currency == CurrencyType.Diamond)
         {
-            num = (long)SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gem;
+            num = (long)SingletonSystem<GameData>.Instance.ActorData.Gem;
             currency = ConstDataHelp.Get101UIText(20101);
         }
         // Example: with 50 gold and a price of 80, the not-enough prompt appears and no request is
@@ -86,13 +85,13 @@ public class UIChestItem : DaldeMex.UIListItem
                 BuyChestResult buyChestResult = resultData.result as BuyChestResult;
                 if (buyChestResult.CostType == CurrencyType.Golden)
                 {
-                    SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gold = buyChestResult.value;
+                    SingletonSystem<GameData>.Instance.ActorData.Gold = buyChestResult.value;
                 }
                 else if (buyChestResult.CostType == CurrencyType.Diamond)
                 {
-                    SingletonSystem<DaldeMex.GameData>.Instance.ActorData.Gem = (int)buyChestResult.value;
+                    SingletonSystem<GameData>.Instance.ActorData.Gem = (int)buyChestResult.value;
                 }
-                SingletonSystem<DaldeMex.GameData>.Instance.UpdateChip(buyChestResult.ID, (short)buyChestResult.Num);
+                SingletonSystem<GameData>.Instance.UpdateChip(buyChestResult.ID, (short)buyChestResult.Num);
                 // CommandSeq carries the chest's const ID into the success popup.
                 buyChestResult.CommandSeq = this.itemData.m_ConstID;
                 UIManage.m_UIManageInstance.PopUpUI(ViewState.UIChestBuySuccess, buyChestResult);

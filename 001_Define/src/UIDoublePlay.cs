@@ -65,7 +65,7 @@ public partial class UIDoublePlay : UIPopUpWindow {
 		UIEventListener.Get (returnButton.gameObject).onClick += ClickReturnButton;
 		UIEventListener.Get (doublePlayMessageGroup.gameObject).onClick += ClickDoublePlayMessage;
 		SingletonSystem<GameData>.Instance.OnValueChanged += UpdateData;
-		mPlayGameCostEP = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.DOUBLEPLAY_COST_EP);
+		mPlayGameCostEP = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.PlayCostEnergy_2Players);
 		friendList.selectCallBack += OnSelectItem;
 	}
 
@@ -89,7 +89,7 @@ public partial class UIDoublePlay : UIPopUpWindow {
 		base.Open ();
 		SetMyData(SingletonSystem<GameData>.Instance.SelfFriendData);
 
-		mWaitingTime = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.DOUBLEPLAY_WAITING_TIME);
+		mWaitingTime = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.WaitFriendRespond);
 		UpdateData();
 
 		ChangeState(state);

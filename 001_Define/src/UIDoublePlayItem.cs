@@ -1,5 +1,3 @@
-using Assets._Scripts.Boot;
-using DaldeMex;
 using Dravalix.MWKShareLib;
 using UnityEngine;
 

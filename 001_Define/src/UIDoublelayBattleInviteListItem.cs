@@ -1,5 +1,3 @@
-using Assets._Scripts.Boot;
-using DaldeMex;
 using System;
 using Dravalix.MWKShareLib;
 using UnityEngine;
@@ -50,7 +48,7 @@ public class UIDoublelayBattleInviteListItem : UIListItemComponent
             // invite view.
             if (isAnswer)
             {
-                SingletonSystem<DaldeMex.GameData>.Instance.RemoveBattleInvite(this.mInviteMessage);
+                SingletonSystem<GameData>.Instance.RemoveBattleInvite(this.mInviteMessage);
                 if (isAnswer)
                 {
                     this.RejectOther();
@@ -59,7 +57,7 @@ public class UIDoublelayBattleInviteListItem : UIListItemComponent
                 return;
             }
             // Declining removes this invite, closes the view and reopens the double-play lobby.
-            SingletonSystem<DaldeMex.GameData>.Instance.RemoveBattleInvite(this.mInviteMessage);
+            SingletonSystem<GameData>.Instance.RemoveBattleInvite(this.mInviteMessage);
             base.SendMessageUpwards("Close");
             UIManage.m_UIManageInstance.m_UIDoublePlay.Open(UIDoublePlay.State.Lobby);
         });
@@ -69,12 +67,12 @@ public class UIDoublelayBattleInviteListItem : UIListItemComponent
     {
         // Each decline callback removes an invite from the list being iterated; this works only
         // while the callbacks run after the loop has finished.
-        foreach (InviteBattleMessage current in SingletonSystem<DaldeMex.GameData>.Instance.InviteBattleMessageList)
+        foreach (InviteBattleMessage current in SingletonSystem<GameData>.Instance.InviteBattleMessageList)
         {
             BaseServerWork<BattleServerWork>.Instance.ReplyInviteBattle(false, current.InvitePID, delegate(ServerResultData result2)
             {
                 Action_ReplyInviteBattleResult action_ReplyInviteBattleResult = result2.result as Action_ReplyInviteBattleResult;
-                SingletonSystem<DaldeMex.GameData>.Instance.RemoveBattleInvite(action_ReplyInviteBattleResult.InviterPID);
+                SingletonSystem<GameData>.Instance.RemoveBattleInvite(action_ReplyInviteBattleResult.InviterPID);
             });
         }
     }

@@ -238,11 +238,11 @@ public class UIEquip : UIBaseMoney
         RoleWearEquipSlotStatus status = SingletonSystem<GameData>.Instance.CheckRoleWearStatus(slotID, mSelectRole);
         switch (status)
         {
-            case RoleWearEquipSlotStatus.SpaceLock:
+            case RoleWearEquipSlotStatus.Lock:
                 {
                     break;
                 }
-            case RoleWearEquipSlotStatus.HaveEquip:
+            case RoleWearEquipSlotStatus.HasEquip:
                 {
                     OpenEquipInfo(mCoreData, true);
                     break;

@@ -18,7 +18,7 @@ public class UIEquipViewList : UIPopUpWindow
     public override void Open()
     {
         base.Open();
-        viewList.dataList = ConstDataHelp.GetDatas<EQUIP_ITEM_SETTING>((int)DATA_TABLE_NAMES.EQUIP_ITEM);
+        viewList.dataList = ConstDataHelp.GetDatas<EQUIP_ITEM_SETTING>((int)ConstTableID.EQUIP_ITEM_SETTING);
     }
 
     private void ClickCloseButton(GameObject go)

@@ -92,7 +92,7 @@ public class UIEquipWearSpaceItem : UIListItemComponent
 			equipItem.SetData(mCoreData, mItemData.currentRoleData, false);
 			break;
 		// mCoreData is cleared so the click callback never reports stale equipment.
-		case RoleWearEquipSlotStatus.None:
+		case RoleWearEquipSlotStatus.Empty:
 		case RoleWearEquipSlotStatus.Lock:
 		  	mCoreData = null;
 			break;

@@ -100,7 +100,7 @@ public class UIFriendList : UIList
 	{
 		if(string.IsNullOrEmpty(m_labFriendPID.text)) 
 		{
-			MainManage.GetMessageBoxManager ().AddNewMessage ("", ConstDataHelp.GetSystemText(PID_IS_EMPTY_MESSAGE), "确认");
+			MainManage.GetMessageBoxManager ().AddNewMessage ("", ConstDataHelp.GetSystemText(PID_IS_EMPTY_MESSAGE), "确认", null);
 			return;
 		}
 		int pid = 0;

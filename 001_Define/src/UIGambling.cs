@@ -330,17 +330,17 @@ public class UIGambling : MonoBehaviour
 
         switch (curSlot.Type)
         {
-            case FriendSlotType.ExperiencePoint:
+            case FriendSlotType.EXP:
                 {
                     gamblingItem.mItemId = (int)ItemTypeID.ExperienceValue;
                 }
                 break;
-            case FriendSlotType.Bottle:
+            case FriendSlotType.EP:
                 {
                     gamblingItem.mItemId = (int)ItemTypeID.Bottle;
                 }
                 break;
-            case FriendSlotType.ScrollDouble:
+            case FriendSlotType.GAIN:
                 {
                     switch (curSlot.ID)
                     {
@@ -362,7 +362,7 @@ public class UIGambling : MonoBehaviour
                     }
                 }
                 break;
-            case FriendSlotType.Diamond:
+            case FriendSlotType.GEM:
                 {
                     gamblingItem.mItemId = (int)ItemTypeID.Diamond;
                 }
@@ -373,7 +373,7 @@ public class UIGambling : MonoBehaviour
                     gamblingItem.mItemId = (int)ItemTypeID.GoldCoin;
                 }
                 break;
-            case FriendSlotType.GroupGrenade:
+            case FriendSlotType.Item:
                 {
                     switch (curSlot.ID)
                     {
@@ -400,7 +400,7 @@ public class UIGambling : MonoBehaviour
                     }
                 }
                 break;
-            case FriendSlotType.RolePiece:
+            case FriendSlotType.RoleChip:
                 {
                     {
                         switch (curSlot.ID)
@@ -439,7 +439,7 @@ public class UIGambling : MonoBehaviour
                     }
                 }
                 break;
-            case FriendSlotType.PetPiece:
+            case FriendSlotType.PetChip:
                 {
                     {
                         switch (curSlot.ID)

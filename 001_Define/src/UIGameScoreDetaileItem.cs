@@ -5,7 +5,7 @@ using UnityEngine;
 /// Row in the score bonus breakdown showing one source's percentage, with an icon chosen by source
 /// type.
 /// </summary>
-public class UIGameScoreDetaileItem : DaldeMex.UIListItemComponent
+public class UIGameScoreDetaileItem : UIListItemComponent
 {
     public class Data
     {
@@ -73,20 +73,20 @@ public class UIGameScoreDetaileItem : DaldeMex.UIListItemComponent
         switch (data.itemType)
         {
             case UIGameScoreDetaileItem.ItemType.PetSpecail:
-                this.petTexture.material = MainManage.GetAssetManager().GetPetIconMaterial(DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.ActorData.UsePetID);
+                this.petTexture.material = MainManage.GetAssetManager().GetPetIconMaterial(SingletonSystem<GameData>.Instance.ActorData.UsePetID);
                 break;
             case UIGameScoreDetaileItem.ItemType.RoleSpecial:
-                this.petTexture.material = MainManage.GetAssetManager().GetRoleIconMaterial(DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.ActorData.UseRoleID);
+                this.petTexture.material = MainManage.GetAssetManager().GetRoleIconMaterial(SingletonSystem<GameData>.Instance.ActorData.UseRoleID);
                 break;
             // Equip1 to Equip3 map to role slots 1 to 3 of the current role.
             case UIGameScoreDetaileItem.ItemType.Equip1:
-                equipmentCoreData = DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.GetEquipDataByRoleSlot(DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.CurrentRole, 1);
+                equipmentCoreData = SingletonSystem<GameData>.Instance.GetEquipDataByRoleSlot(SingletonSystem<GameData>.Instance.CurrentRole, 1);
                 break;
             case UIGameScoreDetaileItem.ItemType.Equip2:
-                equipmentCoreData = DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.GetEquipDataByRoleSlot(DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.CurrentRole, 2);
+                equipmentCoreData = SingletonSystem<GameData>.Instance.GetEquipDataByRoleSlot(SingletonSystem<GameData>.Instance.CurrentRole, 2);
                 break;
             case UIGameScoreDetaileItem.ItemType.Equip3:
-                equipmentCoreData = DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.GetEquipDataByRoleSlot(DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.CurrentRole, 3);
+                equipmentCoreData = SingletonSystem<GameData>.Instance.GetEquipDataByRoleSlot(SingletonSystem<GameData>.Instance.CurrentRole, 3);
                 break;
         }
         // The equipment item is created once and reused, but it is hidden above and never set
@@ -97,7 +97,7 @@ public class UIGameScoreDetaileItem : DaldeMex.UIListItemComponent
             {
                 this.mEquipItems = UIManage.m_UIManageInstance.GreateEquipItem(this.equipParentTrans);
             }
-            this.mEquipItems.SetData(equipmentCoreData, DaldeMex.SingletonSystem<DaldeMex.GameData>.Instance.CurrentRole, true);
+            this.mEquipItems.SetData(equipmentCoreData, SingletonSystem<GameData>.Instance.CurrentRole, true);
         }
     }
 }

@@ -1,11 +1,10 @@
-using DaldeMex;
 using Dravalix.MWKShareLib;
 using UnityEngine;
 
 /// <summary>
 /// Row for one gold exchange result: diamonds spent, gold received, and a luck multiplier.
 /// </summary>
-public class UIGoldExchangeItem : DaldeMex.UIListItemComponent
+public class UIGoldExchangeItem : UIListItemComponent
 {
     public const string LUCK_MESSAGE = "x{0:D}倍好运";
 

@@ -1,11 +1,10 @@
-using DaldeMex;
 using System;
 using UnityEngine;
 
 /// <summary>
 /// Lucky bag entry; the purchase is handled by a parent that receives OpenToBuy.
 /// </summary>
-public class UILuckyBagItem : DaldeMex.UIListItemComponent
+public class UILuckyBagItem : UIListItemComponent
 {
     public enum SaleType
     {

@@ -239,7 +239,7 @@ public class UIMainGame : UIBasic
 	{
 		base.UpdateUI();		
 		
-		SingletonSystem<GameData>.Instance.currentState = GameData.GameState.UIHome;
+		SingletonSystem<GameData>.Instance.currentState = GameData.GameState.Main;
 		UIManage.m_UIManageInstance.SetCDW(coinLabel, daimondLabel, EPLabel, maxEPLabel);
 		
 		UpdateData();

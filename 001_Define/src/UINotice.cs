@@ -85,7 +85,7 @@ public class UINotice : UIBasic
 	{
 	    // Reads the notice at mIndex and then advances it, so the Count check in
 	    // ChangeUIInterfaceNext sees how many notices are already shown.
-	    OfficialNotificationData data = GameData.Instance.OfficialNotificationList[mIndex];
+	    Dravalix.MWKShareLib.OfficialNotificationData data = GameData.Instance.OfficialNotificationList[mIndex];
 	    m_labtitle.text = data.Title;
         m_labnoticeContent.text = data.Text;
         mIndex++;

@@ -57,6 +57,42 @@ public class UIPlayerInformation : UIBasic
     }
 
 	/// <summary>
+	/// Fills the profile of data (a friend or the player) before the screen opens; rank is its
+	/// 1-based weekly rank, 0 when unranked. The 3D models follow in UpdateUI, at once only when
+	/// updateNow is set (the callers open the screen right after, which runs UpdateUI).
+	/// </summary>
+	public void InitPlayerInformation(FriendData data, int rank, bool updateNow)
+	{
+		mFriendData = data;
+		iconTexture.material = MainManage.GetAssetManager().GetRoleIconMaterial(data.RoleID);
+		nameLabel.text = data.Name;
+		levelLabel.text = "LV." + data.Level;
+		PLAYER_LV level = ConstDataHelp.Get<PLAYER_LV>((int)ConstTableID.PLAYER_LV, (int)data.Level);
+		expSlider.sliderValue = level != null && level.n_EXP > 0 ? (float)data.EXP / level.n_EXP : 1;
+		levelScoreAddLabel.text = level != null ? level.f_SCORE_ADD + "%" : string.Empty;
+		levelExpMoneyAddLabel.text = level != null ? level.f_STAR_ADD + "%" : string.Empty;
+		ROLE_SETTING role = ConstDataHelp.Get<ROLE_SETTING>((int)ConstTableID.ROLE_SETTING, data.RoleID);
+		roleAddLabel.text = role != null ? ConstDataHelp.GetUIText(role.n_FEATURE) : string.Empty;
+		PET_SETTING pet = ConstDataHelp.Get<PET_SETTING>((int)ConstTableID.PET_SETTING, data.PetID);
+		petAddLabel.text = pet != null ? ConstDataHelp.GetUIText(pet.n_FEATURE) : string.Empty;
+
+		goldCrownLabel.text = data.WeeklyRank_1.ToString();
+		silverCrownLabel.text = data.WeeklyRank_2.ToString();
+		copperCrownLabel.text = data.WeeklyRank_3.ToString();
+		rankLabel.text = rank > 0 ? rank.ToString() : "-";
+		weekSingleScoreLabel.text = data.WeeklyHighScore.ToString();
+		weekDoubleScoreLabel.text = data.BattleWeeklyHighScore.ToString();
+		historySingleScoreLabel.text = data.HighestScore.ToString();
+		historyDoubleScoreLabel.text = data.BattleHighestScore.ToString();
+		fightingRoundSingleLabel.text = data.TotalBattleCount.ToString();
+		fightingRoundDoubleLabel.text = data.BattleTotalBattleCount.ToString();
+		// Only a friend can be deleted, not the player's own profile.
+		deleteFriendButton.gameObject.SetActive(data.PID != SingletonSystem<GameData>.Instance.SelfFriendData.PID);
+		if (updateNow)
+			UpdateUI();
+	}
+
+	/// <summary>
 	/// Skipped while inactive, because StartCoroutine cannot run on an inactive object.
 	/// </summary>
 	private void Init3DView(FriendData data)

@@ -46,7 +46,7 @@ public class UIPlayerManage : MonoBehaviour
             }
         }
 
-        var role = ConstDataHelp.Get<ROLE_SETTING>((int)ConstDataType.Role, GameData.Instance.ActorData.UseRoleID);
+        var role = ConstDataHelp.Get<ROLE_SETTING>((int)ConstTableID.ROLE_SETTING, GameData.Instance.ActorData.UseRoleID);
         MainManage.GetBulletManagenext().UpPlayerBullet(role, GameData.Instance.CurrentRole.Level);
     }
     //初始化角色
@@ -97,7 +97,7 @@ public class UIPlayerManage : MonoBehaviour
         Object prefab = m_preRole[id];
         m_objcurPlayer[0] = Instantiate(prefab) as GameObject;
         UIPlayerControl ctr = m_objcurPlayer[0].GetComponent<UIPlayerControl>();
-        ROLE_SETTING roleSetting = ConstDataHelp.Get<ROLE_SETTING>((int)ConstDataType.Role, GameData.Instance.CurrentRole.ConstDataID);
+        ROLE_SETTING roleSetting = ConstDataHelp.Get<ROLE_SETTING>((int)ConstTableID.ROLE_SETTING, GameData.Instance.CurrentRole.ConstDataID);
         ctr.InitData(MainManage.GetBulletManage(), roleSetting, GameData.Instance.CurrentRole.Level, bStop);
         m_objcurPlayer[0].transform.parent = this.transform;
         m_objcurPlayer[0].transform.localScale *= 0.12f;

@@ -1,4 +1,3 @@
-using DaldeMex;
 using System;
 using Dravalix.MWKShareLib;
 using UnityEngine;
@@ -7,7 +6,7 @@ using UnityEngine;
 /// Row for either an achievement or a daily quest, showing progress and a claim button when the
 /// reward is ready.
 /// </summary>
-public class UIQuestItem : DaldeMex.UIListItemComponent
+public class UIQuestItem : UIListItemComponent
 {
     public delegate void ReceiveCallback(object data);
 

@@ -39,7 +39,7 @@ public class UISelectFriend : UIList
 		UIEventListener.Get(coinBtn.gameObject).onClick += ClickAddCoin;
 		UIEventListener.Get(diamondBtn.gameObject).onClick += ClickAddDaimondButton;
 		UIEventListener.Get(epBtn.gameObject).onClick += ClickAddEpButton;
-		mPlayGameCostEP = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.PLAY_GAME_COST_EP);
+		mPlayGameCostEP = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.PlayCostEnergy);
 	}
 	
 	void Update()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
-using AssemblyCSharp;
 using Dravalix;
 using System;
 
@@ -72,7 +71,7 @@ public class UISelectFriendItem : UIListItem {
         isSelect = false;
         // The setting is read in minutes. RefreshTime turns it into seconds and
         // GetCheerUpFriendPayMoney compares it with elapsed minutes.
-        mResetTime = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.EVI_TEAM_FRIEND_REST_MINUTE);
+        mResetTime = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.FriendUseCoolDown);
     }
 
     public override void Redraw()
@@ -242,7 +241,7 @@ public class UISelectFriendItem : UIListItem {
         {
             int times = friend.UniteCount;
             int maxCount = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.EVI_TEAM_FRIENG_MAX_COUNT);
-            int yuanBaoCost = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.EVI_TEAM_FRIENG_MONEY);
+            int yuanBaoCost = ConstDataHelp.GetIntValue(ENUM_VARIABLE_INTEGER.FriendUseSecondCost);
 
             if (times == 0)
             {

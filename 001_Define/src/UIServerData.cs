@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using UI;
 using Chukong.CmWap.Interface;
 
 public class UIServerData : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UI;
 
 public class UISimpleLogin : UIBasic 
 {	

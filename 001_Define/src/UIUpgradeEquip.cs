@@ -1,7 +1,5 @@
 using UnityEngine;
 using Dravalix.MWKShareLib;
-using Dravalix.GameData;
-using MWKShareLib;
 
 public class UIUpgradeEquip : UIPopUpWindow
 {
@@ -108,7 +106,7 @@ public class UIUpgradeEquip : UIPopUpWindow
                 mEquipItem.collider.enabled = false;
                 mEquipItem.transform.localScale = Vector3.one * 1.2f;
             }
-            mEquipItem.SetData(mSelectEquipData);
+            mEquipItem.SetData(mSelectEquipData, null);
 
             this.equipLevelLabel.text = mSelectEquipData.mEquipData.EquipLevel > 1 ? "+" + (mSelectEquipData.mEquipData.EquipLevel - 1) : string.Empty;
             this.equipNameLabel.text = mSelectEquipData.mEquipmentName;
@@ -221,7 +219,7 @@ public class UIUpgradeEquip : UIPopUpWindow
         // 花费祈祷值升级按钮
     private void ClickPrayUpgradeGroup(GameObject go)
     {
-        SendUpgrade(StrengType.PrayPoint);
+        SendUpgrade(StrengType.Lady);
     }
 
     private void SendUpgrade(StrengType strengType)
@@ -291,7 +289,7 @@ public class UIUpgradeEquip : UIPopUpWindow
     {
         if (strengType == StrengType.Diamond)
         {
-            return UIManage.m_UIManageInstance.CheckEnoughMoney(CurrencyType.DIAMOND, mEquipStreng.n_DIAMOND_COST);
+            return UIManage.m_UIManageInstance.CheckEnoughMoney(CurrencyType.Gem, mEquipStreng.n_DIAMOND_COST);
         }
         else
         {

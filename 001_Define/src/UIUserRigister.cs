@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Dravalix.MWKShareLib;
-using MWKShareLib;
 
 public class UIUserRigister : UIBasic
 {

@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public partial class UIManage
+{
 /// <summary>
 /// 界面状态
 /// </summary>
@@ -42,4 +44,5 @@ public enum ViewState
     UIEquip,              //装备
     UIFirstPay,           //首充
     UIPuzzle              //图纸
+}
 }

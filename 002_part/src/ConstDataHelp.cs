@@ -2,6 +2,7 @@ using Dravalix.MWKShareLib;
 using System.Collections.Generic;
 using System;
 using UtilityLib;
+using RoleOrPetType = Dravalix.MWKShareLib.ChipType;
 
 /// <summary>
 /// The numeric IDs must match the table IDs the constant-data reader was built with. Renumbering
@@ -58,6 +59,21 @@ public class ConstDataHelp
     protected const int CHIP_NAME_TEXT_ID = 26;
     protected const int CHIP_PET_INFO_TEXT_ID = 25;
     protected const int CHIP_ROLE_INFO_TEXT_ID = 24;
+
+    /// <summary>
+    /// ConstTableID values as int under the names some callers use: ConstDataHelp.X, DataEnum.X,
+    /// and through file aliases ConstData.eType.X (ConstData = ConstDataHelp) and ConstDataType.X.
+    /// </summary>
+    public const int BOSS_SETTING = (int)ConstTableID.BOSS_SETTING;
+    public const int MONSTER_SETTING = (int)ConstTableID.MONSTER_SETTING;
+    public class DataEnum
+    {
+        public const int PLAYER_LV = (int)ConstTableID.PLAYER_LV, HELP_SETTING = (int)ConstTableID.HELP_SETTING,
+            EQUIP_ITEM_SETTING = (int)ConstTableID.EQUIP_ITEM_SETTING, ROLE_SETTING = (int)ConstTableID.ROLE_SETTING,
+            ROLE_SKILL = (int)ConstTableID.ROLE_SKILL, CHEST = (int)ConstTableID.CHEST, CHIP = (int)ConstTableID.CHIP,
+            ITEM_SETTING = (int)ConstTableID.ITEM_SETTING, PET_SETTING = (int)ConstTableID.PET_SETTING;
+    }
+    public class eType : DataEnum { }
 
     /// <summary>
     /// Returns "" when the row is missing.
@@ -177,7 +193,7 @@ public class ConstDataHelp
     /// Gold wins when both prices are set. When neither is positive, the result is Diamond with a
     /// price of 0.
     /// </summary>
-    public static void BuyRoleData(int constDataID, out CurrencyType currencyType, out int money)
+    public static void BuyRoleData(int constDataID, ref CurrencyType currencyType, ref int money)
     {
         currencyType = CurrencyType.Diamond;
         money = 0;
@@ -201,7 +217,7 @@ public class ConstDataHelp
     /// Levels above 50 are clamped to 50. At the cap there is no upgrade cost, so gold is 0. Levels
     /// below 1 are not clamped and name columns that may not exist.
     /// </summary>
-    public static void GetRoleLVData(int constDataID, int level, out int gold, out int atk)
+    public static void GetRoleLVData(int constDataID, int level, ref int gold, ref int atk)
     {
         if (level > MAX_ROLE_LV)
             level = MAX_ROLE_LV;
@@ -378,7 +394,7 @@ public class ConstDataHelp
     {
         int value = 0;
         if (!MWKConstData.GetValue<int>("PLAYER_LV", 
-            playerLevel, "n_ENERGY_CUMULATIVE_MAX", ref value))
+            playerLevel, "n_ENERGY_CUMULATIVE_MAX", out value))
             return 0;
 
         return value;

@@ -23,6 +23,9 @@ public enum MailStyle
     System          = 2,
     FriendInvite    = 3,
     count,
+    // Other names the mail screens use for the same styles; All (no tab) is UIMail's start value.
+    Sale = Announcement, NoticeMail = Announcement, FriendMessage = Friend, FriendMail = Friend,
+    SystemMail = System, InviteMail = FriendInvite, All = -1,
 }
 
 public enum AssistFriendType
@@ -30,6 +33,8 @@ public enum AssistFriendType
     SystemAssist    = 0,
     Friend          = 1,
     Empty           = 2,
+    // Names the round and select screens use: a paid friend cheers up and adds exp and coin.
+    SYSTEM = SystemAssist, NORMAL = Friend, NO_ONE = Empty, CHEARUP = Friend, AddScoreExpCoin = Friend,
 }
 
 /// <summary>
@@ -173,6 +178,13 @@ public enum ENUM_VARIABLE_INTEGER
     /// ID 98 is followed by 100, so 99 is skipped.
     /// </summary>
     GetExpPerSecond                    = 100,  //#定义 挂机每秒的经验，服务器下发每秒的经验由服务器推送给每个玩家
+    TIME_CAN_SEND_FP                   = 101,//#定义 gift to the same friend again only after this many minutes (FriendItem)
+    GIVE_FRIEND_POINT                  = 102,//#定义 friend points one gift gives (FriendItem)
+    GEM_COST_FRIEND_SPACE              = 103,//#定义 gems for one friend-space purchase (UIFriendList)
+    FRIENDS_SPACE_ADD_NUMBER           = 104,//#定义 friend spaces one purchase adds (UIFriendList)
+    LOTTERY_FRIENDSHIP_ONECE           = 105,//#定义 friend points per lottery spin (UIGambling)
+    EVI_TEAM_FRIENG_MAX_COUNT          = 106,//#定义 most repeat assists the gem price counts (UISelectFriendItem)
+    ENUM_VARIABLE_INTEGER_60           = EquipSpaceLimit,//UIEquip's name for the equipment-space cap
 }
 
 /// <summary>
@@ -183,4 +195,5 @@ public enum RoleWearEquipSlotStatus
     Empty = 0,
     HasEquip = 1,
     Lock = 2,
+    Equip = HasEquip,
 }

@@ -19,6 +19,7 @@ public enum EquipmentQuality
     /// 史诗（S Quality）
     /// </summary>
     S_Quality,
+    C = C_Quality, B = B_Quality, A = A_Quality, S = S_Quality, // short names UIUpgradeEquip uses
 }
 
 /// <summary>
@@ -182,4 +183,7 @@ public enum EquipEffect
     /// 全力一击增加大BOSS威力概率
     /// </summary>
     AttackBossPoints,
+    // Names the round uses: timed drops, all-bullet damage, normal-monster and boss damage.
+    EE_DOUBLE_REWARD = PlayGameSendDoubleReward, EE_MAGNET = PlayGameSendMagnet, EE_IMPROVE_BULLET_DAMAGE = AttackValuePoints,
+    MonsterDamage = AttackNormalMonsterPoints, BossDamage = AttackBossPoints,
 }

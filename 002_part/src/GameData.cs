@@ -445,7 +445,10 @@ public class GameData : SingletonSystem<GameData>
         Login,
         Main,
         Game,
-        SettleMent
+        SettleMent,
+        // Signed out / gone offline: below Login, so ValueChange stays muted until the next login.
+        LogoutState = -1,
+        OFFLINE = -2,
     }
 
     public List<FriendData> mFriendList = null;
@@ -888,7 +891,7 @@ public class GameData : SingletonSystem<GameData>
                 for (int i = 0; i < mOfficialNotificationList.Count; i++)
                 {
                     OfficialNotificationData data = mOfficialNotificationList[i];
-                    if (data.ShowType == NoticeShowType.Time || data.ShowType == NoticeShowType.ShowOnce)
+                    if (data.ShowType == NoticeShowType.Notice || data.ShowType == NoticeShowType.Both)
                     {
                         string key = style.ToString() + data.ID;
                         MailStatusData tempData = null;
@@ -1551,7 +1554,7 @@ public class GameData : SingletonSystem<GameData>
             // Only Diamond and Coin are checked; any other currency counts as not enough.
             if (mActorData.Gem >= money) return true;
         }
-        else if (currencyType == CurrencyType.Coin)
+        else if (currencyType == CurrencyType.Gold)
         {
             if (mActorData.Gold >= money) return true;
         }

@@ -35,5 +35,11 @@ namespace Dravalix.MWKShareLib
         [JsonName("nf")]
         [DefaultValue(null)]
         public FriendData NewFriend = default(FriendData);
+
+        public static class ResultType
+        {
+            public const int AlreadyFriend = (int)MWKResultValue.Friend_Exist;
+            public const int FriendListFull = (int)MWKResultValue.Friend_FriendMax;
+        }
     }
 }

@@ -11,5 +11,11 @@ namespace Dravalix.MWKShareLib
         Gem = 2,
         [JsonFx.Json.JsonName("_RM")]
         RMB = 3,
+        // Other spellings the game's scripts use for the same currencies.
+        [JsonFx.Json.JsonName("_CG")] GOLD = Gold,
+        [JsonFx.Json.JsonName("_CG")] Golden = Gold,
+        [JsonFx.Json.JsonName("_CG")] CURRENCY_TYPE_GOLD = Gold,
+        [JsonFx.Json.JsonName("_CD")] GEM = Gem,
+        [JsonFx.Json.JsonName("_CD")] Diamond = Gem,
     }
 }

@@ -93,4 +93,57 @@ namespace Dravalix.MWKShareLib
     #endregion
 
     #endregion
+
+    #region 擴充裝備欄、解鎖裝備格、賣裝備
+    [CommandTesting("擴充裝備欄容量", CommandSendTo.GameServer, CommandCategory.Equip)]
+    public class ExpandEquipSpaceCommand : MWKUserCommand
+    {
+    }
+
+    public class ExpandEquipSpaceResult : MWKUserResult
+    {
+        [JsonName("ad")]
+        [DefaultValue(null)]
+        public Actor ActorData = null;
+    }
+
+    [CommandTesting("解鎖裝備格", CommandSendTo.GameServer, CommandCategory.Equip)]
+    public class EquipSlotUnlockCommand : MWKUserCommand
+    {
+        [JsonName("us")]
+        [DefaultValue(0)]
+        public int UnlockSlot = 0;
+    }
+
+    public class EquipSlotUnlockResult : MWKUserResult
+    {
+        [JsonName("ad")]
+        [DefaultValue(null)]
+        public Actor ActorData = null;
+    }
+
+    [CommandTesting("賣裝備", CommandSendTo.GameServer, CommandCategory.Equip)]
+    public class SellEquipCommand : MWKUserCommand
+    {
+        [JsonName("se")]
+        [DefaultValue(0L)]
+        public long SellEquipSeqID = 0;
+    }
+
+    public class SellEquipResult : MWKUserResult
+    {
+        [JsonName("ad")]
+        [DefaultValue(null)]
+        public Actor ActorData = null;
+
+        //角色的裝備格可能有變
+        [JsonName("rl")]
+        [DefaultValue(null)]
+        public List<RoleData> RoleList = null;
+
+        [JsonName("se")]
+        [DefaultValue(0L)]
+        public long SellEquipSeqID = 0;
+    }
+    #endregion
 }

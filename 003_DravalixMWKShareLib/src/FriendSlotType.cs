@@ -22,5 +22,13 @@ namespace Dravalix.MWKShareLib
         EXP = 7,
         [JsonFx.Json.JsonName("_FSH")]
         GAIN = 8,
+        // The slot-type names LocalPlayerprefsData saves and reads back, one per value above.
+        [JsonFx.Json.JsonName("_FSA")] GoldItem = Gold,
+        [JsonFx.Json.JsonName("_FSB")] FishFood = EP,
+        [JsonFx.Json.JsonName("_FSC")] Shell = GEM,
+        [JsonFx.Json.JsonName("_FSE")] Puzzle = RoleChip,
+        [JsonFx.Json.JsonName("_FSF")] Equip = PetChip,
+        [JsonFx.Json.JsonName("_FSG")] Bill = EXP,
+        [JsonFx.Json.JsonName("_FSH")] FishingPole = GAIN,
     }
 }

@@ -560,5 +560,40 @@ namespace Dravalix.MWKShareLib
         GooglePlayBilling_GameDataNotMatch,
         GooglePlayBilling_DeveloperPayloadNotMatch,
         #endregion
+
+        #region 用戶端使用的名字 (names the client uses for the codes above)
+        /// <summary>
+        /// Codes ServerService lets through without a message; the numbers are those its comments give.
+        /// </summary>
+        REGION_IS_NOT_CURRENT_REGION = 221,
+        ALREADY_IN_BATTLEFIELD = 222,
+        TARGET_POSITION_IN_BATTLE = 223,
+        CAN_BATTLE_IMMEDIATELY = 226,
+        NORMAL_VERIFY_CODE_CORRECT = 240,
+        NEED_VERIFY_CODE = Account_NotBind,
+        NOT_SIGN_IN = Common_InvalidToken,
+        USER_INVALID = CreateAccount_InvalidAccount,
+        USER_EXIST = CreateAccount_AccountAlreadyExist,
+        USER_INVALID_MOBILE_PHONE_NUMBER = CreateAccount_NotMobilePhone,
+        USER_INVALID_VERIFICATION_CODE = CreateAccount_InvalidVerificationCode,
+        USER_AlREADY_REGISTER = BindingAccount_AccountAlreadyExist,
+        USER_LOGIN_MISMATCH = Login_InvalidPassword,
+        USER_HAVE_NO_PHONE = ResetPassword_AccountNotExist,
+        USER_CHANGE_PASSWORD_MISMATCH = ResetPassword_InvalidAccount,
+        USER_AlREADY_EXIST_ACTOR = CreateActor_AlreadyExist,
+        P2P_INVITE = Battle_Invite,
+        P2P_REPLY_INVITE_NO = Battle_ReplyInvite_No,
+        P2P_GAME_START = Battle_GameStart,
+        P2P_ON_DEAD = Battle_PlayerDead,
+        P2P_ON_REVIVE = Battle_PlayerRevive,
+        P2P_ON_PLAYER_ITEM_EVENT = Battle_PlayerItemEvent,
+        P2P_ON_PLAYER_GAME_OVER = Battle_PlayerGameOver,
+        P2P_S2C_ON_READY_GO = Battle_ReadyGo,
+        P2P_S2C_BOSS_SHOW_UP = Battle_BossShowUp,
+        P2P_S2C_BOSS_DEAD = Battle_BossDead,
+        P2P_S2C_ATTACK_PLAYER = Battle_AttackPlayer,
+        P2P_S2C_CHEERUP_PLAYER = Battle_CheerUpPlayer,
+        P2P_ON_PLAYER_DISCONNECT = Battle_PlayerDisconnect,
+        #endregion
     }
 }

@@ -70,4 +70,86 @@ namespace Dravalix.MWKShareLib
         public long EquipSeqID = 0;
     }
     #endregion
+
+    #region 角色的購買、升級、使用、解鎖
+    [CommandTesting("購買角色", CommandSendTo.GameServer, CommandCategory.Role)]
+    public class BuyRoleCommand : MWKUserCommand
+    {
+        [JsonName("ri")]
+        [DefaultValue(0)]
+        public int RoleID = 0;
+    }
+
+    public class BuyRoleResult : MWKUserResult
+    {
+        [JsonName("ad")]
+        [DefaultValue(null)]
+        public Actor ActorData = null;
+
+        [JsonName("rd")]
+        [DefaultValue(null)]
+        public RoleData Role = null;
+    }
+
+    [CommandTesting("角色升級", CommandSendTo.GameServer, CommandCategory.Role)]
+    public class RoleLevelUPCommand : MWKUserCommand
+    {
+        [JsonName("ri")]
+        [DefaultValue(0)]
+        public int RoleID = 0;
+    }
+
+    public class RoleLevelUPResult : MWKUserResult
+    {
+        //升級後的金幣
+        [JsonName("nm")]
+        [DefaultValue(0L)]
+        public long NowMonwy = 0;
+
+        [JsonName("rd")]
+        [DefaultValue(null)]
+        public RoleData Role = null;
+
+        //1: EquipInUseSpace 有更新
+        [JsonName("iu")]
+        [DefaultValue((byte)0)]
+        public byte IsUpdateEquipInUseSpace = 0;
+
+        [JsonName("eis")]
+        [DefaultValue((byte)0)]
+        public byte EquipInUseSpace = 0;
+    }
+
+    [CommandTesting("更換使用的角色", CommandSendTo.GameServer, CommandCategory.Role)]
+    public class ChangeUseRoleCommand : MWKUserCommand
+    {
+        [JsonName("ri")]
+        [DefaultValue(0)]
+        public int RoleID = 0;
+    }
+
+    public class ChangeUseRoleResult : MWKUserResult
+    {
+    }
+
+    [CommandTesting("解鎖角色", CommandSendTo.GameServer, CommandCategory.Role)]
+    public class UnlockRoleCommand : MWKUserCommand
+    {
+        [JsonName("ri")]
+        [DefaultValue(0)]
+        public int RoleID = 0;
+    }
+
+    public class UnlockRoleResult : MWKUserResult
+    {
+        //解鎖後剩下的碎片
+        [JsonName("cd")]
+        [DefaultValue(null)]
+        public Chip UnlockChipData = null;
+
+        [JsonName("ruf")]
+        [DefaultValue(null)]
+        public IntFlag RoleUnlockFlags = null;
+    }
+    #endregion
 }

@@ -8,6 +8,7 @@ namespace Dravalix.MWKShareLib
     {
         Gold,//將戰魂強化到下一級。
         Gem,
-        Lady //高階戰魂才可以強化到的一種貨幣，用來激活該戰魂全部等級。
+        Lady, //高階戰魂才可以強化到的一種貨幣，用來激活該戰魂全部等級。
+        Diamond = Gem,
     }
 }

@@ -11,5 +11,7 @@ namespace Dravalix.MWKShareLib
         ResetPassword = 1,
         [JsonFx.Json.JsonName("_VBA")]
         BindAccount = 2,
+        [JsonFx.Json.JsonName("_VBA")]
+        Phone = BindAccount,
     }
 }

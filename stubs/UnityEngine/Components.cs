@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): rendering, physics, audio, animation, particle and camera components, and asset types. They keep state and draw or sound nothing.
 using System;
+using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Internal;
@@ -138,7 +139,8 @@ namespace UnityEngine
         string playingName;
         AnimationState playing => playingName == null ? null : State(playingName);
         public WrapMode wrapMode { get; set; }
-        public AnimationClip clip => defaultClip ??= State(name).clip;
+        /// <summary>The blank default clip: the first state the scripts touched, else one named after the object.</summary>
+        public AnimationClip clip => defaultClip ??= (states.Count > 0 ? states.Values.First() : State(name)).clip;
         public bool isPlaying => playing != null;
         public AnimationState this[string name] => State(name);
         public AnimationClip GetClip(string name) => State(name).clip;
@@ -150,7 +152,13 @@ namespace UnityEngine
             return s;
         }
         public bool Play() => Play(clip.name);
-        public bool Play(string animation) { State(animation).time = 0f; playingName = animation ?? ""; return true; }
+        /// <summary>Plays from the start, or from the end when the state's speed is negative (reverse play).</summary>
+        public bool Play(string animation)
+        {
+            AnimationState s = State(animation);
+            if (s.speed >= 0f) s.time = 0f; else if (s.time <= 0f) s.time = s.length;
+            playingName = animation ?? ""; return true;
+        }
         public void CrossFade(string animation) => Play(animation);
         public void Stop() { if (playing != null) playing.time = 0f; playingName = null; }
 
@@ -161,9 +169,9 @@ namespace UnityEngine
             foreach (AnimationEvent e in s.clip.events.ToArray())
                 if (e.time >= from && e.time < to || (e.time >= len && to >= len && from < len))
                     gameObject.SendMessage(e.functionName, e.intParameter, e.messageOptions);
-            if (to < len || playing != s) return;
+            if ((s.speed >= 0f ? to < len : to > 0f) || playing != s) return;
             WrapMode w = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
-            if (w == WrapMode.Loop) s.time = to - len; else { s.time = 0f; playingName = null; }
+            if (w == WrapMode.Loop) s.time = s.speed >= 0f ? to - len : to + len; else { s.time = 0f; playingName = null; }
         }
     }
 

@@ -252,6 +252,8 @@ namespace UnityEngine
         }
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
+        public void Invoke(string methodName, float time) => Engine.StartCoroutine(this, InvokeAfter(methodName, time), methodName);
+        IEnumerator InvokeAfter(string methodName, float time) { yield return new WaitForSeconds(time); Engine.Call(this, methodName, null); }
     }
 
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.Internal
 {
@@ -12,7 +13,7 @@ namespace UnityEngine.Internal
     /// an active object that is not part of the live scene, so it is never updated and its scripts never wake;
     /// Instantiate puts live copies in the scene. The template is named after the last part of the path and,
     /// when that name is a MonoBehaviour class of the game, carries that component. Inspector-wired fields of
-    /// its components get blank child placeholders (see Wire). Placeholder objects and their copies answer
+    /// its components get blank child placeholders, or templates of their own for prefab fields (see Wire). Placeholder objects and their copies answer
     /// GetComponent for game and common engine components they lack by adding a blank one.
     /// </summary>
     internal static class Placeholders
@@ -118,14 +119,25 @@ namespace UnityEngine.Internal
                     object v = f.GetValue(c); Type ft = f.FieldType;
                     if (ft.IsArray && (v == null || ((Array)v).Length == 0) && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
-                        Object e = Child(c.go, f.Name, ft.GetElementType()); if (e == null) continue;
+                        Object e = Blank(c.go, f, ft.GetElementType()); if (e == null) continue;
                         Array a = Array.CreateInstance(ft.GetElementType(), 1); a.SetValue(e, 0); f.SetValue(c, a);
                     }
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Child(c.go, f.Name, ft));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
             finally { if (top) created = 0; }
+        }
+
+        /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
+        static Object Blank(GameObject parent, FieldInfo f, Type t)
+        {
+            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, f.Name, t);
+            if (t == typeof(GameObject)) return Template(f.Name);
+            t = Concrete(t); if (t == null) return null;
+            GameObject go = new GameObject(f.Name, false) { placeholder = true };
+            created++;
+            return t == typeof(Transform) ? go.tf : AddBlank(go, t);
         }
 
         static bool IsWirable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);

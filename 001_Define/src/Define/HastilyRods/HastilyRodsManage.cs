@@ -92,7 +92,7 @@ public class HastilyRodsManage : MonoBehaviour
             startSpeed = 0;
             maxSpeed = 0;
             listNum = new List<int>();
-            HASTILY_RODS itemshastilely = ConstDataHelp.Get<HASTILY_RODS>(EConstDataType.Hastily_Rods, constDataID);
+            HASTILY_RODS itemshastilely = ConstDataHelp.Get<HASTILY_RODS>((int)ConstTableID.HASTILY_RODS, constDataID);
             if (itemshastilely == null)
                 return;
             for (int i = 0; i < 10; i++)

@@ -229,7 +229,7 @@ namespace Define.Pet
 			int _globalID   = 0;
 			// Level, attack value and attack delay come from the constant table for this id and
 			// level.
-			ConstDataHelp.GetPetLVData(_petdata.ConstDataID,mPetLv,ref _globalID,ref mPetAttackValue,ref mPetAttackDelay);
+			ConstDataHelp.GetPetLVData(_petdata.ConstDataID,mPetLv,out _globalID,out mPetAttackValue,out mPetAttackDelay);
 			
 			mTraPetCache 	= petGameObj.transform;
 			mTraPetCache.parent = parent;

@@ -1,0 +1,36 @@
+namespace DuckSimulate
+{
+    /// <summary>
+    /// A reply of the legacy pay server: an HTTP-like code (UIServerData reads 401, 402, 630, 631,
+    /// 633; AsynServerUtil makes 501 on time-out) and its text.
+    /// </summary>
+    public class ResponseState
+    {
+        public int ResponseCode;
+        public string Message;
+    }
+
+    /// <summary>
+    /// Client of the legacy "Duck" pay server, used only by UIServerData.BuyDiammand. That server
+    /// and its pay service no longer exist, so every payment is answered as failed, never paid.
+    /// </summary>
+    public class DuckClient
+    {
+        public const int SERVICE_UNAVAILABLE = 503;
+
+        private string mServerName;
+
+        public DuckClient(string serverName)
+        {
+            mServerName = serverName;
+        }
+
+        /// <summary>
+        /// Called on a worker thread by AsynServerUtil. Nothing is charged or granted.
+        /// </summary>
+        public ResponseState Pay(string outTradeNo, string subject, string quantity, string fee, string sign)
+        {
+            return new ResponseState() { ResponseCode = SERVICE_UNAVAILABLE, Message = "No pay service at " + mServerName + ": order " + outTradeNo + " not paid" };
+        }
+    }
+}
