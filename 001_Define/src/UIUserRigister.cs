@@ -286,6 +286,14 @@ public class UIUserRigister : UIBasic
         InitNguiBtn(m_btnRegisterUser, "Register");
         InitNguiBtn(m_btnsendConfirmNum, "GetAutuCode");
         InitNguiBtn(m_btnGetNickName, "GetNickName");
+        // Each field's input reports its submit to the check of that field (in LabelType order).
+        string[] submits = { "OnSubmitID", "OnSubmitPassword", "OnSubmitPasswordConfirm", "OnSubmitUserName", "OnInputAutoCode" };
+        for (int i = 0; i < submits.Length; i++)
+        {
+            UIInput input = m_uiLabels[i].GetComponent<UIInput>();
+            input.eventReceiver = gameObject;
+            input.functionName = submits[i];
+        }
         for (int i = 0; i < m_objRight.Length; i++)
         {
             if (m_uiLabels[i] != null)

@@ -27,11 +27,12 @@ namespace Dravalix.MWKShareLib
         public DateTime serverNowTime = MWKConstData.EmptyDateTime;
 
         /// <summary>
-        /// 同步資料: achievement and daily quest progress changed by the command.
+        /// 同步資料: achievement and daily quest progress changed by the command; never null, as the
+        /// client reads its lists after every result.
         /// </summary>
         [JsonName("_sd")]
         [DefaultValue(null)]
-        public SynchronousData SyncData = null;
+        public SynchronousData SyncData = new SynchronousData();
     }
 
     /// <summary>

@@ -138,7 +138,10 @@ namespace Player
                 case "type":
                 {
                     GameObject go = FindPrefix(rest, out string text);
-                    if (go != null) SetOn(go, "UIInput", "text", text);
+                    // Typing goes to the object's UIInput, then Enter submits it; a bare label shows the text itself.
+                    Component input = go == null ? null : Engine.ComponentsOf(go).FirstOrDefault(c => IsA(c.GetType(), "UIInput"));
+                    if (go != null) SetOn(go, input != null ? "UIInput" : "UILabel", "text", text);
+                    input?.GetType().GetMethod("Submit")?.Invoke(input, null);
                     return true;
                 }
                 case "slide":

@@ -89,6 +89,14 @@ public class UIButton : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
     public UILabel label;
+    public GameObject eventReceiver;
+    public string functionName = "OnSubmit";
+
+    /// <summary>Enter pressed: sends functionName with the text to eventReceiver (or this object).</summary>
+    public void Submit()
+    {
+        (eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, text, SendMessageOptions.DontRequireReceiver);
+    }
 
     string mText = "";
     string mDefaultText = "";

@@ -104,7 +104,7 @@ namespace UnityEngine.Internal
         /// <summary>
         /// Fills the fields the inspector would wire (public or [SerializeField]) of a game or plug-in component:
         /// a GameObject or Component field gets a blank child named after the field, carrying that component
-        /// (an array gets one such element). A component type already on the object or above it is not nested
+        /// (an empty array gets one such element, a sized one each empty slot). A component type already on the object or above it is not nested
         /// again: the field points at the one above. Nesting stops MaxDepth levels down and after
         /// MaxObjectsPerWire objects; deeper components only get the serialization defaults (see Defaults).
         /// </summary>
@@ -117,12 +117,15 @@ namespace UnityEngine.Internal
                 foreach (FieldInfo f in Fields(c.GetType()))
                 {
                     object v = f.GetValue(c); Type ft = f.FieldType;
-                    if (ft.IsArray && (v == null || ((Array)v).Length == 0) && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
+                    if (ft.IsArray && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
-                        Object e = Blank(c.go, f, ft.GetElementType()); if (e == null) continue;
-                        Array a = Array.CreateInstance(ft.GetElementType(), 1); a.SetValue(e, 0); f.SetValue(c, a);
+                        // An empty array gets one element; a sized one (new T[n] in the script) gets each empty slot filled.
+                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), 1);
+                        for (int i = 0; i < a.Length; i++)
+                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
+                        f.SetValue(c, a);
                     }
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -130,12 +133,12 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
-        static Object Blank(GameObject parent, FieldInfo f, Type t)
+        static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
         {
-            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, f.Name, t);
-            if (t == typeof(GameObject)) return Template(f.Name);
+            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t);
+            if (t == typeof(GameObject)) return Template(name);
             t = Concrete(t); if (t == null) return null;
-            GameObject go = new GameObject(f.Name, false) { placeholder = true };
+            GameObject go = new GameObject(name, false) { placeholder = true };
             created++;
             return t == typeof(Transform) ? go.tf : AddBlank(go, t);
         }
