@@ -134,8 +134,16 @@ namespace Tests
             throw new TimeoutException("no screens after 60 s:\n" + output);
         }
 
-        /// <summary>Registers an account with its verification code and logs in (the day's first login: past last week's ranking): the main menu is showing after it.</summary>
-        public void RegisterAndLogIn(string mobile, string password, string nickname)
+        /// <summary>Waits (a second at a time, at most 20) until the screen shows text, as a user waits out a slow load; returns all it printed meanwhile.</summary>
+        public string Until(string text)
+        {
+            string screens = Screen;
+            for (int i = 0; i < 20 && !Screen.Contains(text); i++) screens += Send("wait 1");
+            return screens;
+        }
+
+        /// <summary>Fills and sends the register screen from the login screen with the code the server sent; returns the register button's reply.</summary>
+        public string Register(string mobile, string password, string nickname)
         {
             Send("click UIManage/m_UISimpleLogin/registerButton");
             Send("type UIManage/m_UIUserRigister/m_uiLabels[0] " + mobile);
@@ -144,10 +152,17 @@ namespace Tests
             Send("type UIManage/m_UIUserRigister/m_uiLabels[2] " + password);
             Send("type UIManage/m_UIUserRigister/m_uiLabels[3] " + nickname);
             Send("type UIManage/m_UIUserRigister/m_uiLabels[4] " + Code(mobile));
-            Send("click UIManage/m_UIUserRigister/m_btnRegisterUser");
+            return Send("click UIManage/m_UIUserRigister/m_btnRegisterUser");
+        }
+
+        /// <summary>Registers and logs in (the day's first login: past last week's ranking): the main menu is showing after it, its data fetched.</summary>
+        public string RegisterAndLogIn(string mobile, string password, string nickname)
+        {
+            Register(mobile, password, nickname);
             Send("click UIManage/m_UISimpleLogin/accounLoginButton");
-            Send("wait 2");
+            Until("screen UIManage/m_UIRanklistLastWeek");
             Send("click UIManage/m_UIRanklistLastWeek/m_okbtn");
+            return Until("res(GetActorData)");
         }
 
         public void Dispose()

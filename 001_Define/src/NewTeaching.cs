@@ -12,12 +12,13 @@ public class NewTeaching : MonoBehaviour
     public GameObject m_objButtonRole;
     public GameObject m_objButtonPet;
     public GameObject m_objButtonEquipment;
-    public Vector3[] m_v3FingerPosition;
-    public Vector3[] m_v3FingerEulerAngles;
+    // One finger place and one collider per guide step (1 to 15), as the prefab holds them.
+    public Vector3[] m_v3FingerPosition = new Vector3[15];
+    public Vector3[] m_v3FingerEulerAngles = new Vector3[15];
     public UILabel m_labContent;
     public UISprite m_spriteFinger;
     public GameObject m_objTeachingWindow;
-    public GameObject[] m_objCollider;
+    public GameObject[] m_objCollider = new GameObject[15];
     public GameObject m_objColliderBG;
     public UILabel m_labMoney;
     public NguiButton m_nbLevelMax;

@@ -561,6 +561,8 @@ public class ServerService : Singleton<ServerService>
 								SingletonSystem<GameData>.Instance.currentState = GameData.GameState.OFFLINE;
 								UIManage.m_UIManageInstance.SelectUI (ViewState.UISimpleLogin, false);
 						} else {
+								// The request is pending again, so its answer is not dropped.
+								mCommandDatas [resultData.command is MWKUserCommand ? ((MWKUserCommand)resultData.command).CommandSeq : 0] = resultData;
 								BeginToPost (resultData);
 						}	
 				}, isShowError);

@@ -44,14 +44,14 @@ public class UIForgetPassword : UIBasic {
 		{
 			if (Time.realtimeSinceStartup - mStartVerificationTime > DataSetting.WAIT_FOR_VERIFICATION_SECONDS)
 			{
-				mIsStartVerification = true;
+				mIsStartVerification = false;
 				mStartVerificationTime = 0;
 				verificationBtn.collider.enabled = true;
 				verificationLabel.text = "获取验证码";
 			}
 			else
 			{
-				int waitForSeconds = Mathf.CeilToInt(Time.realtimeSinceStartup - mStartVerificationTime);
+				int waitForSeconds = Mathf.CeilToInt(DataSetting.WAIT_FOR_VERIFICATION_SECONDS - (Time.realtimeSinceStartup - mStartVerificationTime));
 				verificationLabel.text = waitForSeconds.ToString();
 			}
 		}
@@ -74,6 +74,8 @@ public class UIForgetPassword : UIBasic {
 				{
 					if(state)
 					{
+						// Back to the login screen, to log in with the new password.
+						ChangeUIInterfaceBack();
 					}
 				});
 			

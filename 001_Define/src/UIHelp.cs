@@ -26,9 +26,10 @@ public class UIHelp : UIBasic
     #endregion
 
     #region UI Component
-    public UISprite[] arrSpriteTag;
-    public UILabel[] arrLabTags;
-    public NguiButton[] arrButtons;
+    // One tab per UIType, as the prefab holds them.
+    public UISprite[] arrSpriteTag = new UISprite[5];
+    public UILabel[] arrLabTags = new UILabel[5];
+    public NguiButton[] arrButtons = new NguiButton[5];
 
     public UIGrid uiGrid;
     public GameObject preHelpItem;

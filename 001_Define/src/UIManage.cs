@@ -24,6 +24,7 @@ public partial class UIManage : MonoBehaviour
     public UISimpleLogin m_UISimpleLogin;
     public UIUserRigister m_UIUserRigister;
     public UIBindRegister m_UIBindRegister;
+    public UIForgetPassword m_UIForgetPassword;
     public UIInputNickName m_UIInputNickName;
     public UILoding m_UILoaing;
     public UIResultsThisWeek m_UIResultsThisWeek;
@@ -43,6 +44,7 @@ public partial class UIManage : MonoBehaviour
     public UIAbout m_UIAbout;
     public UIHelp m_UIHelp;
     public UIStoryBackdrop m_UIStoryBackdrop;
+    public UINotice m_UINotice;
     public UILuckyBag m_UILuckyBag;
     public UIEquip m_UIEquip;
     public UIPuzzle uiPuzzle;
@@ -106,8 +108,12 @@ public partial class UIManage : MonoBehaviour
 
     void Start()
     {
-
+        // The plug-in's callback object ("Push") exists before the plug-in starts, so its sign-in reaches it.
+        MainManage.GetPush();
         MainManage.InitializeApp();
+        // Scene 0 plays the start music; the sound manager it creates writes the first-run volumes
+        // (music, sound, sensitivity) before a registration marks the first run as done.
+        MainManage.GetAudioManage().PlayStartBGM();
         if (!mServiceInitialized)
         {
             mServiceInitialized = true;
@@ -153,11 +159,11 @@ public partial class UIManage : MonoBehaviour
             m_UIUserLogin, m_UISimpleLogin, m_UIUserRigister, m_UIBindRegister, m_UIInputNickName, m_UILoaing,
             m_UIResultsThisWeek, m_UIRanklistLastWeek, m_UILoginReward, m_UIMainGame, m_UIBuyRole, m_UIBuyPet,
             m_UIPlayerInformation, m_UIMail, m_UIFriendList, m_UIGameResult, m_UIRankMoveUp, m_UIGameSetting,
-            m_UISelectFriend, m_UIBuyGameItems, m_UIAbout, m_UIHelp, m_UIStoryBackdrop,
+            m_UISelectFriend, m_UIBuyGameItems, m_UIAbout, m_UIHelp, m_UIStoryBackdrop, m_UINotice,
             m_UILuckyBag, m_UIEquip, uiPuzzle, m_UIGoldExchange, m_UIChest, m_UIChestBuySuccess, m_UIFirstPay,
             m_UIDoublePlay, mUIDoublelayBattleInviteList, m_UIEquipViewList, m_UIEquipInformation,
             m_UIEquipSelection, m_UIUpgradeEquip, m_UIQuest, m_UILevelUp, m_UIGameScoreDetaile,
-            m_UIPromptBounced, m_UIConnecting, m_newTeaching,
+            m_UIPromptBounced, m_UIConnecting, m_newTeaching, m_UIForgetPassword,
         };
     }
 
@@ -195,6 +201,8 @@ public partial class UIManage : MonoBehaviour
             case ViewState.UILuckyBag: return m_UILuckyBag;
             case ViewState.UIEquip: return m_UIEquip;
             case ViewState.UIPuzzle: return uiPuzzle;
+            case ViewState.UINotice: return m_UINotice;
+            case ViewState.UIForgetPassword: return m_UIForgetPassword;
             default: return null;
         }
     }
@@ -225,6 +233,12 @@ public partial class UIManage : MonoBehaviour
         state = viewState;
         next.gameObject.SetActive(true);
         next.UpdateUI();
+        // With the guide on, the tutorial runs over the lobby from its saved step; once it ends it
+        // turns the guide off.
+        if (viewState == ViewState.UIMainGame && MainManage.GuideSwitchOn() && !m_newTeaching.gameObject.activeSelf)
+        {
+            m_newTeaching.StartTeaching();
+        }
     }
 
     /// <summary>
@@ -287,6 +301,11 @@ public partial class UIManage : MonoBehaviour
         if (!state)
         {
             return;
+        }
+        // The tutorial follows the player into the round (its steps 7 and 8).
+        if (m_newTeaching.gameObject.activeSelf)
+        {
+            m_newTeaching.DontDestroy();
         }
         MainManage.GetLoading();
         Application.LoadLevel(1);

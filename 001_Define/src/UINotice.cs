@@ -99,6 +99,8 @@ public class UINotice : UIBasic
     {
         base.UpdateUI();
         m_objbkCollider.SetActive(false);
+        // Each opening starts again from the first notice.
+        mIndex = 0;
 
         UpdateNotice();
 		

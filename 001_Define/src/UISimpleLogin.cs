@@ -23,6 +23,7 @@ public class UISimpleLogin : UIBasic
 	public UICheckbox passwordCheckbox;
 	public UIButton accounLoginButton;	
 	public UIButton registerButton;
+	public UIButton forgetPasswordButton;
 	
 	public UIButton backButton;
 	
@@ -33,6 +34,7 @@ public class UISimpleLogin : UIBasic
 		UIEventListener.Get(loginButton.gameObject).onClick += ClickMobileLogin;
 		UIEventListener.Get(accounLoginButton.gameObject).onClick += ClickAccountLoginButton;		
 		UIEventListener.Get(registerButton.gameObject).onClick += ClickRegisterButton;	
+		UIEventListener.Get(forgetPasswordButton.gameObject).onClick += ClickForgetPasswordButton;
 		UIEventListener.Get(loginPanelButton.gameObject).onClick += ClickLoginPanelButton;
 		UIEventListener.Get(backButton.gameObject).onClick += ClickLoginPanelBackButton;
 		
@@ -64,7 +66,9 @@ public class UISimpleLogin : UIBasic
 				{
 					Handheld.PlayFullScreenMovie("StoryBackground.mp4",Color.black,FullScreenMovieControlMode.CancelOnInput); 
 				}
-				UIManage.m_UIManageInstance.SelectUI(ViewState.UIMainGame);
+				// The official notices come first; the notice screen goes on to the main game after the last one.
+				bool hasNotice=SingletonSystem<GameData>.Instance.OfficialNotificationList!=null && SingletonSystem<GameData>.Instance.OfficialNotificationList.Count>0;
+				UIManage.m_UIManageInstance.SelectUI(hasNotice ? ViewState.UINotice : ViewState.UIMainGame);
 			}		
 		}
 		else
@@ -154,10 +158,18 @@ public class UISimpleLogin : UIBasic
 	
 	void ClickMobileLogin(GameObject go)
 	{
-		Singleton<ServerResultManager>.Instance.CMGUserLogin((bool state, object datas)=>
+		ServerResultManager.Callback next = (bool state, object datas)=>
 		{
 			ChangeUIInterfaceNext();				
-		});	
+		};
+		// Without a China Mobile sign-in (Push.CMGLoginCallBack) the device's own account logs in.
+		if(MainManage.g_sCMGAccount==string.Empty)
+		{
+			Singleton<ServerResultManager>.Instance.UserLogin(next);
+		}else
+		{
+			Singleton<ServerResultManager>.Instance.CMGUserLogin(next);
+		}
 	}
 			
 	void ClickAccountLoginButton(GameObject go)
@@ -177,6 +189,12 @@ public class UISimpleLogin : UIBasic
 	void ClickRegisterButton(GameObject go)
 	{				
 		UIManage.m_UIManageInstance.SelectUI(ViewState.UIUserRigister);		
+	}
+	
+	// 进入忘记密码界面 (the old UIUserLogin.OpenForgetPasswordUI)
+	void ClickForgetPasswordButton(GameObject go)
+	{				
+		UIManage.m_UIManageInstance.SelectUI(ViewState.UIForgetPassword);		
 	}
 		
 	void ClickLoginPanelButton(GameObject go)

@@ -43,6 +43,8 @@ public enum ViewState
     UILuckyBag,          //幸运袋
     UIEquip,              //装备
     UIFirstPay,           //首充
-    UIPuzzle              //图纸
+    UIPuzzle,             //图纸
+    UIForgetPassword,     //忘记密码
+    UINotice              //公告
 }
 }

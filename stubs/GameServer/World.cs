@@ -31,6 +31,7 @@ namespace GameServer
         public List<EquipData> Equips = new List<EquipData>();
         public List<MailData> Mails = new List<MailData>();
         public int MailsSent;
+        public DateTime ScoreWeek;
         public List<int> Friends = new List<int>(), Inviters = new List<int>();
     }
 
@@ -48,6 +49,11 @@ namespace GameServer
         readonly Dictionary<string, Account> tokens = new Dictionary<string, Account>();
         readonly Dictionary<(VerificationCodeType, string), int> codes = new Dictionary<(VerificationCodeType, string), int>();
         readonly List<string> broadcasts = new List<string>();
+        /// <summary>The operators' notices that every actor gets at login (until each one's ValidTime).</summary>
+        public readonly List<OfficialNotificationData> Notices = new List<OfficialNotificationData>
+        {
+            new OfficialNotificationData { ID = 1, ShowType = NoticeShowType.Notice, Title = "Welcome", Text = "Double coins every weekend!", CreateTime = DateTime.Today, ValidTime = DateTime.Today.AddYears(1) },
+        };
         readonly Random random = new Random();
         int nextPID = 10001;
 
@@ -281,6 +287,21 @@ namespace GameServer
             if (Week(last) != Week(now))
                 a.Daily.GotCountFromWeek = 0;
             a.Actor.LastLoginTime = now;
+            NewWeek(a);
+        }
+
+        /// <summary>A new week moves the weekly high score to last week's (none when a whole week went by) and starts again.</summary>
+        static Account NewWeek(Account a)
+        {
+            DateTime week = Week(DateTime.Now);
+            if (a.ScoreWeek != week)
+            {
+                a.Actor.LastWeekHighScore = a.ScoreWeek == week.AddDays(-7) ? a.Actor.WeeklyHighScore : 0;
+                a.Actor.WeeklyHighScore = 0;
+                a.Actor.BattleWeeklyHighScore = 0;
+                a.ScoreWeek = week;
+            }
+            return a;
         }
 
         static DateTime Week(DateTime t) => t.Date.AddDays(-(((int)t.DayOfWeek + 6) % 7));
@@ -295,7 +316,7 @@ namespace GameServer
             {
                 ActorData = account.Actor, ExtraData = account.Extra, RoleList = account.Roles, PetList = account.Pets,
                 ItemList = account.Items, ChipList = account.Chips, ActorDailyRewardData = account.Daily, MailList = account.Mails,
-                OfficialNotificationList = new List<OfficialNotificationData>(), ActorFriendData = account.FriendData,
+                OfficialNotificationList = Notices.Where(n => n.ValidTime > DateTime.Now).ToList(), ActorFriendData = account.FriendData,
                 FriendList = FriendsOf(account), FriendInviteList = InvitersOf(account), EquipList = account.Equips, StaticAct = account.StaticAct,
             };
         }
@@ -315,7 +336,7 @@ namespace GameServer
             };
         }
 
-        List<FriendData> FriendsOf(Account account) => account.Friends.Select(ByPID).Where(a => a != null).Select(a => new FriendData
+        List<FriendData> FriendsOf(Account account) => account.Friends.Select(ByPID).Where(a => a != null).Select(NewWeek).Select(a => new FriendData
         {
             PID = a.Actor.PID, Name = a.Actor.Name, Level = a.Actor.Level, EXP = a.Actor.EXP, CreateTime = a.Actor.CreateTime,
             RoleID = a.Actor.UseRoleID, ConstDataID = a.Actor.UseRoleID, RoleLV = a.Roles.Where(r => r.ConstDataID == a.Actor.UseRoleID).Select(r => r.Level).FirstOrDefault(),

@@ -20,7 +20,7 @@ namespace Player
     ///   --fast  runs frames as fast as possible instead of in real time.
     /// Frames are 1/30 s. After start and after each stdin line the player runs 0.5 s of frames, then more while
     /// a WWW download or a scene switch is pending (at most 10 s more), and prints every open screen.
-    /// Commands: click PATH | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS | quit (EOF = quit).
+    /// Commands: click PATH | press PATH | release PATH | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS | quit (EOF = quit).
     /// </summary>
     public static class Program
     {
@@ -135,6 +135,14 @@ namespace Player
                     if (go != null) go.SendMessage("OnClick", null, SendMessageOptions.RequireReceiver);
                     return true;
                 }
+                case "press":
+                case "release":
+                {
+                    // A finger held on an object (NGUI's OnPress(true)) until it is lifted (OnPress(false)).
+                    GameObject go = Find(rest);
+                    if (go != null) go.SendMessage("OnPress", verb == "press", SendMessageOptions.DontRequireReceiver);
+                    return true;
+                }
                 case "type":
                 {
                     GameObject go = FindPrefix(rest, out string text);
@@ -207,10 +215,15 @@ namespace Player
 
         static readonly string[] buttonTypes = { "UIButton", "NguiButton", "UIEventListener" };
 
-        /// <summary>Each active object with a UIBasic or UIPopUpWindow component, its active labels' text and its active buttons' paths.</summary>
+        /// <summary>Each active object with a UIBasic or UIPopUpWindow component (and each other root showing text), its active labels' text and its active buttons' paths.</summary>
         static void PrintScreens()
         {
             var screens = Active(Engine.Roots).Where(g => Engine.ComponentsOf(g).Any(c => IsA(c.GetType(), "UIBasic") || IsA(c.GetType(), "UIPopUpWindow"))).ToList();
+            // Any other root that shows something (a message box, a loading cover) counts as a screen too.
+            // So does an overlay child of a root (e.g. a tutorial window over the panels).
+            screens.AddRange(Engine.Roots.Concat(Engine.Roots.SelectMany(Engine.Children)).Where(r => r.activeSelf
+                && !screens.Any(s => Engine.PathOf(s).StartsWith(Engine.PathOf(r)) || Engine.PathOf(r).StartsWith(Engine.PathOf(s) + "/"))
+                && Active(new[] { r }).Any(g => Engine.ComponentsOf(g).Any(c => IsA(c.GetType(), "UILabel") && !(c is Behaviour b && !b.enabled) && !string.IsNullOrEmpty(Get(c, "text") as string)))));
             Console.WriteLine(screens.Count == 0 ? "== no screen (scene " + Engine.LoadedLevel + ")" : "== screens (scene " + Engine.LoadedLevel + ")");
             foreach (GameObject s in screens)
             {
@@ -219,6 +232,10 @@ namespace Player
                 {
                     foreach (Component c in Engine.ComponentsOf(g))
                         if (IsA(c.GetType(), "UILabel") && !(c is Behaviour b && !b.enabled)) Console.WriteLine("  label " + Engine.PathOf(g) + ": " + Get(c, "text"));
+                    // A slider shows where its thumb stands and a checkbox whether it is ticked, as the player sees them.
+                    foreach (Component c in Engine.ComponentsOf(g))
+                        if (IsA(c.GetType(), "UISlider")) Console.WriteLine("  slider " + Engine.PathOf(g) + ": " + ((float)Get(c, "sliderValue")).ToString("0.##", CultureInfo.InvariantCulture));
+                        else if (IsA(c.GetType(), "UICheckbox")) Console.WriteLine("  checkbox " + Engine.PathOf(g) + ": " + ((bool)Get(c, "isChecked") ? "ticked" : "clear"));
                     if (Engine.ComponentsOf(g).Any(c => buttonTypes.Any(n => IsA(c.GetType(), n)) || HasMethod(c.GetType(), "OnClick")))
                         Console.WriteLine("  button " + Engine.PathOf(g));
                 }

@@ -1,4 +1,4 @@
-// Stand-in for the China Mobile billing SDK (CmBillingAndroid): it sells nothing, keeps the music flag (on) and quits the game on exit.
+// Stand-in for the China Mobile billing SDK (CmBillingAndroid): it sells nothing, signs in the account of the setting MWK_CMG_ACCOUNT, keeps the music flag (on) and quits the game on exit.
 using UnityEngine;
 
 namespace Chukong.CmWap.Interface
@@ -23,8 +23,26 @@ public class CmBillingAndroid : Chukong.CmWap.Interface.ICmBilling
         get { return sInstance ?? (sInstance = new CmBillingAndroid()); }
     }
 
-    /// <summary>There is no China Mobile service, so no login or push ever calls back.</summary>
-    public void InitializeApp(string appName, string companyName, string telephone, string appId, string pushObjectName, string loginCallbackName) { }
+    /// <summary>
+    /// The China Mobile sign-in: it hands over the account that the setting MWK_CMG_ACCOUNT gives the player, as the SDK does, by
+    /// sending it to the login callback of the object named pushObjectName. With no account set it reports none and never calls back.
+    /// No push ever calls back.
+    /// </summary>
+    public void InitializeApp(string appName, string companyName, string telephone, string appId, string pushObjectName, string loginCallbackName)
+    {
+        string account = System.Environment.GetEnvironmentVariable("MWK_CMG_ACCOUNT");
+        if (string.IsNullOrEmpty(account)) return;
+        // The plug-in prefab is a blank placeholder, so the object named pushObjectName is found as the one carrying the component of that name.
+        GameObject receiver = null;
+        foreach (System.Reflection.Assembly a in System.AppDomain.CurrentDomain.GetAssemblies())
+        {
+            System.Type t = receiver == null ? a.GetType(pushObjectName) : null;
+            Component c = t != null && typeof(Component).IsAssignableFrom(t) ? Object.FindObjectOfType(t) as Component : null;
+            if (c != null) receiver = c.gameObject;
+        }
+        if (receiver == null) Debug.Log("CmBillingAndroid: no object " + pushObjectName + " to sign in");
+        else receiver.SendMessage(loginCallbackName, account, SendMessageOptions.DontRequireReceiver);
+    }
 
     public bool IsMusicEnabled() { return mMusicEnabled; }
 
