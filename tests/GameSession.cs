@@ -25,6 +25,7 @@ namespace Tests
         readonly StringBuilder output = new StringBuilder();
         readonly string dataDir;
         int blocks;
+        DateTime lastLine;
 
         /// <summary>What the player printed after the last line sent (its Debug.Log lines and screens).</summary>
         public string Screen { get; private set; }
@@ -98,7 +99,7 @@ namespace Tests
             start.Environment["MWK_LOGIN_URL"] = loginUrl;
             foreach ((string key, string value) in env) start.Environment[key] = value;
             player = Process.Start(start);
-            player.OutputDataReceived += (s, e) => { lock (output) { if (e.Data != null) { output.AppendLine(e.Data); if (e.Data.StartsWith("== ")) blocks++; } } };
+            player.OutputDataReceived += (s, e) => { lock (output) { if (e.Data != null) { output.AppendLine(e.Data); lastLine = DateTime.UtcNow; if (e.Data.StartsWith("== ")) blocks++; } } };
             player.BeginOutputReadLine();
             Await(1);
         }
@@ -120,7 +121,8 @@ namespace Tests
             {
                 lock (output)
                 {
-                    if (blocks >= count)
+                    // The block's lines follow its header at once: it is whole when the output has been quiet a moment.
+                    if (blocks >= count && DateTime.UtcNow - lastLine > TimeSpan.FromMilliseconds(200))
                     {
                         string all = output.ToString();
                         int from = all.LastIndexOf("\n> ", StringComparison.Ordinal);
@@ -174,6 +176,8 @@ namespace Tests
             }
             catch (InvalidOperationException) { }
             try { Directory.Delete(dataDir, true); } catch (IOException) { }
+            string log = Environment.GetEnvironmentVariable("MWK_TEST_LOG");
+            if (log != null) lock (output) File.AppendAllText(log, output.ToString());
         }
     }
 }

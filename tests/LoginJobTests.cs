@@ -26,7 +26,7 @@ namespace Tests
 
                 game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
                 // The first login of the day shows last week's ranking before the main menu.
-                Assert.Contains("screen UIManage/m_UIRanklistLastWeek", game.Send("wait 2"));
+                Assert.Contains("screen UIManage/m_UIRanklistLastWeek", game.Until("screen UIManage/m_UIRanklistLastWeek"));
                 string menu = game.Send("click UIManage/m_UIRanklistLastWeek/m_okbtn");
                 Assert.Contains("screen UIManage/m_UIMainGame", menu);
                 Assert.Contains("m_labName: Tester", menu);

@@ -11,7 +11,7 @@ namespace Tests
         static string FirstDeviceLogin(GameSession game, string nickname)
         {
             game.Send("click " + Simple + "loginButton");
-            Assert.Contains("screen UIManage/m_UIInputNickName", game.Send("wait 3"));
+            Assert.Contains("screen UIManage/m_UIInputNickName", game.Until("screen UIManage/m_UIInputNickName"));
             game.Send("type UIManage/m_UIInputNickName/m_labUserName " + nickname);
             return game.Send("click UIManage/m_UIInputNickName/m_okbtn");
         }
@@ -29,7 +29,7 @@ namespace Tests
 
                 game.Send("type " + Simple + "passwordInput secret123");
                 game.Send("click " + Simple + "accounLoginButton");
-                Assert.Contains("screen UIManage/m_UIRanklistLastWeek", game.Send("wait 2"));
+                Assert.Contains("screen UIManage/m_UIRanklistLastWeek", game.Until("screen UIManage/m_UIRanklistLastWeek"));
                 Assert.Contains("m_labName: lvAcc", game.Send("click UIManage/m_UIRanklistLastWeek/m_okbtn"));
             }
         }
@@ -56,7 +56,7 @@ namespace Tests
             using (GameSession game = new GameSession(("MWK_CMG_ACCOUNT", "lvcmg1")))
             {
                 Assert.Contains("req(CMGAccountLogin)={\"acc\":\"lvcmg1\"", game.Send("click " + Simple + "loginButton"));
-                Assert.Contains("screen UIManage/m_UIInputNickName", game.Send("wait 3"));
+                Assert.Contains("screen UIManage/m_UIInputNickName", game.Until("screen UIManage/m_UIInputNickName"));
                 game.Send("type UIManage/m_UIInputNickName/m_labUserName lvCmg");
                 string menu = game.Send("click UIManage/m_UIInputNickName/m_okbtn");
                 Assert.Contains("m_labName: lvCmg", menu);
@@ -109,7 +109,7 @@ namespace Tests
                 Assert.Contains("screen " + Simple.TrimEnd('/'), game.Send("click UIManage/m_UIForgetPassword/m_okbtn"));
                 game.Send("type " + Simple + "passwordInput newpass77");
                 game.Send("click " + Simple + "accounLoginButton");
-                Assert.Contains("screen UIManage/m_UIRanklistLastWeek", game.Send("wait 2"));
+                Assert.Contains("screen UIManage/m_UIRanklistLastWeek", game.Until("screen UIManage/m_UIRanklistLastWeek"));
                 Assert.Contains("m_labName: lvFgt", game.Send("click UIManage/m_UIRanklistLastWeek/m_okbtn"));
             }
         }

@@ -50,8 +50,7 @@ namespace Tests
                 Assert.Contains("accounInput/label: 13933300012", login);
 
                 game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
-                string notice = game.Send("wait 2");
-                for (int i = 0; i < 6 && !notice.Contains("screen UIManage/m_UINotice"); i++) notice = game.Send("wait 1");
+                string notice = game.Until("screen UIManage/m_UINotice");
                 Assert.Contains("m_UINotice/m_labtitle: Welcome", notice);
                 Assert.Contains("m_UINotice/m_labnoticeContent: Double coins every weekend!", notice);
                 Assert.DoesNotContain("PlayFullScreenMovie", notice);

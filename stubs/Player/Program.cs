@@ -52,6 +52,8 @@ namespace Player
                 line = line.Trim();
                 if (line.Length == 0) continue;
                 Console.WriteLine("> " + line);
+                // Input arrives within a frame, after the scripts that the last frame turned on have started.
+                Frame();
                 if (!Command(line)) break;
                 Settle(); PrintScreens();
             }
