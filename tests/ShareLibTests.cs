@@ -13,13 +13,11 @@ namespace Tests
                 new TableFile.Table
                 {
                     Name = "PLAYER_LV", ID = 27, Columns = new[] { "n_ID", "n_EXP", "n_ENERGY_CUMULATIVE_MAX" },
-                    Types = new[] { ConstDataType.Int, ConstDataType.Int, ConstDataType.Int },
                     Rows = new[] { new object[] { 1, 100, 10 }, new object[] { 2, 150, 12 }, new object[] { 3, 1000, 14 }, new object[] { 4, 9999, 16 } },
                 },
                 new TableFile.Table
                 {
                     Name = "VARIABLE_INTEGER", ID = 1, Columns = new[] { "n_ID", "s_NAME", "n_VALUE_VARIABLE" },
-                    Types = new[] { ConstDataType.Int, ConstDataType.String, ConstDataType.Int },
                     Rows = new[] { new object[] { 1, "EnergyPointMax", 8 } },
                 });
         }

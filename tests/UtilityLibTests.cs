@@ -47,7 +47,6 @@ namespace Tests
             TableFile.Load(new TableFile.Table
             {
                 Name = "PLAYER_LV", ID = 27, Columns = new[] { "n_ID", "n_EXP", "s_NAME" },
-                Types = new[] { ConstDataType.Int, ConstDataType.Int, ConstDataType.String },
                 Rows = new[] { new object[] { 1, 100, "one" }, new object[] { 2, 150, "two" }, new object[] { 0, 9, "dropped" } },
             });
             ConstData data = ConstData.Instance;
