@@ -15,7 +15,7 @@ namespace Tests
     /// The program as a user runs it: the server stand-in in this process (started once, its log kept here), and the
     /// player with the game in a process of its own per session, fed typed lines and read back screen by screen.
     /// </summary>
-    public sealed class GameSession : IDisposable
+    public sealed partial class GameSession : IDisposable
     {
         static readonly object serverLock = new object();
         static StringWriter serverLog;
@@ -72,6 +72,12 @@ namespace Tests
             probe.Stop();
             return port;
         }
+
+        /// <summary>Asserts that a screen shows a text, printing the whole screen when it does not.</summary>
+        public static void Shows(string text, string screen) => Xunit.Assert.True(screen.Contains(text), "not found: " + text + "\n" + screen);
+
+        /// <summary>The text a label shows last in the screens given.</summary>
+        public static string Label(string screens, string path) => Regex.Matches(screens, Regex.Escape(path) + ": (.*)").Select(m => m.Groups[1].Value.TrimEnd()).LastOrDefault();
 
         public static string ServerLog => serverLog == null ? "" : serverLog.ToString();
 

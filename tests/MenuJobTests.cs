@@ -2,17 +2,12 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.GameSession;
 
 namespace Tests
 {
     public class MenuJobTests
     {
-        /// <summary>Asserts that a screen shows a text, printing the whole screen when it does not.</summary>
-        static void Shows(string text, string screen) => Assert.True(screen.Contains(text), "not found: " + text + "\n" + screen);
-
-        /// <summary>The text a label shows last in the screens given.</summary>
-        static string Label(string screens, string path) => Regex.Matches(screens, Regex.Escape(path) + ": (.*)").Select(m => m.Groups[1].Value.TrimEnd()).LastOrDefault();
-
         [Fact]
         public void AnAccountWithoutActorChoosesARandomOrTypedNicknameButNotASensitiveOne()
         {

@@ -15,7 +15,7 @@ namespace GameServer
     }
 
     /// <summary>One account and everything its actor owns.</summary>
-    public class Account
+    public partial class Account
     {
         public string Name, Password, UnityID;
         public bool Bound;
@@ -39,7 +39,7 @@ namespace GameServer
     /// The servers' state. Every command runs under one lock; values and prices come from the tables
     /// (MWKConstData.Reader, loaded from data/tables at start).
     /// </summary>
-    public class World
+    public partial class World
     {
         public readonly object Lock = new object();
         public string GameUrl, PatchUrl, ActionHost = "127.0.0.1";
@@ -77,7 +77,17 @@ namespace GameServer
             Game<ReceviedDailyRewardCommand>(DailyReward);
             Game<ReceviedOnlineRewardCommand>(OnlineReward);
             Game<GetBattleServerInfoCommand>(BattleServerInfo);
+            RegisterMenu();
+            RegisterShop();
+            RegisterSocial();
+            RegisterRound();
         }
+
+        // Each area of the game server registers its commands in a file of its own (World.*.cs).
+        partial void RegisterMenu();
+        partial void RegisterShop();
+        partial void RegisterSocial();
+        partial void RegisterRound();
 
         void Login<T>(Func<T, Result> run) where T : Command
             => Services[Program.ServiceName(typeof(T))] = (true, c => run((T)c));
