@@ -77,17 +77,21 @@ namespace GameServer
             Game<ReceviedDailyRewardCommand>(DailyReward);
             Game<ReceviedOnlineRewardCommand>(OnlineReward);
             Game<GetBattleServerInfoCommand>(BattleServerInfo);
-            RegisterMenu();
+            RegisterRoles();
+            RegisterEquip();
             RegisterShop();
             RegisterSocial();
             RegisterRound();
+            RegisterBattle();
         }
 
         // Each area of the game server registers its commands in a file of its own (World.*.cs).
-        partial void RegisterMenu();
+        partial void RegisterRoles();
+        partial void RegisterEquip();
         partial void RegisterShop();
         partial void RegisterSocial();
         partial void RegisterRound();
+        partial void RegisterBattle();
 
         void Login<T>(Func<T, Result> run) where T : Command
             => Services[Program.ServiceName(typeof(T))] = (true, c => run((T)c));
