@@ -87,8 +87,8 @@ namespace Player
 
         /// <summary>
         /// Scene 0 is one root, "UIManage", holding the game's UIManage. Scene 1 (the round) is the "Main Camera"
-        /// root, tagged MainCamera, with a Camera, GamePlayUI and GamePlay (found by MainManage.GetGamePlayUI);
-        /// GamePlay's player transform (m_traPlayer) is tagged Player (found by MainManage.GetPlayer).
+        /// root, tagged MainCamera, with a Camera and GamePlayUI (found by MainManage.GetGamePlayUI), and the
+        /// "GamePlay" root with GamePlay; GamePlay's player transform (m_traPlayer) is tagged Player (found by MainManage.GetPlayer).
         /// </summary>
         static void BuildScene(int level)
         {
@@ -100,16 +100,21 @@ namespace Player
             }
             else if (level == 1)
             {
-                var types = new List<Type> { typeof(Camera) };
-                foreach (string n in new[] { "GamePlayUI", "GamePlay" })
-                {
-                    Type t = GameType(n);
-                    if (t != null) types.Add(t); else Console.WriteLine("no " + n + " in the game assembly: scene 1 goes without it");
-                }
-                GameObject cam = Engine.CreateSceneRoot("Main Camera", "MainCamera", types.ToArray());
-                foreach (Component c in Engine.ComponentsOf(cam))
-                    if (c.GetType().Name == "GamePlay" && Get(c, "m_traPlayer") is Transform player) Engine.SetTag(player.gameObject, "Player");
+                Type ui = GameType("GamePlayUI"), play = GameType("GamePlay");
+                if (ui == null || play == null) Console.WriteLine("no GamePlayUI or GamePlay in the game assembly: scene 1 goes without it");
+                GameObject cam = Engine.CreateSceneRoot("Main Camera", "MainCamera", new[] { typeof(Camera), ui }.Where(t => t != null).ToArray());
                 cam.SetActive(true);
+                if (play == null) return;
+                // GamePlay runs the round's start on an object of its own (with the entrance animation) that it destroys
+                // when play begins; the scene objects it points at (the player, the characters) stay, under the camera.
+                // It starts loading in its Awake, over the pools that the other scene objects make in theirs: it wakes after them.
+                GameObject start = Engine.CreateSceneRoot("GamePlay", null, typeof(Animation), play);
+                foreach (GameObject child in Engine.Children(start)) child.transform.parent = cam.transform;
+                if (Get(start.GetComponent(play), "m_traPlayer") is Transform player) Engine.SetTag(player.gameObject, "Player");
+                start.SetActive(true);
+                // The round's equipment effects run on a scene object of their own, which goes when the role has none.
+                Type equip = GameType("GameEquipManage");
+                if (equip != null) Engine.CreateSceneRoot("GameEquipManage", null, equip).SetActive(true);
             }
             else Console.WriteLine("scene " + level + " does not exist: the scene is empty");
         }

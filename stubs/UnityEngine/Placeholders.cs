@@ -46,10 +46,10 @@ namespace UnityEngine.Internal
             return cache[(path, type)] = o;
         }
 
-        static GameObject Template(string name)
+        static GameObject Template(string name, string field = null)
         {
             var go = new GameObject(name, false) { placeholder = true };
-            Type t = GameType(name);
+            Type t = GameType(name) ?? PrefabType(field);
             if (t != null) AddBlank(go, t);
             return go;
         }
@@ -71,6 +71,15 @@ namespace UnityEngine.Internal
                 }
             }
             return gameTypes.TryGetValue(name ?? "", out Type found) ? found : null;
+        }
+
+        /// <summary>A prefab field named after a game class (m_preMonsterBullet, m_prePlayerBullets, m_preLongBullet for LongBulletShape) holds a prefab carrying it.</summary>
+        static Type PrefabType(string field)
+        {
+            Match m = Regex.Match(field ?? "", "^(m_)?pre([A-Z]\\w*)$");
+            if (!m.Success) return null;
+            string n = m.Groups[2].Value;
+            return GameType(n) ?? (n.EndsWith("s") ? GameType(n.Substring(0, n.Length - 1)) : null) ?? GameType(n + "Shape");
         }
 
         internal static Type Concrete(Type t)
@@ -125,6 +134,14 @@ namespace UnityEngine.Internal
                             if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
                     }
+                    else if (ft.IsArray && Art(ft.GetElementType()) && (v == null || ((Array)v).Length == 0))
+                    {
+                        // Art is blank: a material, texture or sound field gets a blank one, an unsized list of them (by level or step) ArtSlots.
+                        Array a = Array.CreateInstance(ft.GetElementType(), ArtSlots);
+                        for (int i = 0; i < a.Length; i++) a.SetValue(Asset(c.GetType().Name + "/" + f.Name + "[" + i + "]", ft.GetElementType()), i);
+                        f.SetValue(c, a);
+                    }
+                    else if (Art(ft) && Object.IsNull(v as Object)) f.SetValue(c, Asset(c.GetType().Name + "/" + f.Name, ft));
                     else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
@@ -136,12 +153,15 @@ namespace UnityEngine.Internal
         static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
         {
             if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t);
-            if (t == typeof(GameObject)) return Template(name);
+            if (t == typeof(GameObject)) return Template(name, f.Name);
             t = Concrete(t); if (t == null) return null;
             GameObject go = new GameObject(name, false) { placeholder = true };
             created++;
             return t == typeof(Transform) ? go.tf : AddBlank(go, t);
         }
+
+        const int ArtSlots = 32;
+        static bool Art(Type t) => t == typeof(Material) || t == typeof(Texture) || t == typeof(AudioClip);
 
         static bool IsWirable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
 
