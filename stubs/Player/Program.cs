@@ -109,8 +109,8 @@ namespace Player
                 // when play begins; the scene objects it points at (the player, the characters) stay, under the camera.
                 // It starts loading in its Awake, over the pools that the other scene objects make in theirs: it wakes after them.
                 GameObject start = Engine.CreateSceneRoot("GamePlay", null, typeof(Animation), play);
-                foreach (GameObject child in Engine.Children(start)) child.transform.parent = cam.transform;
                 if (Get(start.GetComponent(play), "m_traPlayer") is Transform player) Engine.SetTag(player.gameObject, "Player");
+                foreach (GameObject child in Engine.Children(start)) child.transform.parent = cam.transform;
                 start.SetActive(true);
                 // The round's equipment effects run on a scene object of their own, which goes when the role has none.
                 Type equip = GameType("GameEquipManage");

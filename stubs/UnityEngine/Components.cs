@@ -144,7 +144,10 @@ namespace UnityEngine
         public bool isPlaying => playing != null;
         public AnimationState this[string name] => State(name);
         public AnimationClip GetClip(string name) => State(name).clip;
-        public IEnumerator GetEnumerator() => states.Values.GetEnumerator();
+        public IEnumerator GetEnumerator() { foreach (string n in (prefabClips ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries)) State(n); return states.Values.ToList().GetEnumerator(); }
+        /// <summary>The clips a prefab's animation holds, comma-separated (set from Prefabs.tsv; copies keep them).</summary>
+        string prefabClips;
+        internal string clips { get => prefabClips; set => prefabClips = value; }
 
         AnimationState State(string n)
         {

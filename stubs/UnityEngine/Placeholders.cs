@@ -128,8 +128,8 @@ namespace UnityEngine.Internal
                     object v = f.GetValue(c); Type ft = f.FieldType;
                     if (ft.IsArray && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
-                        // An empty array gets one element; a sized one (new T[n] in the script) gets each empty slot filled.
-                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), 1);
+                        // An empty array gets one element (or as many as Prefabs.tsv says); a sized one (new T[n] in the script) gets each empty slot filled.
+                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), Layout.Size(c.GetType(), f.Name) ?? 1);
                         for (int i = 0; i < a.Length; i++)
                             if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
@@ -151,6 +151,13 @@ namespace UnityEngine.Internal
 
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
         static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
+        {
+            Object o = BlankPart(parent, f, t, name);
+            Layout.Fill(f.DeclaringType, f.Name, o);
+            return o;
+        }
+
+        static Object BlankPart(GameObject parent, FieldInfo f, Type t, string name)
         {
             if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t);
             if (t == typeof(GameObject)) return Template(name, f.Name);

@@ -1,0 +1,71 @@
+// Stand-in for the Unity engine (UnityEngine): what the missing prefabs and scenes held beyond blank parts (Prefabs.tsv): list sizes and serialized values.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine.Internal
+{
+    /// <summary>
+    /// Prefabs.tsv, one row per fact: owner (the component class with the inspector field), field, then either
+    /// a size (component and member empty: the number of elements of the field's unsized list), a component that
+    /// the object the field holds carries (member empty), a serialized value (the member of that component), or
+    /// its tag (component GameObject, member tag).
+    /// </summary>
+    internal static class Layout
+    {
+        static List<string[]> rows;
+
+        static IEnumerable<string[]> Rows(Type owner, string field)
+        {
+            if (rows == null)
+            {
+                rows = new List<string[]>();
+                using Stream s = typeof(Layout).Assembly.GetManifestResourceStream("UnityEngine.Prefabs.tsv");
+                if (s != null)
+                    foreach (string line in new StreamReader(s).ReadToEnd().Split('\n').Skip(1))
+                        if (line.Trim().Length > 0) rows.Add(line.TrimEnd('\r').Split('\t'));
+            }
+            for (Type t = owner; t != null; t = t.BaseType)
+                foreach (string[] r in rows) if (r.Length >= 5 && r[0] == t.Name && r[1] == field) yield return r;
+        }
+
+        /// <summary>The size of an unsized list field, when the layout gives one.</summary>
+        internal static int? Size(Type owner, string field)
+        {
+            string[] r = Rows(owner, field).FirstOrDefault(x => x[2].Length == 0);
+            return r == null ? null : int.Parse(r[4], CultureInfo.InvariantCulture);
+        }
+
+        static Vector3 Vector(string text)
+        {
+            float[] v = text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
+        }
+
+        /// <summary>Sets the serialized values the layout gives for what an owner's field holds.</summary>
+        internal static void Fill(Type owner, string field, Object held)
+        {
+            GameObject go = held is GameObject g ? g : (held as Component)?.gameObject;
+            if (go == null) return;
+            foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0))
+            {
+                if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; continue; }
+                Component c = go.components.FirstOrDefault(x => x.GetType().Name == r[2]);
+                Type type = c != null ? null : Placeholders.GameType(r[2]) ?? typeof(Object).Assembly.GetType("UnityEngine." + r[2]);
+                if (type != null) c = Placeholders.AddMissing(go, type);
+                if (r[3].Length == 0) continue;
+                if (c == null) continue;
+                const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                FieldInfo f = c.GetType().GetField(r[3], any);
+                PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
+                Type t = f?.FieldType ?? p?.PropertyType;
+                if (t == null) continue;
+                object v = t == typeof(Vector3) ? Vector(r[4]) : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
+                if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+            }
+        }
+    }
+}
