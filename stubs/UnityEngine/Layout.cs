@@ -12,7 +12,8 @@ namespace UnityEngine.Internal
     /// Prefabs.tsv, one row per fact: owner (the component class with the inspector field), field, then either
     /// a size (component and member empty: the number of elements of the field's unsized list), a component that
     /// the object the field holds carries (member empty), a serialized value (the member of that component), or
-    /// its tag (component GameObject, member tag).
+    /// its tag (component GameObject, member tag) or its blank children (component children, value their positions).
+    /// A row with an empty field gives a value of the owner component itself.
     /// </summary>
     internal static class Layout
     {
@@ -53,6 +54,18 @@ namespace UnityEngine.Internal
             foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0))
             {
                 if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; continue; }
+                if (r[2] == "children")
+                {
+                    // Blank children named 0, 1, 2... at the given local positions (x,y,z;x,y,z...), e.g. way points.
+                    string[] at = r[4].Split(';');
+                    for (int i = 0; i < at.Length; i++)
+                    {
+                        var child = new GameObject(i.ToString(), go.inScene) { placeholder = true, active = true };
+                        child.tf.SetParent(go.tf);
+                        child.tf.localPosition = Vector(at[i]);
+                    }
+                    continue;
+                }
                 Component c = go.components.FirstOrDefault(x => x.GetType().Name == r[2]);
                 Type type = c != null ? null : Placeholders.GameType(r[2]) ?? typeof(Object).Assembly.GetType("UnityEngine." + r[2]);
                 if (type != null) c = Placeholders.AddMissing(go, type);

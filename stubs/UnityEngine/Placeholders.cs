@@ -121,6 +121,7 @@ namespace UnityEngine.Internal
         {
             if (!Wired(c.GetType())) return;
             bool top = created == 0; created++;
+            Layout.Fill(c.GetType(), "", c);
             try
             {
                 foreach (FieldInfo f in Fields(c.GetType()))
