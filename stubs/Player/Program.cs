@@ -171,6 +171,15 @@ namespace Player
         {
             GameObject go = path.Length == 0 ? null : Engine.Find(path);
             if (go == null) Console.WriteLine("no object at " + path);
+            return Shown(go);
+        }
+
+        /// <summary>A user touches only what is shown: an object active in the hierarchy whose collider, if it has one, is enabled.</summary>
+        static GameObject Shown(GameObject go)
+        {
+            if (go == null) return null;
+            if (!go.activeInHierarchy) { Console.WriteLine(Engine.PathOf(go) + " is not shown"); return null; }
+            if (Engine.ComponentsOf(go).OfType<Collider>().Any(c => !c.enabled)) { Console.WriteLine(Engine.PathOf(go) + " is not enabled"); return null; }
             return go;
         }
 
@@ -181,7 +190,7 @@ namespace Player
             for (int n = words.Length; n >= 1; n--)
             {
                 GameObject go = Engine.Find(string.Join(" ", words.Take(n)));
-                if (go != null) { text = string.Join(" ", words.Skip(n)); return go; }
+                if (go != null) { text = string.Join(" ", words.Skip(n)); return Shown(go); }
             }
             Console.WriteLine("no object at the start of " + rest); text = null; return null;
         }
@@ -223,7 +232,7 @@ namespace Player
             var screens = Active(Engine.Roots).Where(g => Engine.ComponentsOf(g).Any(c => IsA(c.GetType(), "UIBasic") || IsA(c.GetType(), "UIPopUpWindow"))).ToList();
             // Any other root that shows something (a message box, a loading cover) counts as a screen too.
             // So does an overlay child of a root (e.g. a tutorial window over the panels).
-            screens.AddRange(Engine.Roots.Concat(Engine.Roots.SelectMany(Engine.Children)).Where(r => r.activeSelf
+            screens.AddRange(Engine.Roots.Concat(Engine.Roots.SelectMany(Engine.Children)).Where(r => r.activeInHierarchy
                 && !screens.Any(s => Engine.PathOf(s).StartsWith(Engine.PathOf(r)) || Engine.PathOf(r).StartsWith(Engine.PathOf(s) + "/"))
                 && Active(new[] { r }).Any(g => Engine.ComponentsOf(g).Any(c => IsA(c.GetType(), "UILabel") && !(c is Behaviour b && !b.enabled) && !string.IsNullOrEmpty(Get(c, "text") as string)))));
             Console.WriteLine(screens.Count == 0 ? "== no screen (scene " + Engine.LoadedLevel + ")" : "== screens (scene " + Engine.LoadedLevel + ")");
@@ -248,7 +257,7 @@ namespace Player
         {
             foreach (GameObject g in from)
             {
-                if (!g.activeSelf) continue;
+                if (!g.activeInHierarchy) continue;
                 yield return g;
                 foreach (GameObject c in Active(Engine.Children(g))) yield return c;
             }

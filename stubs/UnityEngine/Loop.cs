@@ -124,21 +124,32 @@ namespace UnityEngine.Internal
         public static IEnumerable<GameObject> Roots => roots.ToArray();
         public static IEnumerable<GameObject> Children(GameObject go) => go.tf.children.Select(t => t.go).ToArray();
         public static IEnumerable<Component> ComponentsOf(GameObject go) => go.components.Where(c => !c.destroyed).ToArray();
-        public static string PathOf(GameObject go) => go.tf.parentT == null ? go.name : PathOf(go.tf.parentT.go) + "/" + go.name;
+        /// <summary>The '/'-separated names from the root; the second and later siblings of one name get "#2", "#3"... after it.</summary>
+        public static string PathOf(GameObject go) => (go.tf.parentT == null ? "" : PathOf(go.tf.parentT.go) + "/") + NameOf(go);
 
-        /// <summary>The scene object at a '/'-separated path of names from a root; an active match is preferred.</summary>
+        static string NameOf(GameObject go)
+        {
+            int n = Siblings(go.tf.parentT == null ? roots.ToArray() : go.tf.parentT.children.Select(t => t.go)).Where(g => g.name == go.name).ToList().IndexOf(go);
+            return n > 0 ? go.name + "#" + (n + 1) : go.name;
+        }
+
+        static IEnumerable<GameObject> Siblings(IEnumerable<GameObject> level) => level.Where(g => !g.destroyed);
+
+        /// <summary>The scene object at a path as PathOf writes it, or null.</summary>
         public static GameObject Find(string path)
         {
-            string[] parts = path.Trim('/').Split('/');
-            GameObject any = null;
-            foreach (GameObject g in Match(roots.ToArray(), parts, 0)) { if (g.activeInHierarchy) return g; any ??= g; }
-            return any;
-        }
-        static IEnumerable<GameObject> Match(IEnumerable<GameObject> level, string[] parts, int i)
-        {
-            foreach (GameObject g in level.Where(g => !g.destroyed && g.name == parts[i]))
-                if (i == parts.Length - 1) yield return g;
-                else foreach (GameObject m in Match(g.tf.children.Select(t => t.go).ToArray(), parts, i + 1)) yield return m;
+            GameObject found = null;
+            IEnumerable<GameObject> level = roots.ToArray();
+            foreach (string part in path.Trim('/').Split('/'))
+            {
+                int hash = part.LastIndexOf('#'), n = 1;
+                string name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) && n > 1 ? part.Substring(0, hash) : part;
+                if (name == part) n = 1;
+                found = Siblings(level).Where(g => g.name == name).Skip(n - 1).FirstOrDefault();
+                if (found == null) return null;
+                level = found.tf.children.Select(t => t.go).ToArray();
+            }
+            return found;
         }
 
         internal static IEnumerable<GameObject> SceneObjects() => roots.ToArray().SelectMany(r => Tree(r, true));

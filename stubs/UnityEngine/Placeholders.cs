@@ -119,13 +119,13 @@ namespace UnityEngine.Internal
                     object v = f.GetValue(c); Type ft = f.FieldType;
                     if (ft.IsArray && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
-                        // An empty array gets one element; a sized one (new T[n] in the script) gets each empty slot filled.
-                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), 1);
+                        // An empty array gets one element (two music sources, which cross-fade); a sized one (new T[n] in the script) gets each empty slot filled.
+                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), ft.GetElementType() == typeof(AudioSource) ? 2 : 1);
                         for (int i = 0; i < a.Length; i++)
                             if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
                     }
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -135,7 +135,7 @@ namespace UnityEngine.Internal
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
         static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
         {
-            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t);
+            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t, StartsClosed(f.DeclaringType, f, t));
             if (t == typeof(GameObject)) return Template(name);
             t = Concrete(t); if (t == null) return null;
             GameObject go = new GameObject(name, false) { placeholder = true };
@@ -143,9 +143,60 @@ namespace UnityEngine.Internal
             return t == typeof(Transform) ? go.tf : AddBlank(go, t);
         }
 
+        /// <summary>
+        /// The windows that the game's code opens itself start closed, as the prefab holds them: a window's bounce
+        /// animation (see WindowOf) and a panel's pop-up (a UIBasic with an open animation of its own) nested in another panel.
+        /// </summary>
+        static bool StartsClosed(Type owner, FieldInfo f, Type t) =>
+            t == typeof(Animation) && Fields(owner).Any(w => Window(w.FieldType) is string name && f.Name.Contains("Bounce") && f.Name.Contains(name))
+            || IsA(owner, "UIBasic") && IsA(t, "UIBasic") && Fields(t).Any(x => x.FieldType == typeof(Animation) && x.DeclaringType.Name != "UIBasic");
+
+        static string Window(Type t) => Wired(t) && t.Name.StartsWith("UI") && t.Name.Length > 2 ? t.Name.Substring(2) : null;
+
+        /// <summary>A window that a panel opens with a bounce animation named after it (mUIGambling, m_aniGamblingBounce) lies in that animation's object.</summary>
+        static GameObject WindowOf(Component c, FieldInfo f)
+        {
+            string window = Window(f.FieldType);
+            if (window == null) return null;
+            FieldInfo ani = Fields(c.GetType()).FirstOrDefault(x => x.FieldType == typeof(Animation) && x.Name.Contains("Bounce") && x.Name.Contains(window));
+            return (ani?.GetValue(c) as Animation)?.gameObject;
+        }
+
+        static bool IsA(Type t, string name) { for (; t != null; t = t.BaseType) if (t.Name == name) return true; return false; }
+
+        static Dictionary<Assembly, HashSet<FieldInfo>> handedIn = new Dictionary<Assembly, HashSet<FieldInfo>>();
+
+        /// <summary>
+        /// A field that other classes of the game set (a list sets its entries' viewList) is handed in by the code,
+        /// not wired in the inspector: it gets no placeholder. Found by the stfld instructions of the game's methods.
+        /// </summary>
+        static bool HandedIn(FieldInfo f)
+        {
+            Assembly a = f.DeclaringType.Assembly;
+            if (!handedIn.TryGetValue(a, out HashSet<FieldInfo> set))
+            {
+                handedIn[a] = set = new HashSet<FieldInfo>();
+                Type[] types; try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+                foreach (Type t in types)
+                    foreach (MethodBase m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+                        .Cast<MethodBase>().Concat(t.GetConstructors(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)))
+                    {
+                        byte[] il; try { il = m.GetMethodBody()?.GetILAsByteArray(); } catch (Exception) { continue; }
+                        if (il == null) continue;
+                        for (int i = 0; i + 4 < il.Length; i++)
+                            if (il[i] == 0x7D && (il[i + 4] == 0x04 || il[i + 4] == 0x0A))
+                            {
+                                FieldInfo set1; try { set1 = m.Module.ResolveField(BitConverter.ToInt32(il, i + 1)); } catch (Exception) { continue; }
+                                if (!set1.DeclaringType.IsAssignableFrom(t)) set.Add(set1);
+                            }
+                    }
+            }
+            return set.Contains(f);
+        }
+
         static bool IsWirable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
 
-        static Object Child(GameObject parent, string name, Type t)
+        static Object Child(GameObject parent, string name, Type t, bool closed = false)
         {
             if (t != typeof(GameObject))
             {
@@ -154,7 +205,7 @@ namespace UnityEngine.Internal
                     for (Transform up = parent.tf; up != null; up = up.parentT)
                         if (up.go.GetComponent(t, false) is Component above) return above;
             }
-            var child = new GameObject(name, parent.inScene) { placeholder = true, active = true };
+            var child = new GameObject(name, parent.inScene) { placeholder = true, active = !closed };
             child.tf.SetParent(parent.tf);
             created++;
             if (t == typeof(GameObject)) return child;
