@@ -156,6 +156,7 @@ namespace Tests
             Send("click UIManage/m_UISimpleLogin/registerButton");
             Send("type UIManage/m_UIUserRigister/m_uiLabels[0] " + mobile);
             Send("click UIManage/m_UIUserRigister/m_btnsendConfirmNum");
+            for (int i = 0; i < 20 && Code(mobile) == null; i++) Send("wait 1");
             Send("type UIManage/m_UIUserRigister/m_uiLabels[1] " + password);
             Send("type UIManage/m_UIUserRigister/m_uiLabels[2] " + password);
             Send("type UIManage/m_UIUserRigister/m_uiLabels[3] " + nickname);
@@ -167,6 +168,7 @@ namespace Tests
         public string RegisterAndLogIn(string mobile, string password, string nickname)
         {
             Register(mobile, password, nickname);
+            Until("screen UIManage/m_UISimpleLogin ");
             Send("click UIManage/m_UISimpleLogin/accounLoginButton");
             Until("screen UIManage/m_UIRanklistLastWeek");
             Send("click UIManage/m_UIRanklistLastWeek/m_okbtn");
