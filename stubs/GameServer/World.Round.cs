@@ -68,7 +68,11 @@ namespace GameServer
                 }
                 helper = AsFriend(other);
             }
-            actor.DecrementEnergyPoint((short)cost);
+            // The points recovered so far are counted in; the time into the next point is kept (a full bar's recovery
+            // starts now).
+            TimeSpan next = actor.GetEnergyPointCountdown(DateTime.Now);
+            actor.EnergyPoint = (short)(actor.GetRealEnergyPoint() - cost);
+            actor.LastUpdateEPTime = next == TimeSpan.Zero ? DateTime.Now : DateTime.Now - (TimeSpan.FromMinutes(Var("RecoveryEnergyTime", 5)) - next);
             account.InRound = true;
             account.Relives = 0;
             account.FirstReliveByGem = false;

@@ -76,7 +76,9 @@ namespace UnityEngine.Internal
                 PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
                 Type t = f?.FieldType ?? p?.PropertyType;
                 if (t == null) continue;
-                object v = t == typeof(Vector3) ? Vector(r[4]) : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
+                // ".." names the object above (e.g. a button's target: the window it sits in).
+                object v = t == typeof(Vector3) ? Vector(r[4]) : r[4] == ".." && t == typeof(GameObject) ? go.tf.parentT?.go
+                    : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
                 if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
             }
         }

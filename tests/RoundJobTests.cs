@@ -1,0 +1,90 @@
+using System;
+using System.Text.RegularExpressions;
+using Dravalix.MWKShareLib;
+using JsonFx.Json;
+using UtilityLib;
+using Xunit;
+using static Tests.GameSession;
+
+namespace Tests
+{
+    public sealed partial class GameSession
+    {
+        /// <summary>Waits up to seconds (one at a time) until the screen shows text; returns all it printed meanwhile.</summary>
+        public string UntilLong(string text, int seconds)
+        {
+            string screens = Screen;
+            for (int i = 0; i < seconds && !Screen.Contains(text); i++) screens += Send("wait 1");
+            return screens;
+        }
+
+        /// <summary>From the main menu of a new actor: the guide off (no tutorial in the round), then into the friend choice.</summary>
+        public string ToSelectFriend()
+        {
+            Send("click UIManage/m_UIMainGame/m_btnEntergamesetting");
+            Send("click UIManage/m_UIGameSetting/m_checkClose");
+            Send("click UIManage/m_UIGameSetting/m_backbtn");
+            return Send("click UIManage/m_UIMainGame/m_btnEnterGame");
+        }
+    }
+
+    public class RoundJobTests
+    {
+        const string Hud = "Main Camera/";
+
+        /// <summary>The token the player sent last, to send the server what a second device of the account would.</summary>
+        static string Token(string screens) => Regex.Matches(screens, "\"_t\":\"([0-9a-f]+)\"")[^1].Groups[1].Value;
+
+        static string Server(MWKUserCommand command, string token)
+        {
+            command.Token = token;
+            return GameServer.Program.Answer(GameServer.Program.ServiceName(command.GetType()), false, StringBoxer.Box(JsonWriter.Serialize(command)));
+        }
+
+        [Fact]
+        public void ARoundFromTheMenuPlaysUntilThePlayerFallsThenScoresAndTheMenuShowsIt()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.RegisterAndLogIn("13988800001", "secret1", "rdEnd");
+                Shows("sysAssistCount: 5", game.ToSelectFriend());
+                Shows("req(GetRandomPlayer)", game.Screen);
+                string loading = game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+                Shows("valueChangeEffectPrefab(Clone)/uiLabel: -1", loading);
+                string round = game.UntilLong("== screens (scene 1)", 10);
+                Shows("res(PlayGame)={\"ad\":{", round);
+                Shows("\"ep\":4", round);
+
+                // Ducks come down the bullets' way and die: their score counts on the HUD.
+                for (int i = 0; i < 20 && string.IsNullOrEmpty(Label(game.Screen, Hud + "m_labelScore")); i++) game.Send("wait 1");
+                Assert.True(int.Parse(Label(game.Screen, Hud + "m_labelScore")) > 0, game.Screen);
+
+                // Ducks that reach the player take its three hearts: the revive offer counts down, then the round is scored.
+                Shows("m_labRebirthTimes: 3", game.UntilLong("m_labRebirthTimes: 3", 40));
+                string end = game.UntilLong("screen UIManage/m_UIGameResult", 30);
+                Match sent = Regex.Match(end, "req\\(CalculateScore\\)=\\{\"sc\":(\\d+),\"ex\":(\\d+)");
+                Assert.True(sent.Success, end);
+                Assert.Equal(Label(end, Hud + "m_labelScore"), sent.Groups[1].Value);
+                // The result counts up to the score sent.
+                Shows("UIManage/m_UIGameResult/scoreLab: " + sent.Groups[1].Value, game.UntilLong("scoreLab: " + sent.Groups[1].Value, 10));
+                Shows("\"tbc\":1", end);
+
+                game.UntilLong("homeBtn", 10);
+                string menu = game.Send("click UIManage/m_UIGameResult/homeBtn");
+                Shows("screen UIManage/m_UIMainGame", menu);
+                Shows("EPLabel: 4", menu);
+
+                // No EP left (the other four spent from another device): the round is refused with the server's message.
+                string token = Token(end);
+                for (int i = 0; i < 4; i++)
+                    Assert.Contains("\"_r\":100", Server(new PlayGameCommand(), token));
+                game.Send("click UIManage/m_UIMainGame/m_btnEnterGame");
+                game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+                string refused = game.UntilLong("res(PlayGame)", 10);
+                refused += game.Send("wait 1");
+                Shows("normalContentLab: Not enough EP. Wait for it to recover or buy more.", refused);
+                Assert.DoesNotContain("scene 1", refused);
+            }
+        }
+    }
+}
