@@ -7,6 +7,14 @@ public class SellPuzzleTips : UIBasic
     public NguiButton okButton;
     public UILabel tipsContent;
 
+    protected override void Start()
+    {
+        base.Start();
+        // OK sells the chosen pieces, cancel closes the tips.
+        InitNguiBtn(okButton, "OnClickConfirmSellButton");
+        InitNguiBtn(cancleButton, "Close");
+    }
+
     void Update()
     {
 

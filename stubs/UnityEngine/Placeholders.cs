@@ -103,7 +103,7 @@ namespace UnityEngine.Internal
 
         /// <summary>
         /// Fills the fields the inspector would wire (public or [SerializeField]) of a game or plug-in component:
-        /// a GameObject or Component field gets a blank child named after the field, carrying that component
+        /// a GameObject or Component field gets a blank child named after the field, carrying that component, an AudioClip field an empty clip
         /// (an empty array gets one such element, a sized one each empty slot). A component type already on the object or above it is not nested
         /// again: the field points at the one above. Nesting stops MaxDepth levels down and after
         /// MaxObjectsPerWire objects; deeper components only get the serialization defaults (see Defaults).
@@ -126,6 +126,8 @@ namespace UnityEngine.Internal
                         f.SetValue(c, a);
                     }
                     else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
+                    // A sound field holds the prefab's (silent) clip.
+                    else if (ft == typeof(AudioClip) && Object.IsNull(v as Object)) f.SetValue(c, new AudioClip(f.Name) { placeholder = true });
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
