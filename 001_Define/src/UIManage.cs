@@ -19,6 +19,8 @@ public partial class UIManage : MonoBehaviour
 
     public ViewState state = ViewState.Null;
     public ViewState lastState = ViewState.Null;
+    // The panels opened before the current one, oldest first (lastState is the last).
+    private readonly List<ViewState> mOpened = new List<ViewState>();
 
     public UIUserLogin m_UIUserLogin;
     public UISimpleLogin m_UISimpleLogin;
@@ -228,7 +230,18 @@ public partial class UIManage : MonoBehaviour
         }
         if (viewState != state)
         {
-            lastState = state;
+            // Opening a panel that is already open below this one goes back to it, so the next back
+            // goes further back instead of returning here.
+            int below = mOpened.LastIndexOf(viewState);
+            if (below >= 0)
+            {
+                mOpened.RemoveRange(below, mOpened.Count - below);
+            }
+            else
+            {
+                mOpened.Add(state);
+            }
+            lastState = mOpened.Count > 0 ? mOpened[mOpened.Count - 1] : ViewState.Null;
         }
         state = viewState;
         next.gameObject.SetActive(true);
