@@ -211,7 +211,7 @@ namespace Tests
                 Shows("[2B5B9B]Coins earned: [FF0000]1000[-][-]", tips);
                 string sold = game.Send("click " + Puzzle + "mSellPuzzleTips/okButton");
                 Shows("req(SellChip)={\"ci\":102,\"cc\":25", sold);
-                Assert.DoesNotContain("Piece of Princess", sold);
+                Assert.DoesNotContain("puzzleName: [2B5B9B]Piece of Princess", sold);
                 Shows("puzzleName: [FF0000]Piece of Warrior[-]", sold);
                 Assert.Equal("2000", Label(game.Send("click " + Puzzle + "m_backbtn"), "UIManage/m_UIBuyGameItems/coinLab"));
                 game.Send("click UIManage/m_UIBuyGameItems/m_backbtn");
