@@ -1,5 +1,6 @@
 // Stand-in for the game's servers: roles, pets and their chips (RoleServerWork, PetServerWork, ChipServerWork).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Dravalix.MWKShareLib;
 using UtilityLib;
@@ -44,7 +45,7 @@ namespace GameServer
             if (NeedsChips(row) && !account.Extra.RoleUnlockFlags[c.RoleID])
                 throw new Refusal(MWKResultValue.Role_Lock);
             Pay(account.Actor, row);
-            RoleData role = new RoleData { ConstDataID = c.RoleID, Level = 1, EquipSlotList = new System.Collections.Generic.List<long> { 0, 0, 0 } };
+            RoleData role = new RoleData { ConstDataID = c.RoleID, Level = 1, EquipSlotList = new List<long> { 0, 0, 0 } };
             account.Roles.Add(role);
             account.Actor.UseRoleID = c.RoleID;
             return new BuyRoleResult { ActorData = account.Actor, Role = role };
