@@ -86,5 +86,39 @@ namespace Tests
                 Assert.DoesNotContain("scene 1", refused);
             }
         }
+    
+
+        [Fact]
+        public void AFallenPlayerRevivesForCoinsThenCannotPayTheNextReviveAndTheRoundEnds()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.RegisterAndLogIn("13988800002", "secret1", "rdRev");
+                game.ToSelectFriend();
+                game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+                // The first revive costs RELIVE row 1's first price, 500 of the 1000 coins.
+                string offer = game.UntilLong("m_labRebirthTimes: 3", 60);
+                Shows(Hud + "m_pr/m_labDiamondCount: 500", offer);
+                string revived = game.Send("click " + Hud + "m_pr/m_objRebirth");
+                Shows("res(Relive)={\"ad\":{\"pid\":", revived);
+                Shows("\"go\":500", revived);
+                Assert.DoesNotContain("CalculateScore", revived);
+
+                // Row 2 asks 1000 coins or 10 diamonds; with 500 coins the round offers the paid revive, which the billing refuses.
+                string second = game.UntilLong("m_labRebirthTimes: 2", 60);
+                Shows(Hud + "m_pr/m_labDiamondCount: 1000", second);
+                string pay = game.Send("click " + Hud + "m_pr/m_objRebirth");
+                Shows(Hud + "m_rebirthPay/costRMBValue: Pay 20 to revive?", pay);
+                Assert.DoesNotContain("req(Relive)", pay);
+                string unpaid = game.Send("click " + Hud + "m_rebirthPay/rebirthButton");
+                Shows("normalContentLab: 支付失败,订单支付失败", unpaid);
+                // Once the failure is confirmed the countdown goes on, and at its end the round is scored.
+                unpaid += game.Send("click MessageBoxManager(Clone)/confirmButton");
+                string end = game.UntilLong("screen UIManage/m_UIGameResult", 20);
+                Assert.DoesNotContain("req(Relive)", unpaid + end);
+                Shows("req(CalculateScore)", end);
+                Shows("\"go\":500", end);
+            }
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine.Internal
     /// Prefabs.tsv, one row per fact: owner (the component class with the inspector field), field, then either
     /// a size (component and member empty: the number of elements of the field's unsized list), a component that
     /// the object the field holds carries (member empty), a serialized value (the member of that component), or
-    /// its tag (component GameObject, member tag) or its blank children (component children, value their positions).
+    /// its tag or whether it starts open (component GameObject, member tag or active) or its blank children (component children, value their positions).
     /// A row with an empty field gives a value of the owner component itself.
     /// </summary>
     internal static class Layout
@@ -53,7 +53,7 @@ namespace UnityEngine.Internal
             if (go == null) return;
             foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0))
             {
-                if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; continue; }
+                if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; else if (r[3] == "active") go.active = bool.Parse(r[4]); continue; }
                 if (r[2] == "children")
                 {
                     // Blank children named 0, 1, 2... at the given local positions (x,y,z;x,y,z...), e.g. way points.

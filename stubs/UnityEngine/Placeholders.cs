@@ -132,7 +132,7 @@ namespace UnityEngine.Internal
                         // An empty array gets one element (two music sources, which cross-fade; or as many as Prefabs.tsv says); a sized one (new T[n] in the script) gets each empty slot filled.
                         Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), Layout.Size(c.GetType(), f.Name) ?? (ft.GetElementType() == typeof(AudioSource) ? 2 : 1));
                         for (int i = 0; i < a.Length; i++)
-                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
+                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]", c.GetType()), i);
                         f.SetValue(c, a);
                     }
                     else if (ft.IsArray && Art(ft.GetElementType()) && (v == null || ((Array)v).Length == 0))
@@ -143,7 +143,7 @@ namespace UnityEngine.Internal
                         f.SetValue(c, a);
                     }
                     else if (Art(ft) && Object.IsNull(v as Object)) f.SetValue(c, Asset(c.GetType().Name + "/" + f.Name, ft));
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c.GetType()));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -151,10 +151,10 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
-        static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
+        static Object Blank(GameObject parent, FieldInfo f, Type t, string name, Type owner)
         {
             Object o = BlankPart(parent, f, t, name);
-            Layout.Fill(f.DeclaringType, f.Name, o);
+            Layout.Fill(owner, f.Name, o);
             return o;
         }
 
