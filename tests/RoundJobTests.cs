@@ -18,6 +18,14 @@ namespace Tests
             return screens;
         }
 
+        /// <summary>Waits up to seconds until the label at path shows a number above 0.</summary>
+        public bool UntilCounted(string path, int seconds)
+        {
+            for (int i = 0; i < seconds; i++, Send("wait 1"))
+                if (int.TryParse(Label(Screen, path), out int n) && n > 0) return true;
+            return false;
+        }
+
         /// <summary>From the main menu of a new actor: the guide off (no tutorial in the round), then into the friend choice.</summary>
         public string ToSelectFriend()
         {
@@ -56,8 +64,10 @@ namespace Tests
                 Shows("\"ep\":4", round);
 
                 // Ducks come down the bullets' way and die: their score counts on the HUD.
-                for (int i = 0; i < 20 && string.IsNullOrEmpty(Label(game.Screen, Hud + "m_labelScore")); i++) game.Send("wait 1");
-                Assert.True(int.Parse(Label(game.Screen, Hud + "m_labelScore")) > 0, game.Screen);
+                Assert.True(game.UntilCounted(Hud + "m_labelScore", 20), game.Screen);
+
+                // A shot duck's coin falls to the player and counts.
+                Assert.True(game.UntilCounted(Hud + "m_labelCoin", 20), game.Screen);
 
                 // Ducks that reach the player take its three hearts: the revive offer counts down, then the round is scored.
                 Shows("m_labRebirthTimes: 3", game.UntilLong("m_labRebirthTimes: 3", 40));
@@ -68,11 +78,14 @@ namespace Tests
                 // The result counts up to the score sent.
                 Shows("UIManage/m_UIGameResult/scoreLab: " + sent.Groups[1].Value, game.UntilLong("scoreLab: " + sent.Groups[1].Value, 10));
                 Shows("\"tbc\":1", end);
+                int coins = int.Parse(Regex.Match(end, "req\\(CalculateScore\\)=\\{[^}]*\"gd\":(\\d+)").Groups[1].Value);
+                Assert.True(coins > 0, end);
 
                 game.UntilLong("homeBtn", 10);
                 string menu = game.Send("click UIManage/m_UIGameResult/homeBtn");
                 Shows("screen UIManage/m_UIMainGame", menu);
                 Shows("EPLabel: 4", menu);
+                Shows("coinLabel: " + (1000 + coins), menu);
 
                 // No EP left (the other four spent from another device): the round is refused with the server's message.
                 string token = Token(end);
@@ -116,8 +129,10 @@ namespace Tests
                 unpaid += game.Send("click MessageBoxManager(Clone)/confirmButton");
                 string end = game.UntilLong("screen UIManage/m_UIGameResult", 20);
                 Assert.DoesNotContain("req(Relive)", unpaid + end);
-                Shows("req(CalculateScore)", end);
-                Shows("\"go\":500", end);
+                // The coins picked up are added to the 500 left.
+                Match gold = Regex.Match(end, "req\\(CalculateScore\\)=\\{[^}]*\"gd\":(\\d+)");
+                Assert.True(gold.Success, end);
+                Shows("\"go\":" + (500 + int.Parse(gold.Groups[1].Value)), end);
             }
         }
     }
