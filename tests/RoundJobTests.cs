@@ -18,6 +18,9 @@ namespace Tests
             return screens;
         }
 
+        /// <summary>The server stand-in of the tests, started without a player.</summary>
+        public static void ServerOnly() => StartServer();
+
         /// <summary>Waits up to seconds until the label at path shows a number above 0.</summary>
         public bool UntilCounted(string path, int seconds)
         {
@@ -134,6 +137,58 @@ namespace Tests
                 Assert.True(gold.Success, end);
                 Shows("\"go\":" + (500 + int.Parse(gold.Groups[1].Value)), end);
             }
+        }
+    
+
+        static T Ask<T>(Command command, string token, bool login = false) where T : Result
+        {
+            if (command is MWKUserCommand user) user.Token = token;
+            string reply = GameServer.Program.Answer(GameServer.Program.ServiceName(command.GetType()), login, StringBoxer.Box(JsonWriter.Serialize(command)));
+            return (T)JsonReader.Deserialize(reply, typeof(T));
+        }
+
+        static int Code<T>(MWKUserCommand command, string token) where T : Result => Ask<T>(command, token).ResultValue;
+
+        [Fact]
+        public void TheServerChargesEPAndRevivesByTheReliveRowsAndScoresOnlyAStartedRoundWithItsLevelUps()
+        {
+            GameSession.ServerOnly();
+            const string mobile = "13988800003";
+            Ask<GetVerificationCodeResult>(new GetVerificationCodeCommand { Account = mobile }, null, true);
+            Ask<CreateAccountResult>(new CreateAccountCommand { Account = mobile, Password = "secret1", VerificationCode = int.Parse(GameSession.Code(mobile)) }, null, true);
+            string token = Ask<MobileLoginResult>(new AccountLoginCommand { Account = mobile, Password = "secret1" }, null, true).NewToken;
+            Assert.Equal(100, Code<CreateActorResult>(new CreateActorCommand { Name = "rdRule" }, token));
+
+            // Nothing is scored, revived or used outside a round.
+            Assert.Equal((int)MWKResultValue.Game_NotInGame, Code<CalculateScoreResult>(new CalculateScoreCommand { Score = 10 }, token));
+            Assert.Equal((int)MWKResultValue.Game_NotInGame, Code<ReliveResult>(new ReliveCommand(), token));
+
+            PlayGameResult play = Ask<PlayGameResult>(new PlayGameCommand(), token);
+            Assert.Equal(4, play.ActorData.EnergyPoint);
+            Assert.Equal((int)MWKResultValue.Item_ItemNotExist, Code<UseItemResult>(new UseItemCommand { UseItemID = 1 }, token));
+
+            // RELIVE row 1: 500 coins (the first price, affordable); row 2 stays with coins, 1000, which the 500 left do not pay.
+            Assert.Equal(500, Ask<ReliveResult>(new ReliveCommand(), token).ActorData.Gold);
+            Assert.Equal((int)MWKResultValue.Common_GoldNotEnough, Code<ReliveResult>(new ReliveCommand(), token));
+
+            // PLAYER_LV row 1 needs 100 EXP: 150 makes level 2 with 50 over; the score is the week's and the best.
+            CalculateScoreResult score = Ask<CalculateScoreResult>(new CalculateScoreCommand { Score = 300, Exp = 150, Gold = 20, ChipList = new System.Collections.Generic.List<Chip> { new Chip { ChipID = 7, Count = 2 } } }, token);
+            Assert.Equal(100, score.ResultValue);
+            Assert.Equal(2, score.ActorData.Level);
+            Assert.Equal(50, score.ActorData.EXP);
+            Assert.Equal(5, score.ActorData.EnergyPoint);
+            Assert.Equal(520, score.ActorData.Gold);
+            Assert.Equal(300, score.ActorData.WeeklyHighScore);
+            Assert.Equal(300, score.ActorData.HighestScore);
+            Assert.Equal(1, score.ActorData.TotalBattleCount);
+            Assert.Equal(2, Assert.Single(score.ChipList).Count);
+            Assert.Equal((int)MWKResultValue.Game_NotInGame, Code<CalculateScoreResult>(new CalculateScoreCommand { Score = 300 }, token));
+
+            // The level-up refilled the EP; with it spent the next round is refused. A lower score keeps the best.
+            for (int ep = 4; ep >= 0; ep--)
+                Assert.Equal(ep, Ask<PlayGameResult>(new PlayGameCommand(), token).ActorData.EnergyPoint);
+            Assert.Equal((int)MWKResultValue.Game_EnergyPointNotEnough, Code<PlayGameResult>(new PlayGameCommand(), token));
+            Assert.Equal(300, Ask<CalculateScoreResult>(new CalculateScoreCommand { Score = 100 }, token).ActorData.HighestScore);
         }
     }
 }
