@@ -190,5 +190,38 @@ namespace Tests
             Assert.Equal((int)MWKResultValue.Game_EnergyPointNotEnough, Code<PlayGameResult>(new PlayGameCommand(), token));
             Assert.Equal(300, Ask<CalculateScoreResult>(new CalculateScoreCommand { Score = 100 }, token).ActorData.HighestScore);
         }
+    
+
+        [Fact]
+        public void TheRevivePriceIsTheRowsFirstAffordableCostThenTheFirstsCurrencyAndThePaidReviveAsksTheThirdPrice()
+        {
+            GameSession.ServerOnly();
+            GameData data = new GameData();
+            // The actor as the login left it (its setter also keeps the device's login record, not wanted here).
+            typeof(GameData).GetField("mActorData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(data, new Actor { Level = 1, Gold = 1000, Gem = 10 });
+            Assert.True(data.GetCurrentReliveCost(out CurrencyType type, out int price));
+            Assert.Equal((CurrencyType.Gold, 500), (type, price));
+            Assert.Equal(10, data.GetReliveCash());
+
+            // Short of coins, the first revive is paid in diamonds (row 1's second price).
+            data.ActorData.Gold = 100;
+            Assert.True(data.GetCurrentReliveCost(out type, out price));
+            Assert.Equal((CurrencyType.Gem, 5), (type, price));
+
+            // After a revive in diamonds the second asks row 2's diamonds; 3 do not pay it.
+            data.ReliveTimes = 1;
+            data.isFirstRelieveUseDiamond = true;
+            data.ActorData.Gem = 3;
+            Assert.False(data.GetCurrentReliveCost(out type, out price));
+            Assert.Equal((CurrencyType.Gem, 10), (type, price));
+            Assert.Equal(20, data.GetReliveCash());
+
+            // The last of ReliveMax (3) revives costs no cash; none is offered beyond it.
+            data.ReliveTimes = 2;
+            Assert.Equal(0, data.GetReliveCash());
+            data.ReliveTimes = 3;
+            Assert.False(data.GetCurrentReliveCost(out type, out price));
+        }
     }
 }
