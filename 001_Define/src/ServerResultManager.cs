@@ -1457,7 +1457,11 @@ public class ServerResultManager : Singleton<ServerResultManager>
             {
                 BuyEquipLuckyBagResult result = resultData.result as BuyEquipLuckyBagResult;
                 SingletonSystem<GameData>.Instance.ActorData = result.ActorData;
-                SingletonSystem<GameData>.Instance.AddNewEquipment(result.EquipSeqID, result.ItemID, (int)result.ItemCount);
+                // Only an equipment prize is a new piece (coins and pieces come with ActorData).
+                if (result.EquipSeqID > 0)
+                {
+                    SingletonSystem<GameData>.Instance.AddNewEquipment(result.EquipSeqID, result.ItemID, (int)result.ItemCount);
+                }
                 SingletonSystem<GameData>.Instance.OnValueChanged();
             }
 

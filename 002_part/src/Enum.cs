@@ -184,7 +184,8 @@ public enum ENUM_VARIABLE_INTEGER
     FRIENDS_SPACE_ADD_NUMBER           = 104,//#定义 friend spaces one purchase adds (UIFriendList)
     LOTTERY_FRIENDSHIP_ONECE           = 105,//#定义 friend points per lottery spin (UIGambling)
     EVI_TEAM_FRIENG_MAX_COUNT          = 106,//#定义 most repeat assists the gem price counts (UISelectFriendItem)
-    ENUM_VARIABLE_INTEGER_60           = EquipSpaceLimit,//UIEquip's name for the equipment-space cap
+    EquipSpaceMax                      = 300,//#定义 the most equipment-bag space that can be bought (UIEquip)
+    ENUM_VARIABLE_INTEGER_60           = EquipSpaceMax,//UIEquip's name for the equipment-space cap
 }
 
 /// <summary>

@@ -23,7 +23,7 @@ namespace UnityEngine.Internal
         static readonly Type[] common = { typeof(Animation), typeof(Renderer), typeof(MeshRenderer), typeof(SkinnedMeshRenderer), typeof(Collider),
             typeof(BoxCollider), typeof(SphereCollider), typeof(AudioSource), typeof(Rigidbody), typeof(Camera), typeof(ParticleSystem), typeof(Animator) };
         static Dictionary<string, Type> gameTypes;
-        static int assemblyCount, created;
+        static int assemblyCount, created, templates;
 
         internal static Object Asset(string path, Type type)
         {
@@ -46,11 +46,15 @@ namespace UnityEngine.Internal
             return cache[(path, type)] = o;
         }
 
-        static GameObject Template(string name)
+        static GameObject Template(string name, Type carries = null)
         {
             var go = new GameObject(name, false) { placeholder = true };
-            Type t = GameType(name);
-            if (t != null) AddBlank(go, t);
+            Type t = carries ?? GameType(name);
+            // A prefab is an asset of its own: its placeholders don't count against the object that names it
+            // (prefabs named inside prefabs share the count again).
+            int outer = created; if (++templates == 1) created = 0;
+            try { if (t != null) AddBlank(go, t); }
+            finally { if (--templates == 0) created = outer; }
             return go;
         }
 
@@ -119,13 +123,15 @@ namespace UnityEngine.Internal
                     object v = f.GetValue(c); Type ft = f.FieldType;
                     if (ft.IsArray && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
-                        // An empty array gets one element; a sized one (new T[n] in the script) gets each empty slot filled.
-                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), 1);
+                        // An empty array gets one element (or as many as PrefabLayout gives); a sized one (new T[n] in the script) gets each empty slot filled.
+                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), PrefabLayout.ArraySize(f.DeclaringType, f.Name));
                         for (int i = 0; i < a.Length; i++)
                             if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
                     }
                     else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
+                    // A sound the prefab names is a blank clip (its effects play nothing).
+                    else if (ft == typeof(AudioClip) && Object.IsNull(v as Object)) f.SetValue(c, new AudioClip(f.Name) { placeholder = true });
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -136,7 +142,7 @@ namespace UnityEngine.Internal
         static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
         {
             if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t);
-            if (t == typeof(GameObject)) return Template(name);
+            if (t == typeof(GameObject)) return Template(name, PrefabLayout.PrefabComponent(parent, f.Name));
             t = Concrete(t); if (t == null) return null;
             GameObject go = new GameObject(name, false) { placeholder = true };
             created++;
