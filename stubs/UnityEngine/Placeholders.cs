@@ -124,7 +124,7 @@ namespace UnityEngine.Internal
                     if (ft.IsArray && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
                         // An empty array gets one element (or as many as PrefabLayout gives); a sized one (new T[n] in the script) gets each empty slot filled.
-                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), PrefabLayout.ArraySize(f.DeclaringType, f.Name));
+                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), PrefabLayout.ArraySize(c, f.Name) ?? 1);
                         for (int i = 0; i < a.Length; i++)
                             if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
@@ -132,10 +132,27 @@ namespace UnityEngine.Internal
                     else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
                     // A sound the prefab names is a blank clip (its effects play nothing).
                     else if (ft == typeof(AudioClip) && Object.IsNull(v as Object)) f.SetValue(c, new AudioClip(f.Name) { placeholder = true });
+                    else if (v == null && ft.IsArray && PrefabLayout.ArraySize(c, f.Name) is int n) f.SetValue(c, Entries(c, f, n));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
             finally { if (top) created = 0; }
+        }
+
+        /// <summary>n entries of a [Serializable] class for an array the prefab fills; their object fields get blank children named field[i].</summary>
+        static Array Entries(Component c, FieldInfo f, int n)
+        {
+            Type et = f.FieldType.GetElementType();
+            Array a = Array.CreateInstance(et, n);
+            for (int i = 0; i < n; i++)
+            {
+                object e = Default(et);
+                if (e == null) continue;
+                foreach (FieldInfo g in Fields(et))
+                    if (IsWirable(g.FieldType) && Object.IsNull(g.GetValue(e) as Object)) g.SetValue(e, Blank(c.go, g, g.FieldType, f.Name + "[" + i + "]"));
+                a.SetValue(e, i);
+            }
+            return a;
         }
 
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
