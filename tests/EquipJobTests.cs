@@ -1,5 +1,5 @@
 using System;
-using System.Text.RegularExpressions;
+using Dravalix.MWKShareLib;
 using Xunit;
 using static Tests.GameSession;
 
@@ -65,6 +65,77 @@ namespace Tests
                 string info = game.Send("click " + Equip + "equipPageList/grid/itemPrefab000");
                 Shows(Info + "equipNameLabel: " + prize, info);
                 Shows(Info + "equipLevelLabel: LV.1", info);
+            }
+        }
+
+        [Fact]
+        public void APlayerFurtherOnUnlocksASlotWearsAndTakesOffSellsAndExpandsTheBag()
+        {
+            using (GameSession game = new GameSession())
+            {
+                // Level 20 meets slot 2's rule, 250 diamonds pay for it and one bag expansion; a Wooden Ring is in the bag.
+                game.RegisterPrepareAndLogIn("13955500201", "secret1", "eqWear", a =>
+                {
+                    a.Actor.Level = 20;
+                    a.Actor.Gem = 250;
+                    a.Equips.Add(new EquipData { SeqID = 900001, OwnerPID = a.Actor.PID, EquipNo = 1, EquipLevel = 1 });
+                });
+                Shows(Equip + "spaceLabel: 1", game.Send("click UIManage/m_UIMainGame/m_btnEquipment"));
+
+                // Slot 3 wants four roles: the code lets a locked slot be.
+                string locked = game.Send("click " + Equip + "woreSpaces[2]");
+                Assert.DoesNotContain("AddNewMessage", locked);
+                Shows("normalContentLab: Unlock this slot for 100 diamonds?", game.Send("click " + Equip + "woreSpaces[1]"));
+                string unlocked = game.Send("click MessageBoxManager(Clone)/twoButton");
+                Shows("req(EquipSlotUnlock)={\"us\":2", unlocked);
+                Shows(Equip + "diamondLabel: 150", unlocked);
+
+                // Two open slots: wearing asks which; confirming with none chosen wears nothing.
+                game.Send("click " + Equip + "equipPageList/grid/itemPrefab000");
+                Shows(Info + "buttonGrid/Button_01/textLabel: 穿戴", game.Send("wait 1"));
+                Shows("exchangeBox/list/grid/itemPrefab001", game.Send("click " + Info + "buttonGrid/Button_01"));
+                Assert.DoesNotContain("req(ExchangeEquip)", game.Send("click " + Equip + "exchangeBox/confirmButton"));
+                game.Send("click " + Equip + "equipPageList/grid/itemPrefab000");
+                game.Send("wait 1");
+                game.Send("click " + Info + "buttonGrid/Button_01");
+                game.Send("click " + Equip + "exchangeBox/list/grid/itemPrefab001");
+                string worn = game.Send("click " + Equip + "exchangeBox/confirmButton");
+                Shows("req(ExchangeEquip)={\"ro\":1,\"ex\":2", worn);
+                Shows(Equip + "woreSpaces[1]/equipItemPrefab(Clone)", worn);
+
+                Shows(Equip + "expaneBox/messageLabel: Expand the equipment bag to 25 spaces for 110 diamonds?", game.Send("click " + Equip + "addSpaceButton"));
+                Shows(Equip + "maxSpaceLabel: /25", game.Send("click " + Equip + "expaneBox/confirmButton"));
+
+                // A second look after logging in again: the server kept the slot, the worn piece and the space.
+                game.Send("click " + Equip + "m_backbtn");
+                game.Send("click UIManage/m_UIMainGame/m_btnEntergamesetting");
+                game.Send("click UIManage/m_UIGameSetting/m_btnLogout");
+                game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
+                game.Until("screen UIManage/m_UINotice");
+                game.Send("click UIManage/m_UINotice/m_okbtn");
+                string again = game.Send("click UIManage/m_UIMainGame/m_btnEquipment");
+                Shows(Equip + "maxSpaceLabel: /25", again);
+                Shows(Equip + "diamondLabel: 40", again);
+                Shows(Equip + "woreSpaces[1]/equipItemPrefab(Clone)", again);
+
+                // Off again, then sold for its price.
+                game.Send("click " + Equip + "woreSpaces[1]");
+                Shows(Info + "buttonGrid/Button_01/textLabel: 取下", game.Send("wait 1"));
+                string off = game.Send("click " + Info + "buttonGrid/Button_01");
+                Shows("req(ExchangeEquip)={\"gt\":1,\"ro\":1,\"ex\":2", off);
+                Assert.DoesNotContain("woreSpaces[1]/equipItemPrefab(Clone)", off);
+                game.Send("click " + Equip + "equipPageList/grid/itemPrefab000");
+                game.Send("wait 1");
+                Shows("normalContentLab: Sell Wooden Ring for 200 coins?", game.Send("click " + Info + "buttonGrid/Button_00"));
+                string sold = game.Send("click MessageBoxManager(Clone)/twoButton");
+                Shows("req(SellEquip)={\"se\":900001", sold);
+                Shows(Equip + "coinLabel: 1200", sold);
+                Shows(Equip + "spaceLabel: 0", sold);
+
+                // The next 5 spaces cost 140 diamonds: the code asks to buy diamonds instead.
+                string short_ = game.Send("click " + Equip + "addSpaceButton");
+                Shows("normalContentLab: Diamonds", short_);
+                Assert.DoesNotContain("expaneBox/messageLabel: Expand", short_);
             }
         }
     }
