@@ -138,5 +138,65 @@ namespace Tests
                 Assert.DoesNotContain("expaneBox/messageLabel: Expand", short_);
             }
         }
+
+        /// <summary>Strengthens in one of the three ways and closes the result after its two seconds; returns the screens meanwhile.</summary>
+        static string Strengthen(GameSession game, string way)
+        {
+            string result = game.Send("click " + Upgrade + way);
+            result += game.Send("wait 2.5");
+            return result + game.Send("click " + Upgrade + "uiResultPanel/successConfirmButton");
+        }
+
+        [Fact]
+        public void StrengtheningWithCoinsAndDiamondsFillsThePrayerThatStrengthensOnceMoreUntilTheDiamondsRunOut()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.RegisterAndLogIn("13955500301", "secret1", "eqUp");
+                string prize = Label(BuyCopperBag(game), Bag + "resultPanel/nameLabel");
+                game.Send("click " + Bag + "m_backbtn");
+                game.Send("click " + Equip + "upgradeEquipButton");
+                game.Send("click " + Upgrade + "selectEquipButton");
+                game.Send("click UIManage/m_UIEquipSelection/pageList/grid/itemPrefab000");
+                game.Send("click UIManage/m_UIEquipSelection/backButton");
+                string chosen = game.Send("wait 1");
+                Shows(Upgrade + "equipNameLabel: " + prize, chosen);
+                Shows(Upgrade + "equipNextLevelLabel: +1", chosen);
+                // A copper piece at level 1: 100 coins, sure to work; or 5 diamonds.
+                Shows(Upgrade + "coinValueLabel: 100", chosen);
+                Shows(Upgrade + "coinPercentLabel: 100%强化成功", chosen);
+                Shows(Upgrade + "diamondValueLabel: 5", chosen);
+                Shows(Upgrade + "prayCountLabel: 0", chosen);
+
+                string coins = Strengthen(game, "coinUpgradeGroup");
+                Assert.Matches("req\\(EquipStreng\\)=\\{\"se\":\\d+,", coins);
+                Shows("uiResultPanel/successGetPrayLabel: 获得女神祈祷值：0", coins);
+                Shows(Upgrade + "equipLevelLabel: +1", coins);
+
+                // Each diamond strengthening gives 150 prayer points; 300 make one prayer.
+                string first = Strengthen(game, "daimondUpgradeGroup");
+                Shows("uiResultPanel/successGetPrayLabel: 获得女神祈祷值：150", first);
+                Shows(Upgrade + "prayPointLabel: 祈祷值:150/300", first);
+                string prayer = Strengthen(game, "daimondUpgradeGroup");
+                Shows("uiResultPanel/successPrayLabel: 可使用女神祈祷次数：1", prayer);
+                Shows(Upgrade + "prayCountLabel: 1", prayer);
+                Shows(Upgrade + "prayPointLabel: 祈祷值:0/300", prayer);
+
+                string done = Strengthen(game, "prayUpgradeGroup");
+                Assert.Matches("req\\(EquipStreng\\)=\\{\"se\":\\d+,\"et\":\"Lady\"", done);
+                Assert.Matches("res\\(EquipStreng\\)=.*\"elv\":5", done);
+                Shows(Upgrade + "equipLevelLabel: +4", done);
+                Shows(Upgrade + "prayCountLabel: 0", done);
+
+                // Level 5 wants 10 diamonds and none are left: the code asks to buy some, the server is not asked.
+                string refused = game.Send("click " + Upgrade + "daimondUpgradeGroup");
+                Shows("normalContentLab: Diamonds", refused);
+                Assert.DoesNotContain("req(EquipStreng)", refused);
+                game.Send("click MessageBoxManager(Clone)/oneButton");
+
+                // Back on the equipment screen the piece in the bag shows its new level.
+                Shows(Equip + "equipPageList/grid/itemPrefab000/equipItem/levelLabel: +4", game.Send("click " + Upgrade + "backButton"));
+            }
+        }
     }
 }
