@@ -112,7 +112,8 @@ namespace Tests
                 game.Send("click UIManage/m_UIGameSetting/m_btnLogout");
                 game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
                 game.Until("screen UIManage/m_UINotice");
-                game.Send("click UIManage/m_UINotice/m_okbtn");
+                // The main menu shows the role's worn piece in its second slot.
+                Shows("UIManage/m_UIMainGame/equipList[1]/equipItemPrefab(Clone)", game.Send("click UIManage/m_UINotice/m_okbtn"));
                 string again = game.Send("click UIManage/m_UIMainGame/m_btnEquipment");
                 Shows(Equip + "maxSpaceLabel: /25", again);
                 Shows(Equip + "diamondLabel: 40", again);
