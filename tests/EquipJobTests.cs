@@ -14,6 +14,7 @@ namespace Tests
         public string RegisterPrepareAndLogIn(string mobile, string password, string nickname, Action<GameServer.Account> prepare)
         {
             Register(mobile, password, nickname);
+            Until("screen UIManage/m_UISimpleLogin ");
             GameServer.World.Running.Change(mobile, prepare);
             Send("click UIManage/m_UISimpleLogin/accounLoginButton");
             Until("screen UIManage/m_UIRanklistLastWeek");
