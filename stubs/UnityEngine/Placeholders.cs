@@ -168,11 +168,13 @@ namespace UnityEngine.Internal
 
         /// <summary>
         /// The windows that the game's code opens itself start closed, as the prefab holds them: a window's bounce
-        /// animation (see WindowOf) and a panel's pop-up (a UIBasic with an open animation of its own) nested in another panel.
+        /// animation (see WindowOf), a panel's pop-up (a UIBasic with an open animation of its own) nested in another panel,
+        /// and a pop-up window (UIPopUpWindow, shown by its Open).
         /// </summary>
         static bool StartsClosed(Type owner, FieldInfo f, Type t) =>
             t == typeof(Animation) && Fields(owner).Any(w => Window(w.FieldType) is string name && f.Name.Contains("Bounce") && f.Name.Contains(name))
-            || IsA(owner, "UIBasic") && IsA(t, "UIBasic") && Fields(t).Any(x => x.FieldType == typeof(Animation) && x.DeclaringType.Name != "UIBasic");
+            || IsA(owner, "UIBasic") && IsA(t, "UIBasic") && Fields(t).Any(x => x.FieldType == typeof(Animation) && x.DeclaringType.Name != "UIBasic")
+            || IsA(t, "UIPopUpWindow");
 
         static string Window(Type t) => Wired(t) && t.Name.StartsWith("UI") && t.Name.Length > 2 ? t.Name.Substring(2) : null;
 
