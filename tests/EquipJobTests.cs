@@ -158,6 +158,8 @@ namespace Tests
                 string prize = Label(BuyCopperBag(game), Bag + "resultPanel/nameLabel");
                 game.Send("click " + Bag + "m_backbtn");
                 game.Send("click " + Equip + "upgradeEquipButton");
+                // Nothing chosen yet: the code keeps the three ways shut.
+                Shows(Upgrade + "coinUpgradeGroup is not enabled", game.Send("click " + Upgrade + "coinUpgradeGroup"));
                 game.Send("click " + Upgrade + "selectEquipButton");
                 game.Send("click UIManage/m_UIEquipSelection/pageList/grid/itemPrefab000");
                 game.Send("click UIManage/m_UIEquipSelection/backButton");
@@ -169,6 +171,7 @@ namespace Tests
                 Shows(Upgrade + "coinPercentLabel: 100%强化成功", chosen);
                 Shows(Upgrade + "diamondValueLabel: 5", chosen);
                 Shows(Upgrade + "prayCountLabel: 0", chosen);
+                Shows(Upgrade + "prayUpgradeGroup is not enabled", game.Send("click " + Upgrade + "prayUpgradeGroup"));
 
                 string coins = Strengthen(game, "coinUpgradeGroup");
                 Assert.Matches("req\\(EquipStreng\\)=\\{\"se\":\\d+,", coins);
