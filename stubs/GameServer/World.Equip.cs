@@ -47,6 +47,16 @@ namespace GameServer
         static ConstDataRow EquipSetting(int equipNo)
             => MWKConstData.Reader.GetRow(41, equipNo) ?? throw new Refusal(MWKResultValue.Equip_NoDataExist);
 
+        /// <summary>A new piece of EQUIP_ITEM_SETTING's equipNo at level 1 in the account's bag (numbered across the world), recorded as owned.</summary>
+        public EquipData AddEquip(Account account, int equipNo)
+        {
+            EquipSetting(equipNo);
+            EquipData equip = new EquipData { SeqID = nextEquipSeq++, OwnerPID = account.Actor.PID, EquipNo = equipNo, EquipLevel = 1 };
+            account.Equips.Add(equip);
+            account.Actor.SetAllEquipRecord(equipNo, true);
+            return equip;
+        }
+
         static int Int(ConstDataRow row, string column) => row[column] is int value ? value : 0;
 
         static List<long> Slots(RoleData role)
@@ -259,11 +269,7 @@ namespace GameServer
                     actor.EquipPiece = (short)Math.Min(short.MaxValue, actor.EquipPiece + prize.count);
                     break;
                 case BagItem.Equip:
-                    EquipSetting(prize.id);
-                    EquipData equip = new EquipData { SeqID = nextEquipSeq++, OwnerPID = actor.PID, EquipNo = prize.id, EquipLevel = 1 };
-                    account.Equips.Add(equip);
-                    actor.SetAllEquipRecord(prize.id, true);
-                    result.EquipSeqID = equip.SeqID;
+                    result.EquipSeqID = AddEquip(account, prize.id).SeqID;
                     break;
             }
             return result;
