@@ -21,6 +21,9 @@ namespace UnityEngine.Internal
         {
             ["UIEquip.woreSpaces"] = 3,
             ["UIMainGame.equipList"] = 3,
+            // The round's icons of the three worn pieces.
+            ["EquipIConUI.m_objEquipICon"] = 3, ["EquipIConUI.m_objLevel"] = 3, ["EquipIConUI.m_spriteICon"] = 3,
+            ["EquipIConUI.m_spriteFrame"] = 3, ["EquipIConUI.m_spriteLevelFrame"] = 3, ["EquipIConUI.m_labLevel"] = 3,
             // The strengthening's magic circle, then its two success effects.
             ["UIUpgradeEquip.baseEffect.effects"] = 3,
         };
