@@ -13,13 +13,14 @@ namespace UnityEngine.Internal
     /// a size (component and member empty: the number of elements of the field's unsized list), a component that
     /// the object the field holds carries (member empty), a serialized value (the member of that component), or
     /// its tag or whether it starts open (component GameObject, member tag or active) or its blank children (component children, value their positions).
-    /// A row with an empty field gives a value of the owner component itself.
+    /// A row with an empty field gives a value of the owner component itself. An owner written "Screen.holder" is
+    /// the component on a blank part named holder under a Screen (lists of one class hold other rows on each screen).
     /// </summary>
     internal static class Layout
     {
         static List<string[]> rows;
 
-        static IEnumerable<string[]> Rows(Type owner, string field)
+        static IEnumerable<string[]> Rows(Component owner, string field)
         {
             if (rows == null)
             {
@@ -29,12 +30,16 @@ namespace UnityEngine.Internal
                     foreach (string line in new StreamReader(s).ReadToEnd().Split('\n').Skip(1))
                         if (line.Trim().Length > 0) rows.Add(line.TrimEnd('\r').Split('\t'));
             }
-            for (Type t = owner; t != null; t = t.BaseType)
+            GameObject up = owner.go.tf.parentT?.go;
+            if (up != null)
+                foreach (Component c in up.components)
+                    foreach (string[] r in rows) if (r.Length >= 5 && r[0] == c.GetType().Name + "." + owner.go.name && r[1] == field) yield return r;
+            for (Type t = owner.GetType(); t != null; t = t.BaseType)
                 foreach (string[] r in rows) if (r.Length >= 5 && r[0] == t.Name && r[1] == field) yield return r;
         }
 
         /// <summary>The size of an unsized list field, when the layout gives one.</summary>
-        internal static int? Size(Type owner, string field)
+        internal static int? Size(Component owner, string field)
         {
             string[] r = Rows(owner, field).FirstOrDefault(x => x[2].Length == 0);
             return r == null ? null : int.Parse(r[4], CultureInfo.InvariantCulture);
@@ -47,7 +52,7 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>Sets the serialized values the layout gives for what an owner's field holds.</summary>
-        internal static void Fill(Type owner, string field, Object held)
+        internal static void Fill(Component owner, string field, Object held)
         {
             GameObject go = held is GameObject g ? g : (held as Component)?.gameObject;
             if (go == null) return;

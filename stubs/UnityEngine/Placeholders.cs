@@ -23,7 +23,7 @@ namespace UnityEngine.Internal
         static readonly Type[] common = { typeof(Animation), typeof(Renderer), typeof(MeshRenderer), typeof(SkinnedMeshRenderer), typeof(Collider),
             typeof(BoxCollider), typeof(SphereCollider), typeof(AudioSource), typeof(Rigidbody), typeof(Camera), typeof(ParticleSystem), typeof(Animator) };
         static Dictionary<string, Type> gameTypes;
-        static int assemblyCount, created;
+        static int assemblyCount, created, templates;
 
         internal static Object Asset(string path, Type type)
         {
@@ -50,7 +50,11 @@ namespace UnityEngine.Internal
         {
             var go = new GameObject(name, false) { placeholder = true };
             Type t = GameType(name) ?? PrefabType(field);
-            if (t != null) AddBlank(go, t);
+            // A prefab is an asset of its own: its placeholders don't count against the object that names it
+            // (prefabs named inside prefabs share the count again).
+            int outer = created; if (++templates == 1) created = 0;
+            try { if (t != null) AddBlank(go, t); }
+            finally { if (--templates == 0) created = outer; }
             return go;
         }
 
@@ -121,7 +125,7 @@ namespace UnityEngine.Internal
         {
             if (!Wired(c.GetType())) return;
             bool top = created == 0; created++;
-            Layout.Fill(c.GetType(), "", c);
+            Layout.Fill(c, "", c);
             try
             {
                 foreach (FieldInfo f in Fields(c.GetType()))
@@ -130,9 +134,9 @@ namespace UnityEngine.Internal
                     if (ft.IsArray && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
                         // An empty array gets one element (two music sources, which cross-fade; or as many as Prefabs.tsv says); a sized one (new T[n] in the script) gets each empty slot filled.
-                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), Layout.Size(c.GetType(), f.Name) ?? (ft.GetElementType() == typeof(AudioSource) ? 2 : 1));
+                        Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), Layout.Size(c, f.Name) ?? (ft.GetElementType() == typeof(AudioSource) ? 2 : 1));
                         for (int i = 0; i < a.Length; i++)
-                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]", c.GetType()), i);
+                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]", c), i);
                         f.SetValue(c, a);
                     }
                     else if (ft.IsArray && Art(ft.GetElementType()) && (v == null || ((Array)v).Length == 0))
@@ -143,15 +147,32 @@ namespace UnityEngine.Internal
                         f.SetValue(c, a);
                     }
                     else if (Art(ft) && Object.IsNull(v as Object)) f.SetValue(c, Asset(c.GetType().Name + "/" + f.Name, ft));
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c.GetType()));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c));
+                    else if (v == null && ft.IsArray && Layout.Size(c, f.Name) is int n) f.SetValue(c, Entries(c, f, n));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
             finally { if (top) created = 0; }
         }
 
+        /// <summary>n entries of a [Serializable] class for an array the prefab fills; their object fields get blank children named field[i].</summary>
+        static Array Entries(Component c, FieldInfo f, int n)
+        {
+            Type et = f.FieldType.GetElementType();
+            Array a = Array.CreateInstance(et, n);
+            for (int i = 0; i < n; i++)
+            {
+                object e = Default(et);
+                if (e == null) continue;
+                foreach (FieldInfo g in Fields(et))
+                    if (IsWirable(g.FieldType) && Object.IsNull(g.GetValue(e) as Object)) g.SetValue(e, BlankPart(c.go, g, g.FieldType, f.Name + "[" + i + "]"));
+                a.SetValue(e, i);
+            }
+            return a;
+        }
+
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
-        static Object Blank(GameObject parent, FieldInfo f, Type t, string name, Type owner)
+        static Object Blank(GameObject parent, FieldInfo f, Type t, string name, Component owner)
         {
             Object o = BlankPart(parent, f, t, name);
             Layout.Fill(owner, f.Name, o);
@@ -173,11 +194,13 @@ namespace UnityEngine.Internal
 
         /// <summary>
         /// The windows that the game's code opens itself start closed, as the prefab holds them: a window's bounce
-        /// animation (see WindowOf) and a panel's pop-up (a UIBasic with an open animation of its own) nested in another panel.
+        /// animation (see WindowOf), a panel's pop-up (a UIBasic with an open animation of its own) nested in another panel,
+        /// and a pop-up window (UIPopUpWindow, shown by its Open).
         /// </summary>
         static bool StartsClosed(Type owner, FieldInfo f, Type t) =>
             t == typeof(Animation) && Fields(owner).Any(w => Window(w.FieldType) is string name && f.Name.Contains("Bounce") && f.Name.Contains(name))
-            || IsA(owner, "UIBasic") && IsA(t, "UIBasic") && Fields(t).Any(x => x.FieldType == typeof(Animation) && x.DeclaringType.Name != "UIBasic");
+            || IsA(owner, "UIBasic") && IsA(t, "UIBasic") && Fields(t).Any(x => x.FieldType == typeof(Animation) && x.DeclaringType.Name != "UIBasic")
+            || IsA(t, "UIPopUpWindow");
 
         static string Window(Type t) => Wired(t) && t.Name.StartsWith("UI") && t.Name.Length > 2 ? t.Name.Substring(2) : null;
 
