@@ -27,6 +27,8 @@ public class UIFirstPay : UIList
     {
         // add onclick listener
         UIEventListener.Get (backButton.gameObject).onClick += ClickBackButton;
+        // The gift button takes the first-pay gift; the OK button goes to the shop to pay.
+        UIEventListener.Get (m_objGetRewardsButton).onClick += (go) => GetGift();
 		
 		//Cache
 		m_objCahce = gameObject;
@@ -66,6 +68,11 @@ public class UIFirstPay : UIList
         {
             m_objCahce.SetActive (false);
         });
+    }
+
+    protected override void ChangeUIInterfaceNext()
+    {
+        GoToPay();
     }
 
     private void GoToPay()

@@ -145,6 +145,7 @@ public class UIMainGame : UIBasic
 		this.InitNguiBtn(m_btnFriendList, "EnterUIFriendList");
 		this.InitNguiBtn(m_btnSign, "OpenSign");
 		this.InitNguiBtn(m_btnItem, "OpenItemShop");
+		this.InitNguiBtn(m_btnChest, "OpenChest");
 		this.InitNguiBtn(m_btnFirstPay, "OpenFirstPay");
 		this.InitNguiBtn(m_btnQuest, "ClickQuestButton");
 		

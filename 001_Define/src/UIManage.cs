@@ -48,6 +48,7 @@ public partial class UIManage : MonoBehaviour
     public UILuckyBag m_UILuckyBag;
     public UIEquip m_UIEquip;
     public UIPuzzle uiPuzzle;
+    public UIGameShop m_UIGameShop;
 
     // Pop-ups shown over the current panel.
     public UIGoldExchange m_UIGoldExchange;
@@ -163,13 +164,13 @@ public partial class UIManage : MonoBehaviour
             m_UILuckyBag, m_UIEquip, uiPuzzle, m_UIGoldExchange, m_UIChest, m_UIChestBuySuccess, m_UIFirstPay,
             m_UIDoublePlay, mUIDoublelayBattleInviteList, m_UIEquipViewList, m_UIEquipInformation,
             m_UIEquipSelection, m_UIUpgradeEquip, m_UIQuest, m_UILevelUp, m_UIGameScoreDetaile,
-            m_UIPromptBounced, m_UIConnecting, m_newTeaching, m_UIForgetPassword,
+            m_UIPromptBounced, m_UIConnecting, m_newTeaching, m_UIForgetPassword, m_UIGameShop,
         };
     }
 
     /// <summary>
-    /// The panel shown for a state; null for Null and for states without one (UIGameShop, the
-    /// obsolete UIBattleWaitList and the pop-ups).
+    /// The panel shown for a state; null for Null and for states without one (the obsolete
+    /// UIBattleWaitList and the pop-ups).
     /// </summary>
     private UIBasic GetUI(ViewState viewState)
     {
@@ -203,6 +204,7 @@ public partial class UIManage : MonoBehaviour
             case ViewState.UIPuzzle: return uiPuzzle;
             case ViewState.UINotice: return m_UINotice;
             case ViewState.UIForgetPassword: return m_UIForgetPassword;
+            case ViewState.UIGameShop: return m_UIGameShop;
             default: return null;
         }
     }
@@ -373,7 +375,7 @@ public partial class UIManage : MonoBehaviour
     }
 
     /// <summary>
-    /// Diamonds and EP are sold in the game shop, which this client has no panel for.
+    /// Diamonds and EP are sold in the game shop.
     /// </summary>
     public void ShowBuyDiamond()
     {

@@ -1,4 +1,4 @@
-// Stand-in for the China Mobile billing SDK (CmBillingAndroid): it sells nothing, signs in the account of the setting MWK_CMG_ACCOUNT, keeps the music flag (on) and quits the game on exit.
+// Stand-in for the China Mobile billing SDK (CmBillingAndroid): it sells nothing (every payment is answered cancelled), signs in the account of the setting MWK_CMG_ACCOUNT, keeps the music flag (on) and quits the game on exit.
 using UnityEngine;
 
 namespace Chukong.CmWap.Interface
@@ -42,6 +42,16 @@ public class CmBillingAndroid : Chukong.CmWap.Interface.ICmBilling
         }
         if (receiver == null) Debug.Log("CmBillingAndroid: no object " + pushObjectName + " to sign in");
         else receiver.SendMessage(loginCallbackName, account, SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>
+    /// The SDK's payment screen for one item (its pay code): the player's answer goes to the receiver's callback as
+    /// "type|state|item" (state 1 paid, 2 failed, 3 cancelled). Nothing can be paid here: every order is answered cancelled.
+    /// </summary>
+    public void Pay(string payType, string payCode, string order, GameObject receiver, string callbackName)
+    {
+        Debug.Log("CmBillingAndroid: order " + order + " for item " + payCode + " not paid (cancelled)");
+        receiver.SendMessage(callbackName, payType + "|3|" + payCode, SendMessageOptions.DontRequireReceiver);
     }
 
     public bool IsMusicEnabled() { return mMusicEnabled; }

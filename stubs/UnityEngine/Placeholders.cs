@@ -24,6 +24,7 @@ namespace UnityEngine.Internal
             typeof(BoxCollider), typeof(SphereCollider), typeof(AudioSource), typeof(Rigidbody), typeof(Camera), typeof(ParticleSystem), typeof(Animator) };
         static Dictionary<string, Type> gameTypes;
         static int assemblyCount, created;
+        static Type itemList;
 
         internal static Object Asset(string path, Type type)
         {
@@ -117,15 +118,16 @@ namespace UnityEngine.Internal
                 foreach (FieldInfo f in Fields(c.GetType()))
                 {
                     object v = f.GetValue(c); Type ft = f.FieldType;
+                    if (itemList != null && ft != typeof(GameObject) && ft.IsAssignableFrom(itemList)) continue;
                     if (ft.IsArray && IsWirable(ft.GetElementType()) && created < MaxObjectsPerWire)
                     {
                         // An empty array gets one element; a sized one (new T[n] in the script) gets each empty slot filled.
                         Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), 1);
                         for (int i = 0; i < a.Length; i++)
-                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
+                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
                     }
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c, f, ft, f.Name));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -133,14 +135,36 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
-        static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
+        static Object Blank(Component owner, FieldInfo f, Type t, string name)
         {
+            GameObject parent = owner.go;
             if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t);
-            if (t == typeof(GameObject)) return Template(name);
+            if (t == typeof(GameObject))
+            {
+                GameObject template = Template(name);
+                // Once: an item template's own lists keep blank item templates; its field for its list stays unset (the list sets it).
+                if (itemList == null && GameType(name) == null && f.Name == "itemPrefab" && ListItemOf(owner.GetType()) is Type item)
+                {
+                    itemList = owner.GetType();
+                    try { AddBlank(template, item); } finally { itemList = null; }
+                }
+                return template;
+            }
             t = Concrete(t); if (t == null) return null;
             GameObject go = new GameObject(name, false) { placeholder = true };
             created++;
             return t == typeof(Transform) ? go.tf : AddBlank(go, t);
+        }
+
+        /// <summary>
+        /// A list's item template (its field itemPrefab) carries the list item class named after the list: the longest
+        /// "&lt;stem&gt;Item" class whose stem ends the list's class name (UIChest: UIChestItem, UIGameShop: ShopItem).
+        /// </summary>
+        static Type ListItemOf(Type list)
+        {
+            GameType("");
+            return gameTypes.Values.Where(t => t.Name.EndsWith("Item") && t.Name.Length > 4 && list.Name.EndsWith(t.Name.Substring(0, t.Name.Length - 4)))
+                .OrderByDescending(t => t.Name.Length).FirstOrDefault();
         }
 
         static bool IsWirable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
