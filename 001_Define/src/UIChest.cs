@@ -61,18 +61,16 @@ public class UIChest : UIList
 
     void GetAllConstData(ref List<ChestItemData> itemDataList)
     {
-        // A single object is reused and added once per chest, so if ChestItemData is a class every
-        // entry refers to the same object and holds the last chest's values.
-        ChestItemData mItemData = new ChestItemData();
         List<CHEST> mChests = ConstDataHelp.GetDatas<CHEST>(ConstData.eType.CHEST);
         foreach (CHEST chest in mChests)
         {
             if (chest.n_SWITCH == 0) continue;
+            ChestItemData mItemData = new ChestItemData();
             mItemData.m_Name = ConstDataHelp.Get101UIText(chest.n_NAME);
             mItemData.m_Desc = ConstDataHelp.Get101UIText(chest.n_EXPLAIN);
             mItemData.m_Price = chest.n_NEED_COST;
             mItemData.m_ConstID = chest.n_ID;
-            // Any n_NEED_TYPE other than 1 or 2 keeps the currency from the earlier chest.
+            // Any n_NEED_TYPE other than 1 or 2 leaves the currency unset.
             if(chest.n_NEED_TYPE == 1)
             {
                 mItemData.m_Currency = CurrencyType.GOLD;

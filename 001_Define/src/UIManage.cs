@@ -253,7 +253,8 @@ public partial class UIManage : MonoBehaviour
             case ViewState.UIGoldExchange: m_UIGoldExchange.Open(); break;
             case ViewState.UIChest: m_UIChest.Open(param); break;
             case ViewState.UIChestBuySuccess: m_UIChestBuySuccess.Open(param); break;
-            case ViewState.UIFirstPay: m_UIFirstPay.Open(param); break;
+            // Shown first: it opens with what its Awake caches.
+            case ViewState.UIFirstPay: m_UIFirstPay.gameObject.SetActive(true); m_UIFirstPay.Open(param); break;
             default: SelectUI(viewState); break;
         }
     }

@@ -1,0 +1,131 @@
+using System.Text.RegularExpressions;
+using Xunit;
+using static Tests.GameSession;
+
+namespace Tests
+{
+    /// <summary>The shop jobs from the main menu: items, chests, the gold exchange, the game shop with its real-money packs and EP, the first-pay gift.</summary>
+    public class ShopJobTests
+    {
+        const string Items = "UIManage/m_UIBuyGameItems/", Shop = "UIManage/m_UIGameShop/";
+
+        [Fact]
+        public void ItemsChestsAndCoinsAreBoughtWithWhatTheActorHasAndKeptByTheServer()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.RegisterAndLogIn("13966601001", "secret1", "shItem");
+                string shop = game.Send("click UIManage/m_UIMainGame/m_btnItem");
+                Shows(Items + "grid/itemPrefab002/nameLab: Double Power", shop);
+                Shows(Items + "grid/itemPrefab002/moneyLab: 500", shop);
+                Shows(Items + "grid/itemPrefab006/nameLab: Lucky Chest", shop);
+
+                string bought = game.Send("click " + Items + "grid/itemPrefab002/selectContent");
+                Shows("res(BuyItem)", bought);
+                Shows(Items + "coinLab: 500", bought);
+                Shows(Items + "grid/itemPrefab002/hasCountLab: 1", bought);
+                game.Send("wait 1");
+                // 800 coins for the goddess bomb: 500 are not enough, the shop offers the gold exchange and asks the server nothing.
+                string shortOf = game.Send("click " + Items + "grid/itemPrefab001/selectContent");
+                Shows("normalContentLab: Coins: not enough. Buy more?", shortOf);
+                Assert.DoesNotContain("req(BuyItem)", shortOf);
+                game.Send("click MessageBoxManager(Clone)/oneButton");
+                game.Send("click " + Items + "m_backbtn");
+
+                // The chest list holds the chests that are switched on; a chest costs its price and gives what the server drew.
+                string chests = game.Send("click UIManage/m_UIMainGame/m_btnChest");
+                Shows("UIManage/m_UIChest/grid/itemPrefab000/nameLabel: Lucky Chest", chests);
+                Shows("UIManage/m_UIChest/grid/itemPrefab001/nameLabel: Coin Chest", chests);
+                Assert.DoesNotContain("Royal Chest", chests);
+                string chest = game.Send("click UIManage/m_UIChest/grid/itemPrefab000/buyButton");
+                Shows("UIManage/m_UIChestBuySuccess/chestNameLabel: Lucky Chest", chest);
+                Assert.Matches("\"v\":5,", chest);
+                Assert.Matches("itemNameLabel: (Piece of |Double )", chest);
+                game.Send("click UIManage/m_UIChestBuySuccess/cancelButton");
+                Shows("normalContentLab: Coins: not enough. Buy more?", game.Send("click UIManage/m_UIChest/grid/itemPrefab001/buyButton"));
+                game.Send("click MessageBoxManager(Clone)/oneButton");
+                game.Send("click UIManage/m_UIChest/backButton");
+
+                // Diamonds to coins: the first exchange of the day costs 1 diamond.
+                Shows("UIManage/m_UIGoldExchange/exchangeDaimondLabel: 1", game.Send("click UIManage/m_UIMainGame/addCoinButton"));
+                string exchanged = game.Send("click UIManage/m_UIGoldExchange/exchangeOnceButton");
+                string got = Regex.Match(exchanged, "\"rl\":\\[\\{\"c\":1,\"g\":(\\d+)").Groups[1].Value;
+                Assert.Equal(got, Label(exchanged, "UIManage/m_UIGoldExchange/getMoneyCountLabel"));
+                Shows("UIManage/m_UIGoldExchange/exchangeDaimondLabel: 2", exchanged);
+                game.Send("click UIManage/m_UIGoldExchange/backButton");
+
+                // A second look, from a new login: the server kept the coins, diamonds, item and exchange count.
+                string again = game.LogInAgain();
+                Shows("UIManage/m_UIMainGame/coinLabel: " + (500 + int.Parse(got)), again);
+                Shows("UIManage/m_UIMainGame/daimondLabel: 4", again);
+                Shows(Items + "grid/itemPrefab002/hasCountLab: 1", game.Send("click UIManage/m_UIMainGame/m_btnItem"));
+            }
+        }
+
+        [Fact]
+        public void TheGameShopSellsPacksForMoneyThatNoPaymentPassesAndEPForDiamonds()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.RegisterAndLogIn("13966601002", "secret1", "shPay");
+                // No top-up yet: the first-pay gift is refused with the server's message, and the screen leads to the shop.
+                game.Send("click UIManage/m_UIMainGame/m_btnFirstPay");
+                Shows("normalContentLab: Top up first to get this gift.", game.Send("click UIManage/m_UIFirstPay/m_objGetRewardsButton"));
+                game.Send("click MessageBoxManager(Clone)/confirmButton");
+                string shop = game.Send("click UIManage/m_UIFirstPay/m_okbtn");
+                Shows(Shop + "grid/itemPrefab000/m_labSellNum: 60", shop);
+                Shows(Shop + "grid/itemPrefab001/m_labSellPrice: ¥30", shop);
+                Shows(Shop + "grid/itemPrefab002/m_labNumDiscount: +136", shop);
+                Assert.DoesNotContain("itemPrefab003", shop);
+                Shows(Shop + "diamondLabel: 10", shop);
+
+                // The 300-diamond pack through China Mobile: the order is opened, the billing answers cancelled.
+                game.Send("click " + Shop + "grid/itemPrefab001");
+                string billing = game.Send("click " + Shop + "m_okbtn");
+                Shows("res(CmgpayGetOutTradeNo)", billing);
+                Shows("Result:BuyGem|3|002", billing);
+                Shows("titleLab: 支付失败", billing);
+                Shows("normalContentLab: 支付失败,\n中途主动取消支付操作", billing);
+                game.Send("click MessageBoxManager(Clone)/confirmButton");
+                string alipay = game.Send("click " + Shop + "alipayButton");
+                Shows("res(AlipayGetOutTradeNo)", alipay);
+                Shows("titleLab: 支付宝错误", alipay);
+                Shows("normalContentLab: 支付失败,\n中途主动取消支付操作", alipay);
+                game.Send("click MessageBoxManager(Clone)/confirmButton");
+                Shows(Shop + "diamondLabel: 10", game.Screen);
+
+                // EP for diamonds: 2, then 4; 6 are more than the 4 left, and the server says so.
+                Shows(Shop + "epPriceLabel: 2", game.Screen);
+                string ep = game.Send("click " + Shop + "buyEPButton");
+                Shows(Shop + "epLabel: 10", ep);
+                Shows(Shop + "diamondLabel: 8", ep);
+                Shows(Shop + "epPriceLabel: 4", ep);
+                Shows(Shop + "diamondLabel: 4", game.Send("click " + Shop + "buyEPButton"));
+                Shows("normalContentLab: Not enough diamonds.", game.Send("click " + Shop + "buyEPButton"));
+                game.Send("click MessageBoxManager(Clone)/confirmButton");
+
+                // A second look: the server kept the EP and the diamonds it took, and no top-up.
+                game.Send("click " + Shop + "m_backbtn");
+                string again = game.LogInAgain();
+                Shows("UIManage/m_UIMainGame/daimondLabel: 4", again);
+                Shows("UIManage/m_UIMainGame/EPLabel: 15", again);
+                Shows("button UIManage/m_UIMainGame/m_btnFirstPay", again);
+            }
+        }
+    }
+
+    public sealed partial class GameSession
+    {
+        /// <summary>From the main menu: logs out through the settings and in again with the saved account, past the notices; the main menu shows what the server returned.</summary>
+        public string LogInAgain()
+        {
+            Send("click UIManage/m_UIMainGame/m_btnEntergamesetting");
+            Send("click UIManage/m_UIGameSetting/m_btnLogout");
+            Send("click UIManage/m_UISimpleLogin/accounLoginButton");
+            string screens = Until("screen UIManage/m_UINotice");
+            if (Screen.Contains("screen UIManage/m_UINotice"))
+                screens += Send("click UIManage/m_UINotice/m_okbtn");
+            return screens + Until("screen UIManage/m_UIMainGame");
+        }
+    }
+}
