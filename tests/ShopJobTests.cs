@@ -1,4 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Text.RegularExpressions;
+using Dravalix.MWKShareLib;
+using UnityEngine;
+using UnityEngine.Internal;
+using UtilityLib;
 using Xunit;
 using static Tests.GameSession;
 
@@ -111,6 +118,86 @@ namespace Tests
                 Shows("UIManage/m_UIMainGame/EPLabel: 15", again);
                 Shows("button UIManage/m_UIMainGame/m_btnFirstPay", again);
             }
+        }
+    }
+
+    /// <summary>The rules the shop jobs rest on: what each pay answer tells the player, and the price checks before a purchase.</summary>
+    public class ShopRulesTests
+    {
+        /// <summary>The screen that started a payment, told of its end (as the game shop and the revive are).</summary>
+        public class PayScreen : MonoBehaviour
+        {
+            public List<bool> Results = new List<bool>();
+            void AlipayResultCallBack(bool isSuccess) { Results.Add(isSuccess); }
+        }
+
+        /// <summary>Runs an action in the engine stand-in in this process and returns the messages the game showed meanwhile.</summary>
+        static List<string> Messages(Action action)
+        {
+            List<string> lines = new List<string>();
+            Action<string> output = Engine.Output;
+            Engine.Output = lines.Add;
+            try { action(); } finally { Engine.Output = output; }
+            return lines.FindAll(l => l.StartsWith("Warning: AddNewMessage=")).ConvertAll(l => l.Substring("Warning: AddNewMessage=".Length));
+        }
+
+        static void LoadGameTables()
+        {
+            string spk = Path.Combine(Path.GetTempPath(), "mwk-shop-" + Guid.NewGuid().ToString("N") + ".spk");
+            GameServer.SpkWriter.Write(Path.Combine(GameSession.Repo, "data", "tables"), spk);
+            ConstData.Instance.Clear();
+            ConstData.Instance.Load(spk);
+            File.Delete(spk);
+        }
+
+        [Fact]
+        public void EachAlipayAndChinaMobileAnswerGivesItsMessageAndTheScreenHearsItFailed()
+        {
+            Engine.Configure(Path.Combine(Path.GetTempPath(), "mwk-pay-" + Guid.NewGuid().ToString("N")));
+            UIManage manage = new GameObject("UIManage").AddComponent<UIManage>();
+            manage.m_UIPromptBounced = new GameObject("prompt").AddComponent<UIPromptBounced>();
+            PayScreen screen = new GameObject("shop").AddComponent<PayScreen>();
+            GameObject receiver = new GameObject("alipay");
+            receiver.transform.parent = screen.transform;
+            receiver.AddComponent<Alipay>();
+
+            var answers = new (string method, string answer, string message)[]
+            {
+                ("AlipayCallBack", "resultStatus={4000};memo={};result={}", "支付失败, 系统异常"),
+                ("AlipayCallBack", "resultStatus={4006};memo={};result={}", "支付失败,订单支付失败"),
+                ("AlipayCallBack", "resultStatus={6001};memo={};result={}", "支付失败,\n中途主动取消支付操作"),
+                ("AlipayCallBack", "resultStatus={3000};memo={};result={}", "支付失败,\n请先安装支付宝安卓端"),
+                ("CmgpayCallBack", "BuyGem|0|001", "支付异常"),
+                ("CmgpayCallBack", "BuyGem|2|001", "支付失败,订单支付失败"),
+                ("CmgpayCallBack", "BuyGem|3|001", "支付失败,\n中途主动取消支付操作"),
+            };
+            foreach (var (method, answer, message) in answers)
+            {
+                Assert.Equal(new List<string> { message }, Messages(() => receiver.SendMessage(method, answer)));
+                MainManage.GetMessageBoxManager().SendMessage("ClickConfirmButton");
+            }
+            // The screen hears of each end only once its message is confirmed, and never of a success.
+            Assert.Equal(answers.Length, screen.Results.Count);
+            Assert.DoesNotContain(true, screen.Results);
+        }
+
+        [Fact]
+        public void APurchaseGoesAheadOnlyWhenTheBalanceCoversThePriceElseTheShopOffersMore()
+        {
+            Engine.Configure(Path.Combine(Path.GetTempPath(), "mwk-price-" + Guid.NewGuid().ToString("N")));
+            LoadGameTables();
+            UIManage manage = new GameObject("UIManage").AddComponent<UIManage>();
+            SingletonSystem<GameData>.Instance.saveLocalDataManager = SaveLocalDataManager.Instance;
+            SingletonSystem<GameData>.Instance.ActorData = new Actor { PID = 77, Gold = 100, Gem = 3 };
+            bool ok = false;
+            Assert.Empty(Messages(() => ok = manage.CheckEnoughMoney(CurrencyType.Gold, 100)));
+            Assert.True(ok);
+            Assert.Empty(Messages(() => ok = manage.CheckEnoughMoney(CurrencyType.Diamond, 3)));
+            Assert.True(ok);
+            Assert.Equal(new List<string> { "Coins: not enough. Buy more?" }, Messages(() => ok = manage.CheckEnoughMoney(CurrencyType.Golden, 101)));
+            Assert.False(ok);
+            Assert.Equal(new List<string> { "Diamonds: not enough. Buy more?" }, Messages(() => ok = manage.CheckEnoughMoney(CurrencyType.Gem, 4)));
+            Assert.False(ok);
         }
     }
 
