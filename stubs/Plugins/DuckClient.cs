@@ -1,3 +1,4 @@
+// Stand-in for the legacy Duck pay server's client (DuckSimulate.DuckClient): that server is gone, so no payment is ever made.
 namespace DuckSimulate
 {
     /// <summary>
@@ -11,8 +12,8 @@ namespace DuckSimulate
     }
 
     /// <summary>
-    /// Client of the legacy "Duck" pay server, used only by UIServerData.BuyDiammand. That server
-    /// and its pay service no longer exist, so every payment is answered as failed, never paid.
+    /// Client of the legacy "Duck" pay server, used only by UIServerData.BuyDiammand (which nothing calls). Every payment is
+    /// answered as failed (503), never paid.
     /// </summary>
     public class DuckClient
     {
