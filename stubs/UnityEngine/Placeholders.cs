@@ -127,6 +127,12 @@ namespace UnityEngine.Internal
                         f.SetValue(c, a);
                     }
                     else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c.GetType()));
+                    else if (Art(ft, f.Name) != null && Object.IsNull(v as Object)) f.SetValue(c, Art(ft, f.Name));
+                    else if (ft.IsArray && Art(ft.GetElementType(), f.Name) is Object art && (v == null || ((Array)v).Length == 0))
+                    {
+                        // Art the inspector would have set (materials, textures, sounds): a blank one, or one in an empty array.
+                        Array a = Array.CreateInstance(ft.GetElementType(), 1); a.SetValue(art, 0); f.SetValue(c, a);
+                    }
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -215,6 +221,9 @@ namespace UnityEngine.Internal
             return gameTypes.Values.Where(t => t.Name.EndsWith("Item") && t.Name.Length > 4 && list.Name.EndsWith(t.Name.Substring(0, t.Name.Length - 4)))
                 .OrderByDescending(t => t.Name.Length).FirstOrDefault();
         }
+
+        static Object Art(Type t, string name) =>
+            t == typeof(Material) ? new Material(name) : t == typeof(Texture) ? new Texture(name) : t == typeof(AudioClip) ? new AudioClip(name) : (Object)null;
 
         static bool IsWirable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
 
