@@ -121,7 +121,7 @@ namespace Tests
         }
     }
 
-    /// <summary>The rules the shop jobs rest on: what each pay answer tells the player, and the price checks before a purchase.</summary>
+    /// <summary>The rules the shop jobs rest on: what each pay answer tells the player, a pack's price, and the price checks before a purchase.</summary>
     public class ShopRulesTests
     {
         /// <summary>The screen that started a payment, told of its end (as the game shop and the revive are).</summary>
@@ -179,6 +179,27 @@ namespace Tests
             // The screen hears of each end only once its message is confirmed, and never of a success.
             Assert.Equal(answers.Length, screen.Results.Count);
             Assert.DoesNotContain(true, screen.Results);
+        }
+
+        [Fact]
+        public void APackShowsItsYuanPriceAndBonusUntilTheAppStoreListsItsOwnPrice()
+        {
+            Engine.Configure(Path.Combine(Path.GetTempPath(), "mwk-pack-" + Guid.NewGuid().ToString("N")));
+            GameObject entry = new GameObject("pack");
+            ShopItem pack = entry.AddComponent<ShopItem>();
+            UILabel Label(string name) { GameObject o = new GameObject(name); o.transform.parent = entry.transform; return o.AddComponent<UILabel>(); }
+            pack.m_labSellNum = Label("num"); pack.m_labSellPrice = Label("price"); pack.m_labNumDiscount = Label("bonus"); pack.m_labNumGiving = Label("giving");
+            pack.data = new CHINAMOBILE_STORE_SETTING { n_NUMBER = 300, f_NEED_COST = 30, n_REWARD_N = 30, n_REWARD_P = 10 };
+            pack.Redraw();
+            Assert.Equal("300", pack.m_labSellNum.text);
+            Assert.Equal("¥30", pack.m_labSellPrice.text);
+            Assert.Equal("+30", pack.m_labNumDiscount.text);
+            Assert.Equal("送10%", pack.m_labNumGiving.text);
+            // No product listed: the price stays; a listed product's price (the store's own string) replaces it.
+            InAppPurchaseManager.ReceiveProductList(new SKGetProductResult());
+            Assert.Equal("¥30", pack.m_labSellPrice.text);
+            InAppPurchaseManager.ReceiveProductList(new SKGetProductResult { products = { new SKProduct { price = "$4.99" } } });
+            Assert.Equal("$4.99", pack.m_labSellPrice.text);
         }
 
         [Fact]
