@@ -59,6 +59,7 @@ namespace Tests
                 string got = Regex.Match(exchanged, "\"rl\":\\[\\{\"c\":1,\"g\":(\\d+)").Groups[1].Value;
                 Assert.Equal(got, Label(exchanged, "UIManage/m_UIGoldExchange/getMoneyCountLabel"));
                 Shows("UIManage/m_UIGoldExchange/exchangeDaimondLabel: 2", exchanged);
+                Assert.Equal(got, Label(exchanged, "UIManage/m_UIGoldExchange/list/grid/itemPrefab000/coinLabel"));
                 game.Send("click UIManage/m_UIGoldExchange/backButton");
 
                 // A second look, from a new login: the server kept the coins, diamonds, item and exchange count.

@@ -18,7 +18,7 @@ namespace UnityEngine.Internal
     /// </summary>
     internal static class Placeholders
     {
-        const int MaxDepth = 4, MaxObjectsPerWire = 2000;
+        const int MaxDepth = 4, MaxObjectsPerWire = 4000;
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         static readonly Type[] common = { typeof(Animation), typeof(Renderer), typeof(MeshRenderer), typeof(SkinnedMeshRenderer), typeof(Collider),
             typeof(BoxCollider), typeof(SphereCollider), typeof(AudioSource), typeof(Rigidbody), typeof(Camera), typeof(ParticleSystem), typeof(Animator) };
@@ -126,7 +126,7 @@ namespace UnityEngine.Internal
                             if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
                     }
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c.GetType()));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c));
                     else if (Art(ft, f.Name) != null && Object.IsNull(v as Object)) f.SetValue(c, Art(ft, f.Name));
                     else if (ft.IsArray && Art(ft.GetElementType(), f.Name) is Object art && (v == null || ((Array)v).Length == 0))
                     {
@@ -140,7 +140,7 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
-        static Object Blank(GameObject parent, FieldInfo f, Type t, string name, Type owner = null)
+        static Object Blank(GameObject parent, FieldInfo f, Type t, string name, Component owner = null)
         {
             if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t, StartsClosed(f.DeclaringType, f, t));
             if (t == typeof(GameObject))
@@ -213,13 +213,19 @@ namespace UnityEngine.Internal
 
         /// <summary>
         /// A list's item template (its field itemPrefab) carries the list item class named after the list: the longest
-        /// "&lt;stem&gt;Item" class whose stem ends the list's class name (UIChest: UIChestItem, UIGameShop: ShopItem).
+        /// "&lt;stem&gt;Item" class whose stem ends the list's class name (UIChest: UIChestItem, UIGameShop: ShopItem); a
+        /// list component's, the row class named after the screen holding it (UIGoldExchange's list: UIGoldExchangeItem).
         /// </summary>
-        static Type ListItemOf(Type list)
+        static Type ListItemOf(Component list)
         {
             GameType("");
-            return gameTypes.Values.Where(t => t.Name.EndsWith("Item") && t.Name.Length > 4 && list.Name.EndsWith(t.Name.Substring(0, t.Name.Length - 4)))
+            string name = list.GetType().Name;
+            Type item = gameTypes.Values.Where(t => t.Name.EndsWith("Item") && t.Name.Length > 4 && name.EndsWith(t.Name.Substring(0, t.Name.Length - 4)))
                 .OrderByDescending(t => t.Name.Length).FirstOrDefault();
+            if (item != null || !IsA(list.GetType(), "UIListComponent") || list.go.tf.parentT == null) return item;
+            foreach (Component screen in list.go.tf.parentT.go.components)
+                if (gameTypes.TryGetValue(screen.GetType().Name + "Item", out Type row) && IsA(row, "UIListItemComponent")) return row;
+            return null;
         }
 
         static Object Art(Type t, string name) =>
