@@ -50,6 +50,7 @@ public partial class UIManage : MonoBehaviour
     public UILuckyBag m_UILuckyBag;
     public UIEquip m_UIEquip;
     public UIPuzzle uiPuzzle;
+    public UIGameShop m_UIGameShop;
 
     // Pop-ups shown over the current panel.
     public UIGoldExchange m_UIGoldExchange;
@@ -165,13 +166,13 @@ public partial class UIManage : MonoBehaviour
             m_UILuckyBag, m_UIEquip, uiPuzzle, m_UIGoldExchange, m_UIChest, m_UIChestBuySuccess, m_UIFirstPay,
             m_UIDoublePlay, mUIDoublelayBattleInviteList, m_UIEquipViewList, m_UIEquipInformation,
             m_UIEquipSelection, m_UIUpgradeEquip, m_UIQuest, m_UILevelUp, m_UIGameScoreDetaile,
-            m_UIPromptBounced, m_UIConnecting, m_newTeaching, m_UIForgetPassword,
+            m_UIPromptBounced, m_UIConnecting, m_newTeaching, m_UIForgetPassword, m_UIGameShop,
         };
     }
 
     /// <summary>
-    /// The panel shown for a state; null for Null and for states without one (UIGameShop, the
-    /// obsolete UIBattleWaitList and the pop-ups).
+    /// The panel shown for a state; null for Null and for states without one (the obsolete
+    /// UIBattleWaitList and the pop-ups).
     /// </summary>
     private UIBasic GetUI(ViewState viewState)
     {
@@ -205,6 +206,7 @@ public partial class UIManage : MonoBehaviour
             case ViewState.UIPuzzle: return uiPuzzle;
             case ViewState.UINotice: return m_UINotice;
             case ViewState.UIForgetPassword: return m_UIForgetPassword;
+            case ViewState.UIGameShop: return m_UIGameShop;
             default: return null;
         }
     }
@@ -264,7 +266,8 @@ public partial class UIManage : MonoBehaviour
             case ViewState.UIGoldExchange: m_UIGoldExchange.Open(); break;
             case ViewState.UIChest: m_UIChest.Open(param); break;
             case ViewState.UIChestBuySuccess: m_UIChestBuySuccess.Open(param); break;
-            case ViewState.UIFirstPay: m_UIFirstPay.Open(param); break;
+            // Shown first: it opens with what its Awake caches.
+            case ViewState.UIFirstPay: m_UIFirstPay.gameObject.SetActive(true); m_UIFirstPay.Open(param); break;
             default: SelectUI(viewState); break;
         }
     }
@@ -386,7 +389,7 @@ public partial class UIManage : MonoBehaviour
     }
 
     /// <summary>
-    /// Diamonds and EP are sold in the game shop, which this client has no panel for.
+    /// Diamonds and EP are sold in the game shop.
     /// </summary>
     public void ShowBuyDiamond()
     {

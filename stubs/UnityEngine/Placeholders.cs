@@ -18,7 +18,7 @@ namespace UnityEngine.Internal
     /// </summary>
     internal static class Placeholders
     {
-        const int MaxDepth = 4, MaxObjectsPerWire = 2000;
+        const int MaxDepth = 4, MaxObjectsPerWire = 4000;
         static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         static readonly Type[] common = { typeof(Animation), typeof(Renderer), typeof(MeshRenderer), typeof(SkinnedMeshRenderer), typeof(Collider),
             typeof(BoxCollider), typeof(SphereCollider), typeof(AudioSource), typeof(Rigidbody), typeof(Camera), typeof(ParticleSystem), typeof(Animator) };
