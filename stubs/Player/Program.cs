@@ -44,6 +44,8 @@ namespace Player
             if (string.IsNullOrEmpty(gamePath)) gamePath = Path.Combine(AppContext.BaseDirectory, "Game.dll");
             LoadGame(Path.GetFullPath(gamePath));
             Engine.SceneLoader = BuildScene;
+            foreach ((string field, string item) in ListItemPrefabs)
+                Engine.PrefabContents[field] = item;
             BuildScene(0);
             Settle(); PrintScreens();
             string line;
@@ -84,6 +86,13 @@ namespace Player
             }
             return null;
         }
+
+        /// <summary>The scenes' list screens and the item each one's item prefab carries (the inspector's wiring).</summary>
+        static readonly (string, string)[] ListItemPrefabs =
+        {
+            ("UIMail.itemPrefab", "MailItem"),
+            ("UIFriendList.itemPrefab", "FriendAddItem"),
+        };
 
         /// <summary>
         /// Scene 0 is one root, "UIManage", holding the game's UIManage. Scene 1 (the round) is the "Main Camera"

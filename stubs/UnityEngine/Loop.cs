@@ -27,6 +27,12 @@ namespace UnityEngine.Internal
         static AsyncOperation pendingOp;
         static int frame;
 
+        /// <summary>
+        /// What the inspector put in prefab fields that the scripts leave untyped (a GameObject list-item prefab):
+        /// "Class.field" -> the name of the game component the prefab carries. The host fills it; see Placeholders.Blank.
+        /// </summary>
+        public static readonly Dictionary<string, string> PrefabContents = new Dictionary<string, string>();
+
         static Engine() => Configure(Environment.GetEnvironmentVariable("UNITY_PLAYER_DATA") is string s && s != "" ? s : "playerdata");
 
         /// <summary>Sets the data folder (default $UNITY_PLAYER_DATA, else ./playerdata): Application.dataPath is &lt;folder&gt;/Data, persistentDataPath &lt;folder&gt;/persistent, streaming assets &lt;folder&gt;/StreamingAssets. Folders are made when first asked for.</summary>

@@ -122,10 +122,10 @@ namespace UnityEngine.Internal
                         // An empty array gets one element; a sized one (new T[n] in the script) gets each empty slot filled.
                         Array a = v as Array; if (a == null || a.Length == 0) a = Array.CreateInstance(ft.GetElementType(), 1);
                         for (int i = 0; i < a.Length; i++)
-                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c.go, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
+                            if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(Blank(c, f, ft.GetElementType(), a.Length == 1 ? f.Name : f.Name + "[" + i + "]"), i);
                         f.SetValue(c, a);
                     }
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c.go, f, ft, f.Name));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c, f, ft, f.Name));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -133,10 +133,22 @@ namespace UnityEngine.Internal
         }
 
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
-        static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
+        static Object Blank(Component c, FieldInfo f, Type t, string name)
         {
+            GameObject parent = c.go;
             if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t);
-            if (t == typeof(GameObject)) return Template(name);
+            if (t == typeof(GameObject))
+            {
+                GameObject template = Template(name);
+                // A list's item prefab carries the item component the inspector wired (Engine.PrefabContents).
+                for (Type owner = c.GetType(); owner != null; owner = owner.BaseType)
+                    if (Engine.PrefabContents.TryGetValue(owner.Name + "." + f.Name, out string carried) && GameType(carried) is Type item)
+                    {
+                        AddBlank(template, item);
+                        break;
+                    }
+                return template;
+            }
             t = Concrete(t); if (t == null) return null;
             GameObject go = new GameObject(name, false) { placeholder = true };
             created++;
