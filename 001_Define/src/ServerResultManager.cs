@@ -1218,7 +1218,7 @@ public class ServerResultManager : Singleton<ServerResultManager>
                 
                 // The friend invite mail is keyed by the friend's PID, widened here to the long
                 // mail ID.
-                SingletonSystem<GameData>.Instance.TakeMail(MailStyle.Friend, FriendPID);
+                SingletonSystem<GameData>.Instance.TakeMail(MailStyle.FriendInvite, FriendPID);
                 if (result.NewFriend != null)
                 {
                     SingletonSystem<GameData>.Instance.AddFriend(result.NewFriend);
@@ -1229,11 +1229,11 @@ public class ServerResultManager : Singleton<ServerResultManager>
                 // When the two are already friends or the friend list is full, the invite can
                 // never be accepted, so the invite mail is removed anyway to keep it from
                 // reappearing.
-                SingletonSystem<GameData>.Instance.TakeMail(MailStyle.Friend, FriendPID);
+                SingletonSystem<GameData>.Instance.TakeMail(MailStyle.FriendInvite, FriendPID);
             }
             else if (resultData.result.ResultValue == (int)MWKResultValue.Friend_FriendMax)
             {
-                SingletonSystem<GameData>.Instance.TakeMail(MailStyle.Friend, FriendPID);
+                SingletonSystem<GameData>.Instance.TakeMail(MailStyle.FriendInvite, FriendPID);
             }
             
             if (callback != null)
