@@ -42,6 +42,7 @@ namespace Tests
                 b.Send("click " + Friends + "/m_btnaddFriend");
                 b.Send("type " + Friends + "/m_labFriendPID " + pid);
                 Assert.Contains("res(InviteFriend)", b.Send("click " + Friends + "/m_btnConfrimAddFriend"));
+                b.Send("click " + Friends + "/m_backbtn");
 
                 // The invitation waits in Ann's mail box, on the invitations tab.
                 LogInAgain(a);
@@ -58,25 +59,35 @@ namespace Tests
                 Shows(Friends + "/grid/itemPrefab000/m_labFriendName: soBob", list);
                 string menu = a.Send("click " + Friends + "/m_backbtn");
 
-                // Bob is second on the menu's friend strip: Ann gives him a point, and not again so soon.
-                string bob = "UIManage/m_UIMainGame/m_scorllUIgrid/m_prefriendItem(Clone)#2";
-                Shows(bob + "/m_labplayerID: soBob", menu);
-                Shows("normalContentLab: Give a friend point to soBob?", a.Send("click " + bob + "/m_btnNeverSendState"));
-                Assert.Contains("res(GiveFriendPoint)={\"fid\":", a.Send("click " + Box + "/twoButton"));
-                a.Send("click " + bob + "/m_btnNeverSendState");
-                Shows("normalContentLab: You gave this friend a point a short while ago. Try again later.", a.Send("click " + Box + "/twoButton"));
-                a.Send("click " + Box + "/confirmButton");
+                // Ann heads Bob's friend strip (the lower ID at equal scores): he gives her a point, and not again so soon.
+                string ann = "UIManage/m_UIMainGame/m_scorllUIgrid/m_prefriendItem(Clone)";
+                Shows(ann + "/m_labplayerID: soAnn", LogInAgain(b));
+                Shows("pointContentLab: Give a friend point to soAnn?", b.Send("click " + ann + "/m_btnNeverSendState"));
+                Assert.Contains("res(GiveFriendPoint)={\"fid\":" + pid, b.Send("click " + Box + "/twoButton"));
+                b.Send("click " + ann + "/m_btnNeverSendState");
+                Shows("normalContentLab: You gave this friend a point a short while ago. Try again later.", b.Send("click " + Box + "/twoButton"));
+                b.Send("click " + Box + "/confirmButton");
+                // That was the day's quest "Give a friend a point": its diamond is Bob's to take, once.
+                string quest = "UIManage/m_UIQuest/listComponent/grid/itemPrefab002";
+                string quests = b.Send("click UIManage/m_UIMainGame/m_btnQuest");
+                Shows(quest + "/nameLabel: Give a friend a point", quests);
+                Shows(quest + "/progressLabel: 1[ffff00]/1[-]", quests);
+                Assert.Contains("res(ReceivedDailyQuestReward)={\"ge\":11", b.Send("click " + quest + "/receiveButton"));
+                string taken = b.Send("wait 1");
+                Assert.Contains(quest + "/hasReceivedLabel", taken);
+                Assert.DoesNotContain(quest + "/receiveButton", taken);
+                Assert.Equal("11", Label(b.Send("click UIManage/m_UIQuest/backButton"), "UIManage/m_UIMainGame/daimondLabel"));
 
-                // Bob finds the point in his mail (friends tab) and takes it: 50 + 10 friend points.
-                Assert.Equal("50", Label(LogInAgain(b), "UIManage/m_UIMainGame/friendPointLabel"));
-                b.Send("click UIManage/m_UIMainGame/m_btnMail");
-                string gift = b.Send("click " + Mail + "/mTagButton[1]");
-                Shows(Mail + "/grid/itemPrefab000/m_labmailsubtopic: soAnn", gift);
+                // Ann finds the point in her mail (friends tab) and takes it: 50 + 10 friend points.
+                Assert.Equal("50", Label(LogInAgain(a), "UIManage/m_UIMainGame/friendPointLabel"));
+                a.Send("click UIManage/m_UIMainGame/m_btnMail");
+                string gift = a.Send("click " + Mail + "/mTagButton[1]");
+                Shows(Mail + "/grid/itemPrefab000/m_labmailsubtopic: soBob", gift);
                 Shows(Mail + "/grid/itemPrefab000/m_labrewardNum: +10", gift);
-                b.Send("click " + Mail + "/grid/itemPrefab000/m_btnselfOpenMail");
-                Assert.Contains("\"fp\":60", b.Send("click " + Box + "/confirmButton"));
-                b.Send("wait 1");
-                Assert.Equal("60", Label(b.Send("click " + Mail + "/m_backbtn"), "UIManage/m_UIMainGame/friendPointLabel"));
+                a.Send("click " + Mail + "/grid/itemPrefab000/m_btnselfOpenMail");
+                Assert.Contains("\"fp\":60", a.Send("click " + Box + "/confirmButton"));
+                a.Send("wait 1");
+                Assert.Equal("60", Label(a.Send("click " + Mail + "/m_backbtn"), "UIManage/m_UIMainGame/friendPointLabel"));
             }
         }
     }

@@ -1129,7 +1129,8 @@ public class GameData : SingletonSystem<GameData>
         if (mMailStatus != null) mMailStatus.Clear();
         if (mMailNewNumbers != null) mMailNewNumbers.Clear();
         if (mailItemList != null) mailItemList.Clear();
-        if (DailyQuestList != null) DailyQuestList.Clear();
+        // Dropped, not emptied: DailyQuestManager only fills a list that is null, and merges into one that exists.
+        DailyQuestList = null;
         if (AchievementList != null) AchievementList.Clear();
     }
     #endregion

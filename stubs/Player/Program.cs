@@ -92,6 +92,7 @@ namespace Player
         {
             ("UIMail.itemPrefab", "MailItem"),
             ("UIFriendList.itemPrefab", "FriendAddItem"),
+            ("UIQuest.listComponent.itemPrefab", "UIQuestItem"),
         };
 
         /// <summary>

@@ -103,7 +103,7 @@ namespace UnityEngine.Internal
 
         /// <summary>
         /// Fills the fields the inspector would wire (public or [SerializeField]) of a game or plug-in component:
-        /// a GameObject or Component field gets a blank child named after the field, carrying that component
+        /// a GameObject or Component field gets a blank child named after the field, carrying that component, an AudioClip field an empty clip
         /// (an empty array gets one such element, a sized one each empty slot). A component type already on the object or above it is not nested
         /// again: the field points at the one above. Nesting stops MaxDepth levels down and after
         /// MaxObjectsPerWire objects; deeper components only get the serialization defaults (see Defaults).
@@ -126,6 +126,8 @@ namespace UnityEngine.Internal
                         f.SetValue(c, a);
                     }
                     else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire) f.SetValue(c, Blank(c, f, ft, f.Name));
+                    // A sound field holds the prefab's (silent) clip.
+                    else if (ft == typeof(AudioClip) && Object.IsNull(v as Object)) f.SetValue(c, new AudioClip(f.Name) { placeholder = true });
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -140,9 +142,14 @@ namespace UnityEngine.Internal
             if (t == typeof(GameObject))
             {
                 GameObject template = Template(name);
-                // A list's item prefab carries the item component the inspector wired (Engine.PrefabContents).
-                for (Type owner = c.GetType(); owner != null; owner = owner.BaseType)
-                    if (Engine.PrefabContents.TryGetValue(owner.Name + "." + f.Name, out string carried) && GameType(carried) is Type item)
+                // A list's item prefab carries the item component the inspector wired (Engine.PrefabContents): keyed by
+                // the list's class, or by the class of the screen above and the list object's name.
+                IEnumerable<string> keys = Enumerable.Empty<string>();
+                for (Type owner = c.GetType(); owner != null; owner = owner.BaseType) keys = keys.Append(owner.Name + "." + f.Name);
+                if (parent.tf.parentT != null)
+                    foreach (Component screen in parent.tf.parentT.go.components.ToArray()) keys = keys.Append(screen.GetType().Name + "." + parent.name + "." + f.Name);
+                foreach (string key in keys)
+                    if (Engine.PrefabContents.TryGetValue(key, out string carried) && GameType(carried) is Type item)
                     {
                         AddBlank(template, item);
                         break;
