@@ -93,6 +93,7 @@ namespace Player
             ("UIMail.itemPrefab", "MailItem"),
             ("UIFriendList.itemPrefab", "FriendAddItem"),
             ("UIQuest.listComponent.itemPrefab", "UIQuestItem"),
+            ("UIDetailsAction.preActionItem", "ItemAcitonReward"),
         };
 
         /// <summary>

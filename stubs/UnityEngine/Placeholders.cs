@@ -151,7 +151,10 @@ namespace UnityEngine.Internal
                 foreach (string key in keys)
                     if (Engine.PrefabContents.TryGetValue(key, out string carried) && GameType(carried) is Type item)
                     {
+                        // A prefab of its own: its parts do not count against the budget of the screen being wired.
+                        int saved = created; created = 0;
                         AddBlank(template, item);
+                        created = saved;
                         break;
                     }
                 return template;
