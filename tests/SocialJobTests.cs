@@ -90,5 +90,50 @@ namespace Tests
                 Assert.Equal("60", Label(a.Send("click " + Mail + "/m_backbtn"), "UIManage/m_UIMainGame/friendPointLabel"));
             }
         }
+
+        [Fact]
+        public void AnActorTakesItsLoginAndActivityRewardsOnceBuysFriendSlotsAndQuitsWithTheBackKey()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.RegisterAndLogIn("13977700201", "secret1", "soCat");
+                const string Menu = "UIManage/m_UIMainGame";
+
+                // The first online reward comes after a minute online, not yet.
+                game.Send("click " + Menu + "/onlineButton");
+                Shows("normalContentLab: This reward is not ready yet.", game.Send("click " + Menu + "/onlineRewards/receiveOnlineRewardsButton"));
+                game.Send("click " + Box + "/confirmButton");
+
+                // Day 1 of the week's login rewards: 100 coins, then the button is gone until tomorrow.
+                game.Send("click " + Menu + "/m_btnSign");
+                Assert.Contains("res(ReceviedDailyReward)={\"gd\":1100", game.Send("click UIManage/m_UILoginReward/getRewardButton"));
+                Assert.DoesNotContain("button UIManage/m_UILoginReward/getRewardButton", game.Screen);
+                Assert.Equal("1100", Label(game.Send("click UIManage/m_UILoginReward/m_backbtn"), Menu + "/coinLabel"));
+                Assert.DoesNotContain("button UIManage/m_UILoginReward/getRewardButton", game.Send("click " + Menu + "/m_btnSign"));
+                game.Send("click UIManage/m_UILoginReward/m_backbtn");
+
+                // The daily-login activity: "Log in 1 day" (third on the list) is done and gives 200 coins, once.
+                string details = Menu + "/mainAction/uiDetailsAction/actionListGird/preActionItem(Clone)";
+                game.Send("click " + Menu + "/actionButton");
+                string activity = game.Send("click " + Menu + "/mainAction/actionItemListGird/preActionItem(Clone)/detailButton");
+                Shows(details + "#3/getRewardConditionLab: Log in 1 day", activity);
+                Shows(details + "/rewardTotalNeedFinishedNum: /3", activity);
+                Assert.Contains("\"go\":1300", game.Send("click " + details + "#3/riceiveRewardsButton"));
+                Assert.Contains("res(ReceviedStaticActivityReward)", game.Screen);
+                Assert.Equal("1300", Label(game.Send("wait 1"), Menu + "/coinLabel"));
+
+                // Five more friend slots for the ten diamonds; then there are none left for more.
+                game.Send("click " + Menu + "/m_btnFriendList");
+                game.Send("click " + Friends + "/m_btnAddFriendMaxNum");
+                Assert.Contains("res(BuyFriendCount)={\"c\":25", game.Send("click " + Box + "/twoButton"));
+                Assert.Equal("0/25", Label(game.Screen, Friends + "/m_labtotalShowFriendNum"));
+                game.Send("click " + Friends + "/m_btnAddFriendMaxNum");
+                Shows("normalContentLab: Not enough diamonds.", game.Send("click " + Box + "/twoButton"));
+                game.Send("click " + Box + "/confirmButton");
+
+                // The back key asks the billing SDK's exit dialog, which ends the game.
+                Assert.Throws<System.InvalidOperationException>(() => game.Send("key Escape"));
+            }
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace Player
         };
 
         /// <summary>
-        /// Scene 0 is one root, "UIManage", holding the game's UIManage. Scene 1 (the round) is the "Main Camera"
+        /// Scene 0 is one root, "UIManage", holding the game's UIManage and QuitGame. Scene 1 (the round) is the "Main Camera"
         /// root, tagged MainCamera, with a Camera, GamePlayUI and GamePlay (found by MainManage.GetGamePlayUI);
         /// GamePlay's player transform (m_traPlayer) is tagged Player (found by MainManage.GetPlayer).
         /// </summary>
@@ -107,7 +107,9 @@ namespace Player
             {
                 Type boot = GameType("UIManage");
                 if (boot == null) { Console.WriteLine("no UIManage in the game assembly: scene 0 is empty"); return; }
-                Engine.CreateSceneRoot("UIManage", null, boot).SetActive(true);
+                // The scene's root also carries QuitGame (the back key asks the billing SDK's exit dialog).
+                Type quit = GameType("QuitGame");
+                Engine.CreateSceneRoot("UIManage", null, quit == null ? new[] { boot } : new[] { boot, quit }).SetActive(true);
             }
             else if (level == 1)
             {
