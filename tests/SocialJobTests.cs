@@ -99,10 +99,10 @@ namespace Tests
                 game.RegisterAndLogIn("13977700201", "secret1", "soCat");
                 const string Menu = "UIManage/m_UIMainGame";
 
-                // The first online reward comes after a minute online, not yet.
-                game.Send("click " + Menu + "/onlineButton");
-                Shows("normalContentLab: This reward is not ready yet.", game.Send("click " + Menu + "/onlineRewards/receiveOnlineRewardsButton"));
-                game.Send("click " + Box + "/confirmButton");
+                // The first online reward is due a minute after the actor began: until then the button only previews it.
+                string wait = Label(game.Send("click " + Menu + "/onlineButton"), Menu + "/onlineRewardNeedTimeLab");
+                Assert.DoesNotContain("req(ReceviedOnlineReward)", game.Screen);
+                System.DateTime due = System.DateTime.UtcNow + System.TimeSpan.ParseExact(wait, @"mm\:ss", null);
 
                 // Day 1 of the week's login rewards: 100 coins, then the button is gone until tomorrow.
                 game.Send("click " + Menu + "/m_btnSign");
@@ -130,6 +130,14 @@ namespace Tests
                 game.Send("click " + Friends + "/m_btnAddFriendMaxNum");
                 Shows("normalContentLab: Not enough diamonds.", game.Send("click " + Box + "/twoButton"));
                 game.Send("click " + Box + "/confirmButton");
+                game.Send("click " + Friends + "/m_backbtn");
+
+                // Once due, the online reward gives its 100 coins.
+                int left = (int)System.Math.Ceiling((due - System.DateTime.UtcNow).TotalSeconds) + 1;
+                if (left > 0) game.Send("wait " + left);
+                Assert.DoesNotContain("label " + Menu + "/onlineRewardNeedTimeLab", game.Send("click " + Menu + "/onlineButton"));
+                Assert.Contains("res(ReceviedOnlineReward)={\"gd\":1400", game.Send("click " + Menu + "/onlineRewards/receiveOnlineRewardsButton"));
+                Assert.Equal("1400", Label(game.Send("wait 1"), Menu + "/coinLabel"));
 
                 // The back key asks the billing SDK's exit dialog, which ends the game.
                 Assert.Throws<System.InvalidOperationException>(() => game.Send("key Escape"));
