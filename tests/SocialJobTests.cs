@@ -143,5 +143,37 @@ namespace Tests
                 Assert.Throws<System.InvalidOperationException>(() => game.Send("key Escape"));
             }
         }
+
+        [Fact]
+        public void TheSlotMachineSpinsForFriendPointsAndRefreshesItsSlotsForDiamonds()
+        {
+            using (GameSession game = new GameSession())
+            {
+                game.RegisterAndLogIn("13977700301", "secret1", "soDan");
+                const string Slots = "UIManage/m_UIMainGame/gamblingWindow/m_aniGamblingBounce/mUIGambling";
+
+                // Eight slots drawn by the server, each shown with its amount.
+                string machine = game.Send("click UIManage/m_UIMainGame/openGamblingButton");
+                Match drawn = Regex.Match(machine, @"res\(GetFriendLotteryData\)=\{""gd"":\{""sl"":\[(.*?)\]");
+                Assert.Equal(8, Regex.Matches(drawn.Groups[1].Value, @"""n"":").Count);
+                Assert.Equal(Regex.Match(drawn.Groups[1].Value, @"""n"":(\d+)").Groups[1].Value, Label(machine, Slots + "/mLabItemCount[0]"));
+
+                // A pull of the lever costs 20 of the 50 friend points; the marker stops on the prize the server drew.
+                string spin = game.Send("drag " + Slots + "/mBtnPlay 0 -50");
+                Assert.Contains("res(PlayFriendLottery)={\"rw\":", spin);
+                Assert.Contains("\"fp\":30", spin);
+                string won = game.Until("mLabShow: You won");
+                Shows(Slots + "/mLabTotalFrindShip: 30", won);
+                Assert.Matches(@"showBubble/mLabShow: You won.+ \d+", won);
+
+                // New slots for 10 of the 10 diamonds; the next refresh finds too few diamonds.
+                Shows("normalContentLab: Refresh the slots for 10 diamonds?", game.Send("click " + Slots + "/mBtnUpdate"));
+                Assert.Contains("res(RefreshFriendLottery)={\"rc\":1", game.Send("click " + Box + "/twoButton"));
+                Shows("normalContentLab: Not enough diamonds. Buy some now?", game.Send("click " + Slots + "/mBtnUpdate"));
+                game.Send("click " + Box + "/oneButton");
+                game.Send("click " + Slots + "/mBtnBack");
+                Assert.Equal("0", Label(game.Screen, "UIManage/m_UIMainGame/daimondLabel"));
+            }
+        }
     }
 }

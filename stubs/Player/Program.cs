@@ -20,7 +20,7 @@ namespace Player
     ///   --fast  runs frames as fast as possible instead of in real time.
     /// Frames are 1/30 s. After start and after each stdin line the player runs 0.5 s of frames, then more while
     /// a WWW download or a scene switch is pending (at most 10 s more), and prints every open screen.
-    /// Commands: click PATH | press PATH | release PATH | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS | quit (EOF = quit).
+    /// Commands: click PATH | press PATH | release PATH | drag PATH DX DY | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS | quit (EOF = quit).
     /// </summary>
     public static class Program
     {
@@ -46,6 +46,8 @@ namespace Player
             Engine.SceneLoader = BuildScene;
             foreach ((string field, string item) in ListItemPrefabs)
                 Engine.PrefabContents[field] = item;
+            foreach ((string field, string box) in Containers)
+                Engine.FieldContainers[field] = box;
             BuildScene(0);
             Settle(); PrintScreens();
             string line;
@@ -94,6 +96,15 @@ namespace Player
             ("UIFriendList.itemPrefab", "FriendAddItem"),
             ("UIQuest.listComponent.itemPrefab", "UIQuestItem"),
             ("UIDetailsAction.preActionItem", "ItemAcitonReward"),
+        };
+
+        /// <summary>Parts that the scenes hold in a container of their own, which the code shows and hides (the inspector's layout).</summary>
+        static readonly (string, string)[] Containers =
+        {
+            ("UIGambling.mLabShow", "showBubble"),
+            ("UIGambling.mLuckTipBrightSp", "luckTip"),
+            ("UIMainGame.m_aniGamblingBounce", "gamblingWindow"),
+            ("UIMainGame.m_btnOpenGamblingBounce", "gamblingButtonGroup"),
         };
 
         /// <summary>
@@ -156,6 +167,28 @@ namespace Player
                     // A finger held on an object (NGUI's OnPress(true)) until it is lifted (OnPress(false)).
                     GameObject go = Find(rest);
                     if (go != null) go.SendMessage("OnPress", verb == "press", SendMessageOptions.DontRequireReceiver);
+                    return true;
+                }
+                case "drag":
+                {
+                    // A finger put down on an object at the screen's middle, moved by DX DY in five steps (NGUI's
+                    // OnDrag(delta) each, with Input.mousePosition following) and lifted.
+                    string[] parts = rest.Split(' ');
+                    if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                        || !float.TryParse(parts[parts.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
+                    { Console.WriteLine("drag needs a path and a move DX DY: " + rest); return true; }
+                    GameObject go = Find(string.Join(" ", parts.Take(parts.Length - 2)));
+                    if (go == null) return true;
+                    Engine.PointerPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+                    go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    Vector2 step = new Vector2(dx / 5, dy / 5);
+                    for (int i = 0; i < 5 && go.activeInHierarchy; i++)
+                    {
+                        Engine.PointerPosition += new Vector3(step.x, step.y, 0);
+                        go.SendMessage("OnDrag", step, SendMessageOptions.DontRequireReceiver);
+                        RunFor(0.02f);
+                    }
+                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                     return true;
                 }
                 case "type":

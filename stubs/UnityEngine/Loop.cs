@@ -33,6 +33,9 @@ namespace UnityEngine.Internal
         /// </summary>
         public static readonly Dictionary<string, string> PrefabContents = new Dictionary<string, string>();
 
+        /// <summary>"Class.field" -> the container object (a child of the component's object) the inspector put that part in. The host fills it.</summary>
+        public static readonly Dictionary<string, string> FieldContainers = new Dictionary<string, string>();
+
         static Engine() => Configure(Environment.GetEnvironmentVariable("UNITY_PLAYER_DATA") is string s && s != "" ? s : "playerdata");
 
         /// <summary>Sets the data folder (default $UNITY_PLAYER_DATA, else ./playerdata): Application.dataPath is &lt;folder&gt;/Data, persistentDataPath &lt;folder&gt;/persistent, streaming assets &lt;folder&gt;/StreamingAssets. Folders are made when first asked for.</summary>
@@ -64,6 +67,9 @@ namespace UnityEngine.Internal
         // ---- driving ----
 
         public static void PressKey(KeyCode key) => Input.down.Add(key);
+
+        /// <summary>Where the finger (or mouse) is on the screen: Input.mousePosition.</summary>
+        public static Vector3 PointerPosition { get; set; }
 
         public static void Frame(float dt)
         {

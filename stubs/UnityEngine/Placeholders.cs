@@ -137,7 +137,13 @@ namespace UnityEngine.Internal
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
         static Object Blank(Component c, GameObject parent, FieldInfo f, Type t, string name)
         {
-            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t, StartsClosed(f.DeclaringType, f, t));
+            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab"))
+            {
+                // A part the inspector put in a container of its own (Engine.FieldContainers) goes in that container.
+                if (Engine.FieldContainers.TryGetValue(c.GetType().Name + "." + f.Name, out string box))
+                    parent = parent.tf.children.FirstOrDefault(x => x.go.name == box)?.go ?? (GameObject)Child(parent, box, typeof(GameObject));
+                return Child(parent, name, t, StartsClosed(f.DeclaringType, f, t));
+            }
             if (t == typeof(GameObject))
             {
                 GameObject template = Template(name);

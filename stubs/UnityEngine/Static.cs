@@ -99,7 +99,7 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetMouseButtonDown(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition => Engine.PointerPosition;
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
     }
