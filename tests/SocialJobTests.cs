@@ -67,8 +67,8 @@ namespace Tests
                 b.Send("click " + ann + "/m_btnNeverSendState");
                 Shows("normalContentLab: You gave this friend a point a short while ago. Try again later.", b.Send("click " + Box + "/twoButton"));
                 b.Send("click " + Box + "/confirmButton");
-                // That was the day's quest "Give a friend a point": its diamond is Bob's to take, once.
-                string quest = "UIManage/m_UIQuest/listComponent/grid/itemPrefab002";
+                // That was the day's quest "Give a friend a point": listed first, its diamond is Bob's to take, once.
+                string quest = "UIManage/m_UIQuest/listComponent/grid/itemPrefab000";
                 string quests = b.Send("click UIManage/m_UIMainGame/m_btnQuest");
                 Shows(quest + "/nameLabel: Give a friend a point", quests);
                 Shows(quest + "/progressLabel: 1[ffff00]/1[-]", quests);
@@ -88,6 +88,13 @@ namespace Tests
                 Assert.Contains("\"fp\":60", a.Send("click " + Box + "/confirmButton"));
                 a.Send("wait 1");
                 Assert.Equal("60", Label(a.Send("click " + Mail + "/m_backbtn"), "UIManage/m_UIMainGame/friendPointLabel"));
+
+                // Ann looks at Bob's profile and deletes him: her list is empty again.
+                a.Send("click UIManage/m_UIMainGame/m_btnFriendList");
+                Shows("UIManage/m_UIPlayerInformation/nameLabel: soBob", a.Send("click " + Friends + "/grid/itemPrefab000/m_btnShowSelfInformation"));
+                Assert.Contains("res(DeleteFriend)={\"fid\":", a.Send("click UIManage/m_UIPlayerInformation/deleteFriendButton"));
+                Assert.Equal("0/20", Label(a.Screen, Friends + "/m_labtotalShowFriendNum"));
+                Assert.DoesNotContain(Friends + "/grid/itemPrefab000/m_labFriendName", a.Screen);
             }
         }
 

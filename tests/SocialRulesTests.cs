@@ -33,6 +33,9 @@ namespace Tests
             Assert.Equal(DailyQuestData.State.Ready, quests.GetQuest(3).enState);
             Assert.Null(quests.GetQuest(9));
             Assert.Equal(2, data.DailyQuestList.Count);
+            // A quest to claim is listed first, and tells the menu there is something new.
+            Assert.Equal(new[] { 3, 1 }, quests.sortList.Select(q => q.n_ID));
+            Assert.True(quests.hasNew);
         }
 
         [Fact]

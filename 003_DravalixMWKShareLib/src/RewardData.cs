@@ -117,9 +117,10 @@ public class DailyQuestData
         None = 0,
         Ready,
         Received,
-        CanGet,
-        Hav,
-        HavGet,
+        // The names DailyQuestManager uses for the same states: claimable, in progress, claimed.
+        CanGet = Ready,
+        Hav = None,
+        HavGet = Received,
     }
 
     //任務 ID (MISSION_SETTING)
