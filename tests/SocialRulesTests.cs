@@ -71,5 +71,18 @@ namespace Tests
             Assert.Equal(3, achievements.sortList.First().n_ID);
             Assert.Equal(AchievementData.State.Rewarded, achievements.GetAchievement(2).enState);
         }
+
+        [Fact]
+        public void TheLoginRewardIsTakenOnceADay()
+        {
+            GameData data = SingletonSystem<GameData>.Instance;
+            data.ResetData();
+            // No reward record yet (a new actor): the reward can be taken.
+            Assert.True(data.HasWeekPriceCanReceive());
+            data.ActorDailyRewardData = new Dravalix.MWKShareLib.DailyRewardData { GotCountFromWeek = 1, ReceviedDailyRewardTime = System.DateTime.Now.AddDays(-1) };
+            Assert.True(data.HasWeekPriceCanReceive());
+            data.ActorDailyRewardData = new Dravalix.MWKShareLib.DailyRewardData { GotCountFromWeek = 2, ReceviedDailyRewardTime = System.DateTime.Now };
+            Assert.False(data.HasWeekPriceCanReceive());
+        }
     }
 }
