@@ -120,14 +120,16 @@ namespace Tests
                 game.Send("click UIManage/m_UILoginReward/m_backbtn");
 
                 // The daily-login activity: "Log in 1 day" (third on the list) is done and gives 200 coins, once.
-                string details = Menu + "/mainAction/uiDetailsAction/actionListGird/preActionItem(Clone)";
+                string details = Menu + "/actionWindow/mainAction/uiDetailsAction/actionListGird/preActionItem(Clone)";
                 game.Send("click " + Menu + "/actionButton");
-                string activity = game.Send("click " + Menu + "/mainAction/actionItemListGird/preActionItem(Clone)/detailButton");
+                string activity = game.Send("click " + Menu + "/actionWindow/mainAction/actionItemListGird/preActionItem(Clone)/detailButton");
                 Shows(details + "#3/getRewardConditionLab: Log in 1 day", activity);
                 Shows(details + "/rewardTotalNeedFinishedNum: /3", activity);
                 Assert.Contains("\"go\":1300", game.Send("click " + details + "#3/riceiveRewardsButton"));
                 Assert.Contains("res(ReceviedStaticActivityReward)", game.Screen);
                 Assert.Equal("1300", Label(game.Send("wait 1"), Menu + "/coinLabel"));
+                game.Send("click " + Menu + "/actionWindow/mainAction/uiDetailsAction/backButton");
+                game.Send("click " + Menu + "/actionWindow/mainAction/backButton");
 
                 // Five more friend slots for the ten diamonds; then there are none left for more.
                 game.Send("click " + Menu + "/m_btnFriendList");
@@ -143,7 +145,7 @@ namespace Tests
                 int left = (int)System.Math.Ceiling((due - System.DateTime.UtcNow).TotalSeconds) + 1;
                 if (left > 0) game.Send("wait " + left);
                 Assert.DoesNotContain("label " + Menu + "/onlineRewardNeedTimeLab", game.Send("click " + Menu + "/onlineButton"));
-                Assert.Contains("res(ReceviedOnlineReward)={\"gd\":1400", game.Send("click " + Menu + "/onlineRewards/receiveOnlineRewardsButton"));
+                Assert.Contains("res(ReceviedOnlineReward)={\"gd\":1400", game.Send("click " + Menu + "/onlineWindow/onlineRewards/receiveOnlineRewardsButton"));
                 Assert.Equal("1400", Label(game.Send("wait 1"), Menu + "/coinLabel"));
 
                 // The back key asks the billing SDK's exit dialog, which ends the game.

@@ -96,6 +96,7 @@ namespace Player
             ("UIFriendList.itemPrefab", "FriendAddItem"),
             ("UIQuest.listComponent.itemPrefab", "UIQuestItem"),
             ("UIDetailsAction.preActionItem", "ItemAcitonReward"),
+            ("UIMainAction.preActionItem", "ItemAction"),
         };
 
         /// <summary>Parts that the scenes hold in a container of their own, which the code shows and hides (the inspector's layout).</summary>
@@ -105,6 +106,8 @@ namespace Player
             ("UIGambling.mLuckTipBrightSp", "luckTip"),
             ("UIMainGame.m_aniGamblingBounce", "gamblingWindow"),
             ("UIMainGame.m_btnOpenGamblingBounce", "gamblingButtonGroup"),
+            ("UIMainGame.mainAction", "actionWindow"),
+            ("UIMainGame.onlineRewards", "onlineWindow"),
         };
 
         /// <summary>
