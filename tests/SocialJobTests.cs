@@ -77,6 +77,10 @@ namespace Tests
                 Assert.Contains(quest + "/hasReceivedLabel", taken);
                 Assert.DoesNotContain(quest + "/receiveButton", taken);
                 Assert.Equal("11", Label(b.Send("click UIManage/m_UIQuest/backButton"), "UIManage/m_UIMainGame/daimondLabel"));
+                b.Send("click UIManage/m_UIMainGame/m_btnFriendList");
+                b.Send("click " + Friends + "/m_btnaddFriend");
+                b.Send("type " + Friends + "/m_labFriendPID " + pid);
+                Shows("normalContentLab: You are friends already.", b.Send("click " + Friends + "/m_btnConfrimAddFriend"));
 
                 // Ann finds the point in her mail (friends tab) and takes it: 50 + 10 friend points.
                 Assert.Equal("50", Label(LogInAgain(a), "UIManage/m_UIMainGame/friendPointLabel"));
@@ -125,6 +129,7 @@ namespace Tests
                 string activity = game.Send("click " + Menu + "/actionWindow/mainAction/actionItemListGird/preActionItem(Clone)/detailButton");
                 Shows(details + "#3/getRewardConditionLab: Log in 1 day", activity);
                 Shows(details + "/rewardTotalNeedFinishedNum: /3", activity);
+                Shows(details + "/riceiveRewardsButton is not enabled", game.Send("click " + details + "/riceiveRewardsButton"));
                 Assert.Contains("\"go\":1300", game.Send("click " + details + "#3/riceiveRewardsButton"));
                 Assert.Contains("res(ReceviedStaticActivityReward)", game.Screen);
                 Assert.Equal("1300", Label(game.Send("wait 1"), Menu + "/coinLabel"));
