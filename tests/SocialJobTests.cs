@@ -76,6 +76,11 @@ namespace Tests
                 string taken = b.Send("wait 1");
                 Assert.Contains(quest + "/hasReceivedLabel", taken);
                 Assert.DoesNotContain(quest + "/receiveButton", taken);
+                // The achievements tab: the first step of one-round scores, not reached by an actor who has not played.
+                string steps = b.Send("click UIManage/m_UIQuest/achieventCheckbox");
+                Shows(quest + "/nameLabel: Rookie", steps);
+                Shows(quest + "/progressLabel: 0[ffff00]/10000[-]", steps);
+                Assert.Contains(quest + "/inProgressLabel", steps);
                 Assert.Equal("11", Label(b.Send("click UIManage/m_UIQuest/backButton"), "UIManage/m_UIMainGame/daimondLabel"));
                 b.Send("click UIManage/m_UIMainGame/m_btnFriendList");
                 b.Send("click " + Friends + "/m_btnaddFriend");
