@@ -20,7 +20,7 @@ namespace Player
     ///   --fast  runs frames as fast as possible instead of in real time.
     /// Frames are 1/30 s. After start and after each stdin line the player runs 0.5 s of frames, then more while
     /// a WWW download or a scene switch is pending (at most 10 s more), and prints every open screen.
-    /// Commands: click PATH | press PATH | release PATH | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS | quit (EOF = quit).
+    /// Commands: click PATH | press PATH | release PATH | drag PATH DX DY | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS | quit (EOF = quit).
     /// </summary>
     public static class Program
     {
@@ -86,7 +86,7 @@ namespace Player
         }
 
         /// <summary>
-        /// Scene 0 is one root, "UIManage", holding the game's UIManage. Scene 1 (the round) is the "Main Camera"
+        /// Scene 0 is one root, "UIManage", holding the game's UIManage and QuitGame. Scene 1 (the round) is the "Main Camera"
         /// root, tagged MainCamera, with a Camera and GamePlayUI (found by MainManage.GetGamePlayUI), and the
         /// "GamePlay" root with GamePlay; GamePlay's player transform (m_traPlayer) is tagged Player (found by MainManage.GetPlayer).
         /// </summary>
@@ -96,7 +96,9 @@ namespace Player
             {
                 Type boot = GameType("UIManage");
                 if (boot == null) { Console.WriteLine("no UIManage in the game assembly: scene 0 is empty"); return; }
-                Engine.CreateSceneRoot("UIManage", null, boot).SetActive(true);
+                // The scene's root also carries QuitGame (the back key asks the billing SDK's exit dialog).
+                Type quit = GameType("QuitGame");
+                Engine.CreateSceneRoot("UIManage", null, quit == null ? new[] { boot } : new[] { boot, quit }).SetActive(true);
             }
             else if (level == 1)
             {
@@ -148,6 +150,28 @@ namespace Player
                     // A finger held on an object (NGUI's OnPress(true)) until it is lifted (OnPress(false)).
                     GameObject go = Find(rest);
                     if (go != null) go.SendMessage("OnPress", verb == "press", SendMessageOptions.DontRequireReceiver);
+                    return true;
+                }
+                case "drag":
+                {
+                    // A finger put down on an object at the screen's middle, moved by DX DY in five steps (NGUI's
+                    // OnDrag(delta) each, with Input.mousePosition following) and lifted.
+                    string[] parts = rest.Split(' ');
+                    if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                        || !float.TryParse(parts[parts.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
+                    { Console.WriteLine("drag needs a path and a move DX DY: " + rest); return true; }
+                    GameObject go = Find(string.Join(" ", parts.Take(parts.Length - 2)));
+                    if (go == null) return true;
+                    Engine.PointerPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+                    go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                    Vector2 step = new Vector2(dx / 5, dy / 5);
+                    for (int i = 0; i < 5 && go.activeInHierarchy; i++)
+                    {
+                        Engine.PointerPosition += new Vector3(step.x, step.y, 0);
+                        go.SendMessage("OnDrag", step, SendMessageOptions.DontRequireReceiver);
+                        RunFor(0.02f);
+                    }
+                    go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                     return true;
                 }
                 case "type":

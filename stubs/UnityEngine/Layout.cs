@@ -12,7 +12,8 @@ namespace UnityEngine.Internal
     /// Prefabs.tsv, one row per fact: owner (the component class with the inspector field), field, then either
     /// a size (component and member empty: the number of elements of the field's unsized list), a component that
     /// the object the field holds carries (member empty), a serialized value (the member of that component), or
-    /// its tag or whether it starts open (component GameObject, member tag or active) or its blank children (component children, value their positions).
+    /// its tag or whether it starts open (component GameObject, member tag or active), its blank children (component children,
+    /// value their positions) or the container it lies in (component parent, value the container's name).
     /// A row with an empty field gives a value of the owner component itself. An owner written "Screen.holder" is
     /// the component on a blank part named holder under a Screen (lists of one class hold other rows on each screen).
     /// </summary>
@@ -45,6 +46,9 @@ namespace UnityEngine.Internal
             return r == null ? null : int.Parse(r[4], CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The container (a blank child of the owner's object, component "parent") that the prefab put the field's part in; null when none is given.</summary>
+        internal static string Container(Component owner, string field) => Rows(owner, field).FirstOrDefault(x => x[2] == "parent")?[4];
+
         static Vector3 Vector(string text)
         {
             float[] v = text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
@@ -59,6 +63,7 @@ namespace UnityEngine.Internal
             foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0))
             {
                 if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; else if (r[3] == "active") go.active = bool.Parse(r[4]); continue; }
+                if (r[2] == "parent") continue;
                 if (r[2] == "children")
                 {
                     // Blank children named 0, 1, 2... at the given local positions (x,y,z;x,y,z...), e.g. way points.

@@ -59,6 +59,9 @@ namespace UnityEngine.Internal
 
         public static void PressKey(KeyCode key) => Input.down.Add(key);
 
+        /// <summary>Where the finger (or mouse) is on the screen: Input.mousePosition.</summary>
+        public static Vector3 PointerPosition { get; set; }
+
         public static void Frame(float dt)
         {
             frame++;

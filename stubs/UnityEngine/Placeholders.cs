@@ -174,6 +174,9 @@ namespace UnityEngine.Internal
         /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
         static Object Blank(GameObject parent, FieldInfo f, Type t, string name, Component owner)
         {
+            // A part the prefab put in a container of its own (which the code shows and hides) goes in that container.
+            if (Layout.Container(owner, f.Name) is string box)
+                parent = parent.tf.children.FirstOrDefault(x => x.go.name == box)?.go ?? (GameObject)Child(parent, box, typeof(GameObject));
             Object o = BlankPart(parent, f, t, name);
             Layout.Fill(owner, f.Name, o);
             return o;
