@@ -1,0 +1,120 @@
+// Stand-in for the game's servers: the two-player round's game-server commands (play, items, revive, score); the action server is in Action.cs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Dravalix.MWKShareLib;
+using UtilityLib;
+
+namespace GameServer
+{
+    public partial class Account
+    {
+        /// <summary>A two-player round was started (BattlePlayGame) and not yet scored.</summary>
+        public bool InBattle;
+        /// <summary>Revives bought in the current two-player round, and whether the first one was paid in diamonds.</summary>
+        public int BattleRelives;
+        public bool BattleFirstReliveByGem;
+    }
+
+    public partial class World
+    {
+        partial void RegisterBattle()
+        {
+            Game<BattlePlayGameCommand>(BattlePlayGame);
+            Game<BattleUseItemCommand>(BattleUseItem);
+            Game<BattleReviveCommand>(BattleRevive);
+            Game<BattleCalculateScoreCommand>(BattleCalculateScore);
+            RegisterActions();
+        }
+
+        /// <summary>
+        /// Starts a two-player round with the partner UnitePID: PlayCostEnergy_2Players EP is taken (refused when the
+        /// actor has less); the partner's card comes back.
+        /// </summary>
+        Result BattlePlayGame(BattlePlayGameCommand c, Account account)
+        {
+            WithActor(account);
+            Actor actor = account.Actor;
+            int cost = Var("PlayCostEnergy_2Players", 2);
+            if (actor.GetRealEnergyPoint() < cost)
+                throw new Refusal(MWKResultValue.Game_EnergyPointNotEnough);
+            FriendData partner = null;
+            if (c.UnitePID > 0)
+                partner = Card(ByPID(c.UnitePID) ?? throw new Refusal(MWKResultValue.Common_InvalidPID));
+            actor.DecrementEnergyPoint((short)cost);
+            account.InBattle = true;
+            account.BattleRelives = 0;
+            account.BattleFirstReliveByGem = false;
+            return new BattlePlayGameResult { ActorData = actor, UniteFriend = partner };
+        }
+
+        /// <summary>One of the actor's items is used up in the two-player round.</summary>
+        Result BattleUseItem(BattleUseItemCommand c, Account account)
+        {
+            WithActor(account);
+            if (!account.InBattle)
+                throw new Refusal(MWKResultValue.Game_NotInGame);
+            Item item = account.Items.FirstOrDefault(i => i.ItemID == c.UseItemID) ?? throw new Refusal(MWKResultValue.Item_ItemNotExist);
+            if (item.Count <= 0)
+                throw new Refusal(MWKResultValue.Item_ItemNotEnough);
+            item.Count--;
+            return new BattleUseItemResult { UseItemID = item.ItemID, ItemCount = item.Count };
+        }
+
+        /// <summary>
+        /// The n-th revive of a two-player round costs RELIVE row n, at most ReliveMax: the first its first price if
+        /// the actor has it, else its second; later ones the price of the kind the first was paid in.
+        /// </summary>
+        Result BattleRevive(BattleReviveCommand c, Account account)
+        {
+            WithActor(account);
+            if (!account.InBattle)
+                throw new Refusal(MWKResultValue.Game_NotInGame);
+            int n = account.BattleRelives + 1;
+            ConstDataRow row = MWKConstData.Reader.GetRow(26, n);
+            if (n > Var("ReliveMax", 3) || row == null)
+                throw new Refusal(MWKResultValue.Game_ReliveMax);
+            Actor actor = account.Actor;
+            bool second = n == 1
+                ? actor.CheckDeleteCurrency((CurrencyType)(int)row["n_NEED1_TYPE"], (int)row["n_NEED1_NUMBER"]) != MWKResultValue.Common_Success
+                : account.BattleFirstReliveByGem;
+            string need = second ? "2" : "1";
+            Give(actor.DeleteCurrency((CurrencyType)(int)row["n_NEED" + need + "_TYPE"], (int)row["n_NEED" + need + "_NUMBER"]));
+            if (n == 1)
+                account.BattleFirstReliveByGem = second;
+            account.BattleRelives = n;
+            return new BattleReviveResult { ActorData = actor, FirstReliveByGem = account.BattleFirstReliveByGem };
+        }
+
+        /// <summary>
+        /// Ends the two-player round: its coins and EXP are added, the score counts for the week's and all-time best
+        /// of two-player rounds, and the chips it picked up are added.
+        /// </summary>
+        Result BattleCalculateScore(BattleCalculateScoreCommand c, Account account)
+        {
+            WithActor(account);
+            if (!account.InBattle)
+                throw new Refusal(MWKResultValue.Game_NotInGame);
+            if (c.Score < 0 || c.Gold < 0 || c.Exp < 0)
+                throw new Refusal(MWKResultValue.Common_InvalidCommandArg);
+            Actor actor = account.Actor;
+            account.InBattle = false;
+            Give(actor.AddCurrency(CurrencyType.Gold, c.Gold));
+            actor.AddExp(c.Exp, null, out StaticActivityData _);
+            actor.UpdateBattleScore(c.Score);
+            actor.BattleTotalBattleCount++;
+            List<Chip> chips = new List<Chip>();
+            foreach (Chip got in c.ChipList ?? new List<Chip>())
+            {
+                if (got == null || got.Count <= 0)
+                    continue;
+                Chip chip = account.Chips.FirstOrDefault(x => x.ChipID == got.ChipID);
+                if (chip == null)
+                    account.Chips.Add(chip = new Chip { ChipID = got.ChipID });
+                chip.Count = (short)Math.Min(short.MaxValue, chip.Count + got.Count);
+                chips.Add(chip);
+            }
+            return new BattleCalculateScoreResult { ActorData = actor, ChipList = chips, StaticAct = account.StaticAct };
+        }
+    }
+}
