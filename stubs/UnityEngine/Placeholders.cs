@@ -103,7 +103,7 @@ namespace UnityEngine.Internal
 
         /// <summary>
         /// Fills the fields the inspector would wire (public or [SerializeField]) of a game or plug-in component:
-        /// a GameObject or Component field gets a blank child named after the field, carrying that component
+        /// a GameObject or Component field gets a blank child named after the field, carrying that component, an AudioClip field an empty clip
         /// (an empty array gets one such element, a sized one each empty slot). A component type already on the object or above it is not nested
         /// again: the field points at the one above. Nesting stops MaxDepth levels down and after
         /// MaxObjectsPerWire objects; deeper components only get the serialization defaults (see Defaults).
@@ -126,6 +126,8 @@ namespace UnityEngine.Internal
                         f.SetValue(c, a);
                     }
                     else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name));
+                    // A sound field holds the prefab's (silent) clip.
+                    else if (ft == typeof(AudioClip) && Object.IsNull(v as Object)) f.SetValue(c, new AudioClip(f.Name) { placeholder = true });
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
             }
@@ -136,7 +138,12 @@ namespace UnityEngine.Internal
         static Object Blank(GameObject parent, FieldInfo f, Type t, string name)
         {
             if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t, StartsClosed(f.DeclaringType, f, t));
-            if (t == typeof(GameObject)) return Template(name);
+            if (t == typeof(GameObject))
+            {
+                GameObject template = Template(name);
+                if (ListRows.Of(parent, f.Name) is Type row) AddBlank(template, row);
+                return template;
+            }
             t = Concrete(t); if (t == null) return null;
             GameObject go = new GameObject(name, false) { placeholder = true };
             created++;
