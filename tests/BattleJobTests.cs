@@ -129,5 +129,40 @@ namespace Tests
                 Shows("req(BattlePlayGame)", two);
             }
         }
+
+        /// <summary>Both enter the lobby and pair at random; the game starts for both (EP paid) and they load the round.</summary>
+        static (string, string) PairAtRandom(GameSession a, GameSession b)
+        {
+            a.EnterBattleLobby();
+            a.Send("click " + DoubleScreen + "randomButton");
+            b.EnterBattleLobby();
+            b.Send("click " + DoubleScreen + "randomButton");
+            return PlayTogether(a, b);
+        }
+
+        [Fact]
+        public void APlayerWithTooLittleEPIsKeptOutOfTheTwoPlayerLobby()
+        {
+            const string one = "13999900301", two = "13999900302";
+            GameSession a = new GameSession(), b = new GameSession();
+            try
+            {
+                // Two rounds together spend four of the five EP.
+                Both(() => a.RegisterAndLogIn(one, Pw, "btEpA"), () => b.RegisterAndLogIn(two, Pw, "btEpB"));
+                PairAtRandom(a, b);
+                a.Dispose(); b.Dispose();
+                a = new GameSession(); b = new GameSession();
+                Both(() => a.LogIn(one, Pw), () => b.LogIn(two, Pw));
+                Assert.Matches("res\\(BattlePlayGame\\)=\\{\"ad\":\\{[^}]*\"ep\":1", PairAtRandom(a, b).Item1);
+                a.Dispose();
+
+                a = new GameSession();
+                a.LogIn(one, Pw);
+                string refused = a.Send("click UIManage/m_UIMainGame/m_btnEnterDoubleGame");
+                Shows("normalContentLab: 您的奶瓶不足，无法进入双人合作大厅!", refused);
+                Assert.DoesNotContain("req(GetBattleServerInfo)", refused);
+            }
+            finally { a.Dispose(); b.Dispose(); }
+        }
     }
 }

@@ -187,9 +187,11 @@ public class Actor : BaseAttribute
         // The recovered EP is stored here before the base time moves, so points earned so far are
         // kept rather than lost.
         this.EnergyPoint = (short)(result - value);
-        // Moves the recovery base time using the countdown, so later recovery is counted from this
-        // new base.
-        this.LastUpdateEPTime = DateTime.Now - this.GetEnergyPointCountdown(DateTime.Now);
+        // Moves the recovery base time back by the part of the current period already gone (the
+        // period less its countdown; none when nothing is counting down), so later recovery is
+        // counted from this new base.
+        TimeSpan left = this.GetEnergyPointCountdown(DateTime.Now);
+        this.LastUpdateEPTime = left == TimeSpan.Zero ? DateTime.Now : DateTime.Now - (TimeSpan.FromMinutes(MWKConstData.GetIntVariable("RecoveryEnergyTime", 5)) - left);
         return this.EnergyPoint;
     }
 
