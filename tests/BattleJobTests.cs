@@ -1,7 +1,18 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
+using Dravalix.MWKShareLib;
+using GameFramework;
+using JsonFx.Json;
+using UnityEngine.Internal;
+using UtilityLib;
 using Xunit;
 using static Tests.GameSession;
 
@@ -163,6 +174,211 @@ namespace Tests
                 Assert.DoesNotContain("req(GetBattleServerInfo)", refused);
             }
             finally { a.Dispose(); b.Dispose(); }
+        }
+    }
+}
+
+namespace Tests
+{
+    /// <summary>The rules the battle jobs rest on: the dispatch of the action server's pushes, the socket's reconnect and resend, EP spending.</summary>
+    public class BattleRulesTests
+    {
+        static readonly object once = new object();
+        static bool initialized;
+
+        /// <summary>The game's server service in this process, as UIManage starts it, with an actor signed in.</summary>
+        static void Start()
+        {
+            lock (once)
+            {
+                if (initialized) return;
+                initialized = true;
+                Engine.Configure(Path.Combine(Path.GetTempPath(), "mwk-battle-rules-" + Guid.NewGuid().ToString("N")));
+                Singleton<ServerService>.Instance.Initialize();
+                Singleton<ServerService>.Instance.SetConnectionSetting(ServerType.ActionServer, null);
+                // As the login screen and the login do.
+                GameData.Instance.saveLocalDataManager = SaveLocalDataManager.Instance;
+                GameData.Instance.ActorData = new Actor { PID = 4242, Name = "btRule" };
+            }
+        }
+
+        static ServerResultData Push(MWKUserResult result, MWKResultValue code)
+        {
+            result.ResultValue = (int)code;
+            result.CommandSeq = -1;
+            return new ServerResultData { result = result };
+        }
+
+        [Fact]
+        public void PushesWithoutARequesterAreDispatchedByTheirResultCode()
+        {
+            Start();
+            lock (once)
+            {
+                GameData data = GameData.Instance;
+                data.InviteBattleMessageList.Clear();
+                Push(new Action_SendInviteBattleToTargetResult { InvitePID = 77, InviteName = "btHost" }, MWKResultValue.P2P_INVITE).Send();
+                Assert.Equal("btHost", Assert.Single(data.InviteBattleMessageList).InviteName);
+                Assert.Equal(77, data.InviteBattleMessageList[0].InvitePID);
+
+                // The start: the round's total time is the server's; a partner gone offline is dropped.
+                data.BattleFriend = new FriendData { PID = 78 };
+                data.bIsReadyGo = false;
+                Push(new Action_S2C_ReadyGoResult { isBattleFriendOnline = true, TotalGameTime = 120 }, MWKResultValue.P2P_S2C_ON_READY_GO).Send();
+                Assert.True(data.bIsReadyGo);
+                Assert.Equal(120f, MainManage.g_fGameTotalPlayTime);
+                Assert.Equal(78, data.BattleFriend.PID);
+                Push(new Action_S2C_ReadyGoResult { isBattleFriendOnline = false, TotalGameTime = 90 }, MWKResultValue.P2P_S2C_ON_READY_GO).Send();
+                Assert.Null(data.BattleFriend);
+
+                // Without a partner on the field the partner's HP and game over change nothing.
+                Push(new Action_S2C_AttackPlayerResult { PlayerPID = 78, PlayerHP = 2 }, MWKResultValue.P2P_S2C_ATTACK_PLAYER).Send();
+                Push(new Action_PlayerGameOverResult { GameOverPlayerPID = 78 }, MWKResultValue.P2P_ON_PLAYER_GAME_OVER).Send();
+                // A code with no reaction is dropped; a reply goes to its requester, not to the reactions.
+                Push(new MWKUserResult(), MWKResultValue.Common_Success).Send();
+                UtilityLib.Result replied = null;
+                ServerResultData reply = Push(new Action_SendInviteBattleToTargetResult { InvitePID = 79 }, MWKResultValue.P2P_INVITE);
+                reply.serverCallback = r => replied = r.result;
+                reply.Send();
+                Assert.Same(reply.result, replied);
+                Assert.Single(data.InviteBattleMessageList);
+            }
+        }
+
+        /// <summary>A stand-in action server that answers every command with success and its sequence, and notes what it got.</summary>
+        sealed class EchoServer : IDisposable
+        {
+            readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            public readonly List<string> Got = new List<string>();
+            public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+            public EchoServer()
+            {
+                listener.Start();
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            TcpClient client = listener.AcceptTcpClient();
+                            new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                        }
+                    }
+                    catch (SocketException) { }
+                }) { IsBackground = true }.Start();
+            }
+
+            void Serve(TcpClient client)
+            {
+                try
+                {
+                    NetworkStream stream = client.GetStream();
+                    while (true)
+                    {
+                        string name = Encoding.UTF8.GetString(Read(stream));
+                        MWKUserCommand command = (MWKUserCommand)JsonReader.Deserialize(StringBoxer.Unbox(Read(stream)), typeof(MWKUserCommand).Assembly.GetType("Dravalix.MWKShareLib." + name));
+                        lock (Got) Got.Add(name + "#" + command.CommandSeq);
+                        string resultName = name.Replace("Command", "Result");
+                        MWKUserResult result = (MWKUserResult)Activator.CreateInstance(typeof(MWKUserCommand).Assembly.GetType("Dravalix.MWKShareLib." + resultName) ?? typeof(MWKUserResult));
+                        result.ResultValue = (int)MWKResultValue.Common_Success;
+                        result.CommandSeq = command.CommandSeq;
+                        Write(stream, Encoding.UTF8.GetBytes(result.GetType().Name));
+                        Write(stream, StringBoxer.Box(JsonWriter.Serialize(result)));
+                    }
+                }
+                catch (Exception) { client.Close(); }
+            }
+
+            static byte[] Read(Stream stream)
+            {
+                byte[] length = new byte[4];
+                stream.ReadExactly(length, 0, 4);
+                byte[] data = new byte[(length[0] << 24) | (length[1] << 16) | (length[2] << 8) | length[3]];
+                stream.ReadExactly(data, 0, data.Length);
+                return data;
+            }
+
+            static void Write(Stream stream, byte[] data)
+            {
+                stream.Write(new[] { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length }, 0, 4);
+                stream.Write(data, 0, data.Length);
+            }
+
+            public void Dispose() => listener.Stop();
+        }
+
+        /// <summary>Runs frames of the server service (its events) until done, at most 20 s.</summary>
+        static void Pump(Func<bool> done)
+        {
+            for (int i = 0; i < 400 && !done(); i++)
+            {
+                EventService.Instance.update();
+                Thread.Sleep(50);
+            }
+        }
+
+        [Fact]
+        public void ADroppedSocketReconnectsSignsInAgainAndResendsTheCommandOrGivesUpAfterFiveTries()
+        {
+            Start();
+            lock (once)
+            {
+                ServerService service = Singleton<ServerService>.Instance;
+                using (EchoServer server = new EchoServer())
+                {
+                    service.SetActioniServerConnectInfo("127.0.0.1", server.Port);
+                    service.ConnectToActionServer("127.0.0.1", server.Port);
+                    ServerResultData first = null;
+                    BaseServerWork<BattleServerWork>.Instance.CheerUp(5, r => first = r);
+                    Pump(() => first != null);
+                    Assert.True(first.isResultSuccess);
+
+                    // The D key: the socket drops; the next command reconnects, signs in and is sent again.
+                    service.DisConnectToActionServer();
+                    ServerResultData resent = null;
+                    BaseServerWork<BattleServerWork>.Instance.CheerUp(6, r => resent = r);
+                    Pump(() => resent != null);
+                    Assert.True(resent.isResultSuccess);
+                    int seq = ((MWKUserCommand)resent.command).CommandSeq;
+                    lock (server.Got)
+                        Assert.Equal(new[] { "Action_CheerUpCommand#" + (seq - 1), "Action_ActorLoginCommand#" + (seq + 1), "Action_CheerUpCommand#" + seq }, server.Got.GetRange(server.Got.Count - 3, 3));
+                    Assert.Equal(0, service.ReConnectCount);
+                    service.DisConnectToActionServer();
+                }
+
+                // With the server gone each sign-in fails too: after five tries the command gets its error.
+                ServerResultData failed = null;
+                BaseServerWork<BattleServerWork>.Instance.CheerUp(7, r => failed = r);
+                Pump(() => failed != null);
+                Assert.Equal(ServerConnectError.NO_NETWORK, failed.serverConnectError);
+                Assert.False(failed.isResultSuccess);
+                Assert.Equal(0, service.ReConnectCount);
+            }
+        }
+
+        [Fact]
+        public void SpendingEPKeepsThePartOfTheRecoveryPeriodAlreadyGone()
+        {
+            string spk = Path.Combine(Path.GetTempPath(), "mwk-battle-ep-" + Guid.NewGuid().ToString("N") + ".spk");
+            GameServer.SpkWriter.Write(Path.Combine(GameSession.Repo, "data", "tables"), spk);
+            lock (once)
+            {
+                ConstData.Instance.Clear();
+                ConstData.Instance.Load(spk);
+                File.Delete(spk);
+                int period = MWKConstData.GetIntVariable("RecoveryEnergyTime", 5);
+                // Full: the two-player price is paid and recovery starts now.
+                Actor full = new Actor { Level = 1, EnergyPoint = 5, LastUpdateEPTime = DateTime.Now.AddDays(-1) };
+                Assert.Equal(3, full.DecrementEnergyPoint(2));
+                Assert.Equal(3, full.GetRealEnergyPoint());
+                Assert.InRange(full.GetEnergyPointCountdown(DateTime.Now).TotalSeconds, period * 60 - 2, period * 60);
+                // Two minutes into a period: the point it was counting to still comes after the rest of it.
+                Actor counting = new Actor { Level = 1, EnergyPoint = 1, LastUpdateEPTime = DateTime.Now.AddMinutes(-period - 2) };
+                Assert.Equal(0, counting.DecrementEnergyPoint(2));
+                Assert.Equal(0, counting.GetRealEnergyPoint());
+                Assert.InRange(counting.GetEnergyPointCountdown(DateTime.Now).TotalSeconds, (period - 2) * 60 - 2, (period - 2) * 60 + 1);
+            }
         }
     }
 }
