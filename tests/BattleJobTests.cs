@@ -106,7 +106,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AFriendRefusesAnInvitationThenAcceptsTheNext()
+        public void AFriendRefusesAnInvitationThenAcceptsTheNextButLeavesBeforeTheStart()
         {
             using (GameSession a = new GameSession())
             using (GameSession b = new GameSession())
@@ -135,9 +135,12 @@ namespace Tests
                 b.Send("click UIManage/mUIDoublelayBattleInviteList/inviteList/grid/itemPrefab000/confirmButton");
                 Shows(DoubleScreen + "friendNameLabel: btInvA", b.Until("friendNameLabel: btInvA"));
                 Shows(DoubleScreen + "friendNameLabel: btInvB", a.Until("friendNameLabel: btInvB"));
-                (string one, string two) = PlayTogether(a, b);
-                Shows("req(BattlePlayGame)", one);
-                Shows("req(BattlePlayGame)", two);
+                // The partner leaves before the round starts: the player loads it and starts alone.
+                b.Dispose();
+                Shows("req(BattlePlayGame)", a.Until("screens (scene 1)"));
+                string start = a.Until("\"_r\":373");
+                Assert.Matches("Action_S2C_ReadyGoResult\\)=\\{\"_q\":-1", start);
+                Assert.DoesNotContain("\"fl\":true", start);
             }
         }
 

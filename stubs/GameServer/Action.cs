@@ -56,6 +56,8 @@ namespace GameServer
         public readonly List<ActionPlayer> Players = new List<ActionPlayer>();
         public int InviterPID;
         public short MapNo;
+        /// <summary>Both were told to start (P2P_S2C_ON_READY_GO): from then on a partner's loss is told as a disconnect.</summary>
+        public bool Started;
         public readonly Dictionary<int, long> MonsterHP = new Dictionary<int, long>();
         public readonly List<short> Events = new List<short>();
     }
@@ -76,7 +78,7 @@ namespace GameServer
         void RegisterActions()
         {
             Act<Action_ActorLoginCommand, Action_ActorLoginResult>(ActionLogin);
-            Act<Action_EnterBattleLobbyCommand, Action_EnterBattleLobbyResult>((c, p) => { Signed(p).InLobby = true; return new Action_EnterBattleLobbyResult(); });
+            Act<Action_EnterBattleLobbyCommand, Action_EnterBattleLobbyResult>(EnterLobby);
             Act<Action_LeaveBattleCommand, Action_LeaveBattleResult>((c, p) => { LeaveLobby(Signed(p)); return new Action_LeaveBattleResult(); });
             Act<Action_AutoPairCommand, Action_AutoPairResult>(AutoPair);
             Act<Action_LeaveRandomPairCommand, Action_LeaveRandomPairResult>((c, p) => { randomWait.Remove(Signed(p)); return new Action_LeaveRandomPairResult(); });
@@ -217,8 +219,22 @@ namespace GameServer
                 return;
             online.Remove(p.PID);
             LeaveLobby(p);
-            Relay(p, MWKResultValue.P2P_ON_PLAYER_DISCONNECT, new Action_S2C_PlayerDisconnectResult { DisconnectPlayerPID = p.PID });
+            // Before the start the partner learns it from the start itself (its partner is not online).
+            if (p.Room != null && p.Room.Started)
+                Relay(p, MWKResultValue.P2P_ON_PLAYER_DISCONNECT, new Action_S2C_PlayerDisconnectResult { DisconnectPlayerPID = p.PID });
             LeaveRoom(p);
+        }
+
+        /// <summary>Back in the lobby the player's last round is over (left without a game over: the partner hears it now).</summary>
+        Action_EnterBattleLobbyResult EnterLobby(Action_EnterBattleLobbyCommand c, ActionPlayer p)
+        {
+            if (Signed(p).Room != null)
+            {
+                Relay(p, MWKResultValue.P2P_ON_PLAYER_GAME_OVER, new Action_PlayerGameOverResult { GameOverPlayerPID = p.PID });
+                LeaveRoom(p);
+            }
+            p.InLobby = true;
+            return new Action_EnterBattleLobbyResult();
         }
 
         void LeaveLobby(ActionPlayer p)
@@ -373,6 +389,8 @@ namespace GameServer
             List<ActionPlayer> players = p.Room?.Players ?? new List<ActionPlayer> { p };
             if (players.Any(x => !x.Ready))
                 return;
+            if (p.Room != null)
+                p.Room.Started = true;
             foreach (ActionPlayer x in players)
             {
                 x.Ready = false;
