@@ -93,8 +93,10 @@ namespace Tests
                 b.Send("click " + DoubleScreen + "randomButton");
                 // Each sees the other as partner, then both pay the two-player EP and load the round.
                 Shows(DoubleScreen + "friendNameLabel: btRndA", b.Until("friendNameLabel: btRndA"));
-                Shows(DoubleScreen + "friendNameLabel: btRndB", a.Until("friendNameLabel: btRndB"));
+                string paired = a.Until("friendNameLabel: btRndB");
+                Shows(DoubleScreen + "friendNameLabel: btRndB", paired);
                 (string one, string two) = PlayTogether(a, b);
+                Assert.Matches(DoubleScreen + "prepareTime: Starting in [1-4] s", paired + one);
                 Assert.Matches("req\\(BattlePlayGame\\)=\\{\"up\":\\d+", one);
                 Assert.Matches("res\\(BattlePlayGame\\)=\\{\"ad\":\\{[^}]*\"ep\":3", one);
                 Shows("\"n\":\"btRndA\"", two);
