@@ -200,6 +200,8 @@ namespace GameServer
                 p.Room = old.Room;
                 p.Ready = old.Ready;
                 p.TotalGameTime = old.TotalGameTime;
+                p.Moves.AddRange(old.Moves);
+                p.Score = old.Score;
                 if (p.Room != null)
                     p.Room.Players[p.Room.Players.IndexOf(old)] = p;
                 int waiting = randomWait.IndexOf(old);
