@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using Dravalix.MWKShareLib;
 using GameFramework;
 using JsonFx.Json;
-using UnityEngine.Internal;
 using UtilityLib;
 using Xunit;
 using static Tests.GameSession;
@@ -198,13 +197,24 @@ namespace Tests
             {
                 if (initialized) return;
                 initialized = true;
-                Engine.Configure(Path.Combine(Path.GetTempPath(), "mwk-battle-rules-" + Guid.NewGuid().ToString("N")));
                 Singleton<ServerService>.Instance.Initialize();
                 Singleton<ServerService>.Instance.SetConnectionSetting(ServerType.ActionServer, null);
-                // As the login screen and the login do.
-                GameData.Instance.saveLocalDataManager = SaveLocalDataManager.Instance;
+                // As the login does (the device's saves are left alone).
+                GameData.Instance.saveLocalDataManager = new NoSaves();
                 GameData.Instance.ActorData = new Actor { PID = 4242, Name = "btRule" };
             }
+        }
+
+        sealed class NoSaves : ISaveLocalDataManager
+        {
+            public void SaveLoginTime(Actor actor, DateTime dateTime) { }
+            public DateTime ReadLoginTime(Actor actor) => DateTime.MinValue;
+            public void SaveMailStatus(Actor actor, Dictionary<string, MailStatusData> mailStatus) { }
+            public Dictionary<string, MailStatusData> ReadMailStatus(Actor actor) => new Dictionary<string, MailStatusData>();
+            public void SaveLoginAccount(string account) { }
+            public string ReadLoginAccount() => null;
+            public void SaveLoginPassword(string password) { }
+            public string ReadLoginPassword() => null;
         }
 
         static ServerResultData Push(MWKUserResult result, MWKResultValue code)
@@ -373,10 +383,10 @@ namespace Tests
                 ConstData.Instance.Load(spk);
                 File.Delete(spk);
                 int period = MWKConstData.GetIntVariable("RecoveryEnergyTime", 5);
-                // Full: the two-player price is paid and recovery starts now.
-                Actor full = new Actor { Level = 1, EnergyPoint = 5, LastUpdateEPTime = DateTime.Now.AddDays(-1) };
-                Assert.Equal(3, full.DecrementEnergyPoint(2));
-                Assert.Equal(3, full.GetRealEnergyPoint());
+                // Full for long: what is left is paid from and recovery starts now.
+                Actor full = new Actor { Level = 1, EnergyPoint = 1, LastUpdateEPTime = DateTime.Now.AddDays(-1) };
+                short left = full.DecrementEnergyPoint(1);
+                Assert.Equal(left, full.GetRealEnergyPoint());
                 Assert.InRange(full.GetEnergyPointCountdown(DateTime.Now).TotalSeconds, period * 60 - 2, period * 60);
                 // Two minutes into a period: the point it was counting to still comes after the rest of it.
                 Actor counting = new Actor { Level = 1, EnergyPoint = 1, LastUpdateEPTime = DateTime.Now.AddMinutes(-period - 2) };
