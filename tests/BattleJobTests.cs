@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Dravalix.MWKShareLib;
@@ -145,39 +146,25 @@ namespace Tests
             }
         }
 
-        /// <summary>Both enter the lobby and pair at random; the game starts for both (EP paid) and they load the round.</summary>
-        static (string, string) PairAtRandom(GameSession a, GameSession b)
-        {
-            a.EnterBattleLobby();
-            a.Send("click " + DoubleScreen + "randomButton");
-            b.EnterBattleLobby();
-            b.Send("click " + DoubleScreen + "randomButton");
-            return PlayTogether(a, b);
-        }
-
         [Fact]
         public void APlayerWithTooLittleEPIsKeptOutOfTheTwoPlayerLobby()
         {
-            const string one = "13999900301", two = "13999900302";
-            GameSession a = new GameSession(), b = new GameSession();
-            try
+            const string mobile = "13999900301";
+            using (GameSession a = new GameSession())
             {
-                // Two rounds together spend four of the five EP.
-                Both(() => a.RegisterAndLogIn(one, Pw, "btEpA"), () => b.RegisterAndLogIn(two, Pw, "btEpB"));
-                PairAtRandom(a, b);
-                a.Dispose(); b.Dispose();
-                a = new GameSession(); b = new GameSession();
-                Both(() => a.LogIn(one, Pw), () => b.LogIn(two, Pw));
-                Assert.Matches("res\\(BattlePlayGame\\)=\\{\"ad\":\\{[^}]*\"ep\":1", PairAtRandom(a, b).Item1);
-                a.Dispose();
-
-                a = new GameSession();
-                a.LogIn(one, Pw);
+                string menu = a.RegisterAndLogIn(mobile, Pw, "btEpA");
+                // Two two-player rounds started from another device of the account spend four of the five EP.
+                string token = Regex.Matches(menu, "\"_t\":\"([0-9a-f]+)\"")[^1].Groups[1].Value;
+                for (int i = 0; i < 2; i++)
+                    Assert.Contains("\"_r\":100", GameServer.Program.Answer("BattlePlayGame", false, StringBoxer.Box(JsonWriter.Serialize(new BattlePlayGameCommand { Token = token }))));
+            }
+            using (GameSession a = new GameSession())
+            {
+                Shows("EPLabel: 1", a.LogIn(mobile, Pw));
                 string refused = a.Send("click UIManage/m_UIMainGame/m_btnEnterDoubleGame");
                 Shows("normalContentLab: 您的奶瓶不足，无法进入双人合作大厅!", refused);
                 Assert.DoesNotContain("req(GetBattleServerInfo)", refused);
             }
-            finally { a.Dispose(); b.Dispose(); }
         }
     }
 }
