@@ -15,13 +15,10 @@ namespace Tests
         /// Adds coins and chips to an actor in the server's state, as rounds, chests and the friend lottery pay them
         /// out; the client sees them at its next login.
         /// </summary>
-        public static void Grant(string nickname, long gold, params (int chip, short count)[] chips)
+        static void Grant(string mobile, long gold, params (int chip, short count)[] chips)
         {
-            GameServer.World world = (GameServer.World)typeof(GameServer.Program).GetField("world", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            lock (world.Lock)
+            GameServer.World.Running.Change(mobile, account =>
             {
-                var accounts = (Dictionary<string, GameServer.Account>)typeof(GameServer.World).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world);
-                GameServer.Account account = accounts.Values.Single(a => a.Actor != null && a.Actor.Name == nickname);
                 account.Actor.Gold += gold;
                 foreach ((int id, short count) in chips)
                 {
@@ -29,7 +26,7 @@ namespace Tests
                     if (chip == null) account.Chips.Add(chip = new Chip { ChipID = id });
                     chip.Count += count;
                 }
-            }
+            });
         }
 
         /// <summary>Registers, is paid coins and chips, and logs in (the day's first login) to the main menu.</summary>
@@ -37,7 +34,7 @@ namespace Tests
         {
             GameSession game = new GameSession();
             game.Register(mobile, "secret1", nickname);
-            Grant(nickname, gold, chips);
+            Grant(mobile, gold, chips);
             game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
             game.Until("screen UIManage/m_UIRanklistLastWeek");
             game.Send("click UIManage/m_UIRanklistLastWeek/m_okbtn");

@@ -127,7 +127,7 @@ namespace Tests
                 Shows(Hud + "m_rebirthPay/costRMBValue: Pay 20 to revive?", pay);
                 Assert.DoesNotContain("req(Relive)", pay);
                 string unpaid = game.Send("click " + Hud + "m_rebirthPay/rebirthButton");
-                Shows("normalContentLab: 支付失败,订单支付失败", unpaid);
+                Shows("normalContentLab: 支付失败,\n中途主动取消支付操作", unpaid);
                 // Once the failure is confirmed the countdown goes on, and at its end the round is scored.
                 unpaid += game.Send("click MessageBoxManager(Clone)/confirmButton");
                 string end = game.UntilLong("screen UIManage/m_UIGameResult", 20);

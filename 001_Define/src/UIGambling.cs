@@ -22,13 +22,13 @@ public class UIGambling : MonoBehaviour
     public NguiButton mBtnPlay = null;
     public NguiButton mBtnBack = null;
 
-    public Material[] mMatItemIcon = new Material[8];
-    public Material[] mMatPropItemIcon = new Material[3];
-    public Material[] mMatBuffItemIcon = new Material[2];
-    public Material[] mMatPetChipIcon = new Material[10];
-    public Material[] mMatRoleChipIcon = new Material[6];
-    public UITexture[] mTexItemIcon = new UITexture[MAX_ITEM_COUNT];
-    public UILabel[] mLabItemCount = new UILabel[MAX_ITEM_COUNT];
+    public Material[] mMatItemIcon = null;
+    public Material[] mMatPropItemIcon = null;
+    public Material[] mMatBuffItemIcon = null;
+    public Material[] mMatPetChipIcon = null;
+    public Material[] mMatRoleChipIcon = null;
+    public UITexture[] mTexItemIcon = null;
+    public UILabel[] mLabItemCount = null;
     public UISprite mLuckTipBrightSp;
 
     private JoyRunner mCurJoyRunner = null;

@@ -15,7 +15,7 @@ public class UILoginReward : UIBasic
     public UITexture[] m_texReward = new UITexture[7];
     public UISprite[] m_texRewardBk = new UISprite[7];
     public UISprite[] m_texRewardTodayBk = new UISprite[7];
-    public GameObject[] m_objrewarded = new GameObject[7];
+    public GameObject[] m_objrewarded;
 
     public NguiButton getRewardButton;
     public NguiButton hasRecievedRewardButton;

@@ -6,13 +6,13 @@ public class UIMail : UIList{
 
 	// init and destroy----------------------------------------------------------------------------
    
-    public UICheckBoxText[] mTagButton = new UICheckBoxText[4];
+    public UICheckBoxText[] mTagButton;
     /// <summary>
     /// Indexed by tab: 0 trade, 1 friend message, 2 system, 3 friend invite, the same order as
     /// mTagButton and the MailStyle values used to index them.
     /// </summary>
-    public GameObject[] m_objMailNum = new GameObject[4];
-    public UILabel[] m_labMailNum = new UILabel[4];
+    public GameObject[] m_objMailNum;
+    public UILabel[] m_labMailNum;
     public NguiButton m_btndestroyAllMails;
     public UILabel m_labdestroyBtntext;
 

@@ -244,12 +244,7 @@ namespace GameServer
                 throw new Refusal(MWKResultValue.Equip_NotExist);
             if (account.Equips.Count >= account.Actor.EquipTotalSpace)
                 throw new Refusal(MWKResultValue.Equip_NoSpace);
-            EquipData equip = new EquipData
-            {
-                SeqID = accounts.Values.SelectMany(a => a.Equips).Select(e => e.SeqID).DefaultIfEmpty(0).Max() + 1, OwnerPID = account.Actor.PID, EquipNo = equipNo, EquipLevel = 1,
-            };
-            account.Equips.Add(equip);
-            return equip;
+            return AddEquip(account, equipNo);
         }
 
         static int Column(ConstDataRow row, string name)
