@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -47,20 +45,14 @@ namespace Tests
         const string Pw = "secret1";
         const string DoubleScreen = "UIManage/m_UIDoublePlay/";
 
-        /// <summary>
-        /// Makes two registered actors friends in the server's state. Test-only: the friend commands (InviteFriend,
-        /// ConfirmFriend) are not in the server stand-in of this branch, so the game's own way is not open yet.
-        /// </summary>
+        /// <summary>Makes two registered actors friends in the server's state (the friends job, in SocialJobTests, makes them through the game).</summary>
         static void MakeFriends(string mobile1, string mobile2)
         {
-            object world = typeof(GameServer.Program).GetField("world", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            lock (((GameServer.World)world).Lock)
+            GameServer.World.Running.Change(mobile1, one => GameServer.World.Running.Change(mobile2, two =>
             {
-                IDictionary accounts = (IDictionary)typeof(GameServer.World).GetField("accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(world);
-                GameServer.Account one = (GameServer.Account)accounts[mobile1], two = (GameServer.Account)accounts[mobile2];
                 one.Friends.Add(two.Actor.PID);
                 two.Friends.Add(one.Actor.PID);
-            }
+            }));
         }
 
         /// <summary>Waits out the pair's countdown: both start the round (BattlePlayGame) and load it; returns what each printed.</summary>

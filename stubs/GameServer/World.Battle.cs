@@ -51,39 +51,15 @@ namespace GameServer
         /// <summary>One of the actor's items is used up in the two-player round.</summary>
         Result BattleUseItem(BattleUseItemCommand c, Account account)
         {
-            WithActor(account);
-            if (!account.InBattle)
-                throw new Refusal(MWKResultValue.Game_NotInGame);
-            Item item = account.Items.FirstOrDefault(i => i.ItemID == c.UseItemID) ?? throw new Refusal(MWKResultValue.Item_ItemNotExist);
-            if (item.Count <= 0)
-                throw new Refusal(MWKResultValue.Item_ItemNotEnough);
-            item.Count--;
+            Item item = UseUp(account, account.InBattle, c.UseItemID);
             return new BattleUseItemResult { UseItemID = item.ItemID, ItemCount = item.Count };
         }
 
-        /// <summary>
-        /// The n-th revive of a two-player round costs RELIVE row n, at most ReliveMax: the first its first price if
-        /// the actor has it, else its second; later ones the price of the kind the first was paid in.
-        /// </summary>
+        /// <summary>A revive in the two-player round, priced as Relive.</summary>
         Result BattleRevive(BattleReviveCommand c, Account account)
         {
-            WithActor(account);
-            if (!account.InBattle)
-                throw new Refusal(MWKResultValue.Game_NotInGame);
-            int n = account.BattleRelives + 1;
-            ConstDataRow row = MWKConstData.Reader.GetRow(26, n);
-            if (n > Var("ReliveMax", 3) || row == null)
-                throw new Refusal(MWKResultValue.Game_ReliveMax);
-            Actor actor = account.Actor;
-            bool second = n == 1
-                ? actor.CheckDeleteCurrency((CurrencyType)(int)row["n_NEED1_TYPE"], (int)row["n_NEED1_NUMBER"]) != MWKResultValue.Common_Success
-                : account.BattleFirstReliveByGem;
-            string need = second ? "2" : "1";
-            Give(actor.DeleteCurrency((CurrencyType)(int)row["n_NEED" + need + "_TYPE"], (int)row["n_NEED" + need + "_NUMBER"]));
-            if (n == 1)
-                account.BattleFirstReliveByGem = second;
-            account.BattleRelives = n;
-            return new BattleReviveResult { ActorData = actor, FirstReliveByGem = account.BattleFirstReliveByGem };
+            PayRelive(account, account.InBattle, ref account.BattleRelives, ref account.BattleFirstReliveByGem);
+            return new BattleReviveResult { ActorData = account.Actor, FirstReliveByGem = account.BattleFirstReliveByGem };
         }
 
         /// <summary>

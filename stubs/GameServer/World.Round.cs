@@ -78,14 +78,21 @@ namespace GameServer
         /// <summary>One of the actor's items is used up in the round.</summary>
         Result UseItem(UseItemCommand c, Account account)
         {
+            Item item = UseUp(account, account.InRound, c.UseItemID);
+            return new UseItemResult { UseItemID = item.ItemID, ItemCount = item.Count };
+        }
+
+        /// <summary>Takes one of an item while the actor is in a round (of one or two players).</summary>
+        Item UseUp(Account account, bool playing, int itemID)
+        {
             WithActor(account);
-            if (!account.InRound)
+            if (!playing)
                 throw new Refusal(MWKResultValue.Game_NotInGame);
-            Item item = account.Items.FirstOrDefault(i => i.ItemID == c.UseItemID) ?? throw new Refusal(MWKResultValue.Item_ItemNotExist);
+            Item item = account.Items.FirstOrDefault(i => i.ItemID == itemID) ?? throw new Refusal(MWKResultValue.Item_ItemNotExist);
             if (item.Count <= 0)
                 throw new Refusal(MWKResultValue.Item_ItemNotEnough);
             item.Count--;
-            return new UseItemResult { UseItemID = item.ItemID, ItemCount = item.Count };
+            return item;
         }
 
         /// <summary>
@@ -94,23 +101,29 @@ namespace GameServer
         /// </summary>
         Result Relive(ReliveCommand c, Account account)
         {
+            PayRelive(account, account.InRound, ref account.Relives, ref account.FirstReliveByGem);
+            return new ReliveResult { ActorData = account.Actor };
+        }
+
+        /// <summary>Pays the next revive of a round (of one or two players) as Relive tells, counting it in relives.</summary>
+        void PayRelive(Account account, bool playing, ref int relives, ref bool firstByGem)
+        {
             WithActor(account);
-            if (!account.InRound)
+            if (!playing)
                 throw new Refusal(MWKResultValue.Game_NotInGame);
-            int n = account.Relives + 1;
+            int n = relives + 1;
             ConstDataRow row = MWKConstData.Reader.GetRow(26, n);
             if (n > Var("ReliveMax", 3) || row == null)
                 throw new Refusal(MWKResultValue.Game_ReliveMax);
             Actor actor = account.Actor;
             bool second = n == 1
                 ? actor.CheckDeleteCurrency((CurrencyType)(int)row["n_NEED1_TYPE"], (int)row["n_NEED1_NUMBER"]) != MWKResultValue.Common_Success
-                : account.FirstReliveByGem;
+                : firstByGem;
             string need = second ? "2" : "1";
             Give(actor.DeleteCurrency((CurrencyType)(int)row["n_NEED" + need + "_TYPE"], (int)row["n_NEED" + need + "_NUMBER"]));
             if (n == 1)
-                account.FirstReliveByGem = second;
-            account.Relives = n;
-            return new ReliveResult { ActorData = actor };
+                firstByGem = second;
+            relives = n;
         }
 
         /// <summary>
