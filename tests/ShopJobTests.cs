@@ -48,6 +48,8 @@ namespace Tests
                 Shows("UIManage/m_UIChestBuySuccess/chestNameLabel: Lucky Chest", chest);
                 Assert.Matches("\"v\":5,", chest);
                 Assert.Matches("itemNameLabel: (Piece of |Double )", chest);
+                // The draw may be one more Double Power.
+                int doublePower = chest.Contains("itemNameLabel: Double Power") ? 2 : 1;
                 game.Send("click UIManage/m_UIChestBuySuccess/cancelButton");
                 Shows("normalContentLab: Coins: not enough. Buy more?", game.Send("click UIManage/m_UIChest/grid/itemPrefab001/buyButton"));
                 game.Send("click MessageBoxManager(Clone)/oneButton");
@@ -66,7 +68,7 @@ namespace Tests
                 string again = game.LogInAgain();
                 Shows("UIManage/m_UIMainGame/coinLabel: " + (500 + int.Parse(got)), again);
                 Shows("UIManage/m_UIMainGame/daimondLabel: 4", again);
-                Shows(Items + "grid/itemPrefab002/hasCountLab: 1", game.Send("click UIManage/m_UIMainGame/m_btnItem"));
+                Shows(Items + "grid/itemPrefab002/hasCountLab: " + doublePower, game.Send("click UIManage/m_UIMainGame/m_btnItem"));
             }
         }
 
