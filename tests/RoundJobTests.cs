@@ -114,7 +114,7 @@ namespace Tests
                 game.Send("click UIManage/m_UISelectFriend/m_okbtn");
                 // The first revive costs RELIVE row 1's first price, 500 of the 1000 coins.
                 string offer = game.UntilLong("m_labRebirthTimes: 3", 60);
-                Shows(Hud + "m_pr/m_labDiamondCount: 500", offer);
+                Shows(Hud + "m_pr/m_objRebirth/m_labDiamondCount: 500", offer);
                 string revived = game.Send("click " + Hud + "m_pr/m_objRebirth");
                 Shows("res(Relive)={\"ad\":{\"pid\":", revived);
                 Shows("\"go\":500", revived);
@@ -122,7 +122,7 @@ namespace Tests
 
                 // Row 2 asks 1000 coins or 10 diamonds; with 500 coins the round offers the paid revive, which the billing refuses.
                 string second = game.UntilLong("m_labRebirthTimes: 2", 60);
-                Shows(Hud + "m_pr/m_labDiamondCount: 1000", second);
+                Shows(Hud + "m_pr/m_objRebirth/m_labDiamondCount: 1000", second);
                 string pay = game.Send("click " + Hud + "m_pr/m_objRebirth");
                 Shows(Hud + "m_rebirthPay/costRMBValue: Pay 20 to revive?", pay);
                 Assert.DoesNotContain("req(Relive)", pay);

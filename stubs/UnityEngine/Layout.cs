@@ -5,6 +5,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.Internal
 {
@@ -14,8 +15,10 @@ namespace UnityEngine.Internal
     /// the object the field holds carries (member empty), a serialized value (the member of that component), or
     /// its tag or whether it starts open (component GameObject, member tag or active), its blank children (component children,
     /// value their positions) or the container it lies in (component parent, value the container's name).
-    /// A row with an empty field gives a value of the owner component itself. An owner written "Screen.holder" is
-    /// the component on a blank part named holder under a Screen (lists of one class hold other rows on each screen).
+    /// A row with an empty field gives a value of the owner component itself; a field written "field/name" names a blank
+    /// child "name" of what the field holds (a part no field names, e.g. a window's button), whose row reads as the field's.
+    /// An owner written "Screen.holder" is the component on a blank part named holder under a Screen (lists of one class
+    /// hold other rows on each screen).
     /// </summary>
     internal static class Layout
     {
@@ -34,9 +37,9 @@ namespace UnityEngine.Internal
             GameObject up = owner.go.tf.parentT?.go;
             if (up != null)
                 foreach (Component c in up.components)
-                    foreach (string[] r in rows) if (r.Length >= 5 && r[0] == c.GetType().Name + "." + owner.go.name && r[1] == field) yield return r;
+                    foreach (string[] r in rows) if (r.Length >= 5 && r[0] == c.GetType().Name + "." + owner.go.name && (field == null || r[1] == field)) yield return r;
             for (Type t = owner.GetType(); t != null; t = t.BaseType)
-                foreach (string[] r in rows) if (r.Length >= 5 && r[0] == t.Name && r[1] == field) yield return r;
+                foreach (string[] r in rows) if (r.Length >= 5 && r[0] == t.Name && (field == null || r[1] == field)) yield return r;
         }
 
         /// <summary>The size of an unsized list field, when the layout gives one.</summary>
@@ -49,6 +52,12 @@ namespace UnityEngine.Internal
         /// <summary>The container (a blank child of the owner's object, component "parent") that the prefab put the field's part in; null when none is given.</summary>
         internal static string Container(Component owner, string field) => Rows(owner, field).FirstOrDefault(x => x[2] == "parent")?[4];
 
+        static GameObject Up(GameObject go, int levels)
+        {
+            for (int i = 0; i < levels && go != null; i++) go = go.tf.parentT?.go;
+            return go;
+        }
+
         static Vector3 Vector(string text)
         {
             float[] v = text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
@@ -60,37 +69,52 @@ namespace UnityEngine.Internal
         {
             GameObject go = held is GameObject g ? g : (held as Component)?.gameObject;
             if (go == null) return;
-            foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0))
-            {
-                if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; else if (r[3] == "active") go.active = bool.Parse(r[4]); continue; }
-                if (r[2] == "parent") continue;
-                if (r[2] == "children")
+            foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0)) Apply(go, r);
+            // A part of the prefab that no field names (a window's button): "field/name" is a blank child of what the field holds.
+            if (field.Length > 0)
+                foreach (string[] r in Rows(owner, null).Where(x => x[1].StartsWith(field + "/") && x[2].Length > 0))
                 {
-                    // Blank children named 0, 1, 2... at the given local positions (x,y,z;x,y,z...), e.g. way points.
-                    string[] at = r[4].Split(';');
-                    for (int i = 0; i < at.Length; i++)
+                    string name = r[1].Substring(field.Length + 1);
+                    GameObject child = go.tf.children.FirstOrDefault(x => x.go.name == name)?.go;
+                    if (child == null)
                     {
-                        var child = new GameObject(i.ToString(), go.inScene) { placeholder = true, active = true };
+                        child = new GameObject(name, go.inScene) { placeholder = true, active = true };
                         child.tf.SetParent(go.tf);
-                        child.tf.localPosition = Vector(at[i]);
                     }
-                    continue;
+                    Apply(child, r);
                 }
-                Component c = go.components.FirstOrDefault(x => x.GetType().Name == r[2]);
-                Type type = c != null ? null : Placeholders.GameType(r[2]) ?? typeof(Object).Assembly.GetType("UnityEngine." + r[2]);
-                if (type != null) c = Placeholders.AddMissing(go, type);
-                if (r[3].Length == 0) continue;
-                if (c == null) continue;
-                const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-                FieldInfo f = c.GetType().GetField(r[3], any);
-                PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
-                Type t = f?.FieldType ?? p?.PropertyType;
-                if (t == null) continue;
-                // ".." names the object above (e.g. a button's target: the window it sits in).
-                object v = t == typeof(Vector3) ? Vector(r[4]) : r[4] == ".." && t == typeof(GameObject) ? go.tf.parentT?.go
-                    : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
-                if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
+        }
+
+        static void Apply(GameObject go, string[] r)
+        {
+            if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; else if (r[3] == "active") go.active = bool.Parse(r[4]); return; }
+            if (r[2] == "parent") return;
+            if (r[2] == "children")
+            {
+                // Blank children named 0, 1, 2... at the given local positions (x,y,z;x,y,z...), e.g. way points.
+                string[] at = r[4].Split(';');
+                for (int i = 0; i < at.Length; i++)
+                {
+                    var child = new GameObject(i.ToString(), go.inScene) { placeholder = true, active = true };
+                    child.tf.SetParent(go.tf);
+                    child.tf.localPosition = Vector(at[i]);
+                }
+                return;
             }
+            Component c = go.components.FirstOrDefault(x => x.GetType().Name == r[2]);
+            Type type = c != null ? null : Placeholders.GameType(r[2]) ?? typeof(Object).Assembly.GetType("UnityEngine." + r[2]);
+            if (type != null) c = Placeholders.AddMissing(go, type);
+            if (r[3].Length == 0) return;
+            if (c == null) return;
+            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            FieldInfo f = c.GetType().GetField(r[3], any);
+            PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
+            Type t = f?.FieldType ?? p?.PropertyType;
+            if (t == null) return;
+            // ".." names the object above (e.g. a button's target: the window it sits in), "../.." the one above that.
+            object v = t == typeof(Vector3) ? Vector(r[4]) : Regex.IsMatch(r[4], "^\\.\\.(/\\.\\.)*$") && t == typeof(GameObject) ? Up(go, r[4].Split('/').Length)
+                : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
+            if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
         }
     }
 }

@@ -177,7 +177,9 @@ namespace UnityEngine.Internal
             // A part the prefab put in a container of its own (which the code shows and hides) goes in that container.
             if (Layout.Container(owner, f.Name) is string box)
                 parent = parent.tf.children.FirstOrDefault(x => x.go.name == box)?.go ?? (GameObject)Child(parent, box, typeof(GameObject));
-            Object o = BlankPart(parent, f, t, name);
+            // A container that an earlier field's part was put in (see Layout.Container) is this field's object.
+            Object o = t == typeof(GameObject) ? parent.tf.children.FirstOrDefault(x => x.go.name == name && x.go.placeholder)?.go : null;
+            o ??= BlankPart(parent, f, t, name);
             Layout.Fill(owner, f.Name, o);
             return o;
         }
