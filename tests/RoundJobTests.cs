@@ -118,6 +118,8 @@ namespace Tests
                 string revived = game.Send("click " + Hud + "m_pr/m_objRebirth");
                 Shows("res(Relive)={\"ad\":{\"pid\":", revived);
                 Shows("\"go\":500", revived);
+                // The offer closes with its labels.
+                Assert.DoesNotContain(Hud + "m_pr/m_objRebirth", revived);
                 Assert.DoesNotContain("CalculateScore", revived);
 
                 // Row 2 asks 1000 coins or 10 diamonds; with 500 coins the round offers the paid revive, which the billing refuses.

@@ -181,6 +181,8 @@ namespace UnityEngine.Internal
             Object o = t == typeof(GameObject) ? parent.tf.children.FirstOrDefault(x => x.go.name == name && x.go.placeholder)?.go : null;
             o ??= BlankPart(parent, f, t, name);
             Layout.Fill(owner, f.Name, o);
+            // A slot of a list may hold a part of its own (field[i]).
+            if (name != f.Name) Layout.Fill(owner, name, o);
             return o;
         }
 

@@ -1,0 +1,68 @@
+using Xunit;
+using static Tests.GameSession;
+
+namespace Tests
+{
+    /// <summary>What a player does inside a round besides shooting ducks: items, pausing, skills.</summary>
+    public class RoundPlayJobTests
+    {
+        const string Hud = "Main Camera/";
+
+        [Fact]
+        public void OwnedItemsAreUsedAsTheRoundStartsThenThePlayerPausesChangesASettingResumesAndCallsASkill()
+        {
+            using (GameSession game = new GameSession())
+            {
+                const string mobile = "13988820011";
+                game.Register(mobile, "secret1", "irPlay");
+                // Two goddess bombs, one add-item-time and an item stone holding the goddess-bomb prize (its count, 2):
+                // more than a new actor's 1000 coins buy, and a stone with a prize is won, not bought (STORE_ITEM_SETTING).
+                GameServer.World.Running.Change(mobile, a => a.Items.AddRange(new[]
+                {
+                    new Item { ItemID = 2, Count = 2 }, new Item { ItemID = 6, Count = 1 }, new Item { ItemID = 1, Count = 2 },
+                }));
+                game.Until("screen UIManage/m_UISimpleLogin ");
+                game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
+                game.Until("screen UIManage/m_UIRanklistLastWeek");
+                game.Send("click UIManage/m_UIRanklistLastWeek/m_okbtn");
+                game.Until("res(GetActorData)");
+                game.ToSelectFriend();
+                game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+
+                // As play begins the stone and the add-item-time are used up on the server; the stone's prize is one
+                // more goddess bomb (shown beside the two owned) and the fast-item button for a few seconds.
+                string start = game.UntilLong("m_labCount: 2+1", 40);
+                Shows("req(UseItem)={\"ui\":1,", start);
+                Shows("req(UseItem)={\"ui\":6,", start);
+                Shows("res(UseItem)={\"ui\":1,\"ic\":1,", start);
+                Shows(Hud + "m_gb/m_objGoddessBomb/m_labCount: 2+1", start);
+                Shows("button " + Hud + "m_ufi", start);
+                string fast = game.Send("click " + Hud + "m_ufi");
+                Assert.DoesNotContain("button " + Hud + "m_ufi", fast);
+
+                // Paused, the round stands still (the EXP counted by time does not move) until continued.
+                string paused = game.Send("click " + Hud + "m_gpu/m_objGamePauseButton");
+                Shows("button " + Hud + "m_gpu/m_objGamePauseUI/continueButton", paused);
+                string exp = Label(paused, Hud + "m_labeExp");
+                Assert.Equal(exp, Label(game.Send("wait 2"), Hud + "m_labeExp"));
+                // The settings opened from the pause keep the drag sensitivity set there.
+                Shows("slider " + Hud + "m_gpu/m_objGameSetting/m_UISliderSensitivity", game.Send("click " + Hud + "m_gpu/m_objGamePauseUI/settingButton"));
+                game.Send("slide " + Hud + "m_gpu/m_objGameSetting/m_UISliderSensitivity 0.5");
+                Assert.DoesNotContain("slider " + Hud + "m_gpu/m_objGameSetting", game.Send("click " + Hud + "m_gpu/m_objGameSetting/backButton"));
+                Shows(Hud + "m_gpu/m_objGameSetting/m_UISliderSensitivity: 0.5", game.Send("click " + Hud + "m_gpu/m_objGamePauseUI/settingButton"));
+                game.Send("click " + Hud + "m_gpu/m_objGameSetting/backButton");
+                string resumed = game.Send("click " + Hud + "m_gpu/m_objGamePauseUI/continueButton");
+                Shows(Hud + "m_gpu/m_objCoutDown/m_labCountDown: 3", resumed);
+                Assert.DoesNotContain("button " + Hud + "m_gpu/m_objGamePauseUI/continueButton", resumed);
+                Assert.Equal(exp, Label(resumed, Hud + "m_labeExp"));
+                string going = game.Send("wait 3") + game.Send("wait 1");
+                Assert.DoesNotContain("m_labCountDown", game.Screen);
+                Assert.NotEqual(exp, Label(going, Hud + "m_labeExp"));
+
+                // The role's first skill (key A), a wave over the screen, runs to its end.
+                string skill = game.Send("key A") + game.Send("wait 4");
+                Assert.DoesNotContain("Exception", start + fast + paused + resumed + going + skill);
+            }
+        }
+    }
+}
