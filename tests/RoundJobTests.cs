@@ -77,7 +77,8 @@ namespace Tests
                 string end = game.UntilLong("screen UIManage/m_UIGameResult", 30);
                 Match sent = Regex.Match(end, "req\\(CalculateScore\\)=\\{\"sc\":(\\d+),\"ex\":(\\d+)");
                 Assert.True(sent.Success, end);
-                Assert.Equal(Label(end, Hud + "m_labelScore"), sent.Groups[1].Value);
+                // The HUD counts up once a second and the round freezes 0.7 s after the fall: its last kills may not show there.
+                Assert.InRange(int.Parse(sent.Groups[1].Value), int.Parse(Label(end, Hud + "m_labelScore")), int.MaxValue);
                 // The result counts up to the score sent.
                 Shows("UIManage/m_UIGameResult/scoreLab: " + sent.Groups[1].Value, game.UntilLong("scoreLab: " + sent.Groups[1].Value, 10));
                 Shows("\"tbc\":1", end);
@@ -119,7 +120,7 @@ namespace Tests
                 Shows("res(Relive)={\"ad\":{\"pid\":", revived);
                 Shows("\"go\":500", revived);
                 // The offer closes with its labels.
-                Assert.DoesNotContain(Hud + "m_pr/m_objRebirth", revived);
+                Assert.DoesNotContain("label " + Hud + "m_pr/m_objRebirth", revived);
                 Assert.DoesNotContain("CalculateScore", revived);
 
                 // Row 2 asks 1000 coins or 10 diamonds; with 500 coins the round offers the paid revive, which the billing refuses.
@@ -142,7 +143,7 @@ namespace Tests
         }
     
 
-        static T Ask<T>(Command command, string token, bool login = false) where T : Result
+        internal static T Ask<T>(Command command, string token, bool login = false) where T : Result
         {
             if (command is MWKUserCommand user) user.Token = token;
             string reply = GameServer.Program.Answer(GameServer.Program.ServiceName(command.GetType()), login, StringBoxer.Box(JsonWriter.Serialize(command)));

@@ -1,3 +1,4 @@
+using Dravalix.MWKShareLib;
 using Xunit;
 using static Tests.GameSession;
 
@@ -9,11 +10,16 @@ namespace Tests
         const string Hud = "Main Camera/";
 
         [Fact]
-        public void OwnedItemsAreUsedAsTheRoundStartsThenThePlayerPausesChangesASettingResumesAndCallsASkill()
+        public void WithAHelperOwnedItemsAreUsedAsTheRoundStartsThenThePlayerPausesChangesASettingResumesAndCallsASkill()
         {
             using (GameSession game = new GameSession())
             {
-                const string mobile = "13988820011";
+                const string mobile = "13988820011", helper = "13988820012";
+                // Another actor on the server, offered as a helper (one of the random players).
+                RoundJobTests.Ask<GetVerificationCodeResult>(new GetVerificationCodeCommand { Account = helper }, null, true);
+                RoundJobTests.Ask<CreateAccountResult>(new CreateAccountCommand { Account = helper, Password = "secret1", VerificationCode = int.Parse(Code(helper)) }, null, true);
+                string token = RoundJobTests.Ask<MobileLoginResult>(new AccountLoginCommand { Account = helper, Password = "secret1" }, null, true).NewToken;
+                RoundJobTests.Ask<CreateActorResult>(new CreateActorCommand { Name = "irHelp" }, token);
                 game.Register(mobile, "secret1", "irPlay");
                 // Two goddess bombs, one add-item-time and an item stone holding the goddess-bomb prize (its count, 2):
                 // more than a new actor's 1000 coins buy, and a stone with a prize is won, not bought (STORE_ITEM_SETTING).
@@ -26,8 +32,12 @@ namespace Tests
                 game.Until("screen UIManage/m_UIRanklistLastWeek");
                 game.Send("click UIManage/m_UIRanklistLastWeek/m_okbtn");
                 game.Until("res(GetActorData)");
-                game.ToSelectFriend();
-                game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+                // A random player chosen as the helper comes into the round with the role (its name on the screen).
+                string offered = game.ToSelectFriend();
+                string name = Label(offered, "UIManage/m_UISelectFriend/grid/itemPrefab000/nameLab");
+                Assert.NotNull(name);
+                game.Send("click UIManage/m_UISelectFriend/grid/itemPrefab000/dragContent");
+                Shows("req(PlayGame)={\"up\":", game.Send("click UIManage/m_UISelectFriend/m_okbtn") + game.UntilLong("res(PlayGame)", 10));
 
                 // As play begins the stone and the add-item-time are used up on the server; the stone's prize is one
                 // more goddess bomb (shown beside the two owned) and the fast-item button for a few seconds.
@@ -36,6 +46,7 @@ namespace Tests
                 Shows("req(UseItem)={\"ui\":6,", start);
                 Shows("res(UseItem)={\"ui\":1,\"ic\":1,", start);
                 Shows(Hud + "m_gb/m_objGoddessBomb/m_labCount: 2+1", start);
+                Shows(Hud + "m_labFriend: " + name, start);
                 Shows("button " + Hud + "m_ufi", start);
                 string fast = game.Send("click " + Hud + "m_ufi");
                 Assert.DoesNotContain("button " + Hud + "m_ufi", fast);

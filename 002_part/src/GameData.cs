@@ -1416,9 +1416,10 @@ public class GameData : SingletonSystem<GameData>
     public void SetAssistFriend(FriendData f)
     {
         // AssistFriend prefers the stored friend entry. For a stranger, it is set only if the PID
-        // is in the random list; otherwise it stays null.
+        // is the helper chosen or in the random list (which UISelectFriend clears before the round
+        // starts); otherwise it stays null.
         if (f == null) AssistFriend = null;
-        else AssistFriend = GetFriend(f.PID);
+        else AssistFriend = GetFriend(f.PID) ?? (AssistFriend != null && AssistFriend.PID == f.PID ? f : null);
         if (f == null) return;
         if (AssistFriend == null)
         {
