@@ -1,3 +1,4 @@
+using System.Linq;
 using Dravalix.MWKShareLib;
 using Xunit;
 using static Tests.GameSession;
@@ -73,6 +74,53 @@ namespace Tests
                 // The role's first skill (key A), a wave over the screen, runs to its end.
                 string skill = game.Send("key A") + game.Send("wait 4");
                 Assert.DoesNotContain("Exception", start + fast + paused + resumed + going + skill);
+            }
+        }
+
+        [Fact]
+        public void TheHelperTheServerNamesIsTheRoundsAssistWhenItWasChosenOrOfferedAndNoneOtherwise()
+        {
+            GameData data = new GameData();
+            // No friends (the list's setter also ranks the actor itself, not wanted here).
+            data.mFriendList = new System.Collections.Generic.List<FriendData>();
+            // UISelectFriend chose a random player (PID 7), then cleared the random list before the round.
+            data.RandomFriendList = new System.Collections.Generic.List<FriendData>();
+            data.AssistFriend = new FriendData { PID = 7, Name = "chosen" };
+            FriendData served = new FriendData { PID = 7, Name = "chosen", Level = 3 };
+            data.SetAssistFriend(served);
+            Assert.Same(served, data.AssistFriend);
+
+            // A helper neither chosen nor offered is not taken; one still in the random list is.
+            data.SetAssistFriend(new FriendData { PID = 8 });
+            Assert.Null(data.AssistFriend);
+            FriendData offered = new FriendData { PID = 9 };
+            data.RandomFriendList.Add(new FriendData { PID = 9 });
+            data.SetAssistFriend(offered);
+            Assert.Same(offered, data.AssistFriend);
+            Assert.Same(offered, data.RandomFriendList[0]);
+            data.SetAssistFriend(null);
+            Assert.Null(data.AssistFriend);
+        }
+
+        [Fact]
+        public void TheAddItemTimeLengthensEveryTimedItemOnceOnly()
+        {
+            float[] before = { GameSetting.g_fDoubleBonusTime, GameSetting.g_fDoubleFireTime, GameSetting.g_fMagnetTime, GameSetting.g_fMaxLvTime,
+                GameSetting.g_fLowFastTime, GameSetting.g_fMiddleFastTime, GameSetting.g_fHighFastTime };
+            bool added = GameSetting.g_bAddItemTime;
+            try
+            {
+                GameSetting.g_bAddItemTime = false;
+                ItemUI bar = new UnityEngine.GameObject("m_iu").AddComponent<ItemUI>();
+                bar.AddTime(3);
+                bar.AddTime(3);
+                Assert.Equal(before.Select(t => t + 3), new[] { GameSetting.g_fDoubleBonusTime, GameSetting.g_fDoubleFireTime, GameSetting.g_fMagnetTime,
+                    GameSetting.g_fMaxLvTime, GameSetting.g_fLowFastTime, GameSetting.g_fMiddleFastTime, GameSetting.g_fHighFastTime });
+            }
+            finally
+            {
+                (GameSetting.g_fDoubleBonusTime, GameSetting.g_fDoubleFireTime, GameSetting.g_fMagnetTime, GameSetting.g_fMaxLvTime) = (before[0], before[1], before[2], before[3]);
+                (GameSetting.g_fLowFastTime, GameSetting.g_fMiddleFastTime, GameSetting.g_fHighFastTime, GameSetting.g_bAddItemTime) = (before[4], before[5], before[6], added);
             }
         }
     }
