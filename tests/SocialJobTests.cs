@@ -82,6 +82,14 @@ namespace Tests
                 Shows(quest + "/progressLabel: 0[ffff00]/10000[-]", steps);
                 Assert.Contains(quest + "/inProgressLabel", steps);
                 Assert.Equal("11", Label(b.Send("click UIManage/m_UIQuest/backButton"), "UIManage/m_UIMainGame/daimondLabel"));
+                // Set up: a round of 12000 (playing one that long takes minutes); after the next login Rookie is Bob's to take, once.
+                GameServer.World.Running.Change("13977700102", bob => bob.Actor.HighestScore = 12000);
+                LogInAgain(b);
+                b.Send("click UIManage/m_UIMainGame/m_btnQuest");
+                Shows(quest + "/progressLabel: 10000[ffff00]/10000[-]", b.Send("click UIManage/m_UIQuest/achieventCheckbox"));
+                Assert.Contains("res(ReceivedAchievementReward)", b.Send("click " + quest + "/receiveButton"));
+                Assert.DoesNotContain(quest + "/receiveButton", b.Send("wait 1"));
+                Assert.Equal("16", Label(b.Send("click UIManage/m_UIQuest/backButton"), "UIManage/m_UIMainGame/daimondLabel"));
                 b.Send("click UIManage/m_UIMainGame/m_btnFriendList");
                 b.Send("click " + Friends + "/m_btnaddFriend");
                 b.Send("type " + Friends + "/m_labFriendPID " + pid);

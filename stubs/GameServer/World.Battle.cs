@@ -79,17 +79,7 @@ namespace GameServer
             actor.AddExp(c.Exp, null, out StaticActivityData _);
             actor.UpdateBattleScore(c.Score);
             actor.BattleTotalBattleCount++;
-            List<Chip> chips = new List<Chip>();
-            foreach (Chip got in c.ChipList ?? new List<Chip>())
-            {
-                if (got == null || got.Count <= 0)
-                    continue;
-                Chip chip = account.Chips.FirstOrDefault(x => x.ChipID == got.ChipID);
-                if (chip == null)
-                    account.Chips.Add(chip = new Chip { ChipID = got.ChipID });
-                chip.Count = (short)Math.Min(short.MaxValue, chip.Count + got.Count);
-                chips.Add(chip);
-            }
+            List<Chip> chips = AddChips(account, c.ChipList);
             return new BattleCalculateScoreResult { ActorData = actor, ChipList = chips, StaticAct = account.StaticAct };
         }
     }

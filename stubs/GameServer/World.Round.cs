@@ -143,17 +143,7 @@ namespace GameServer
             actor.AddExp(c.Exp, null, out StaticActivityData _);
             actor.UpdateScore(c.Score);
             actor.TotalBattleCount++;
-            List<Chip> chips = new List<Chip>();
-            foreach (Chip got in c.ChipList ?? new List<Chip>())
-            {
-                if (got == null || got.Count <= 0)
-                    continue;
-                Chip chip = account.Chips.FirstOrDefault(x => x.ChipID == got.ChipID);
-                if (chip == null)
-                    account.Chips.Add(chip = new Chip { ChipID = got.ChipID });
-                chip.Count = (short)Math.Min(short.MaxValue, chip.Count + got.Count);
-                chips.Add(chip);
-            }
+            List<Chip> chips = AddChips(account, c.ChipList);
             return new CalculateScoreResult { ActorData = actor, ChipList = chips, StaticAct = account.StaticAct };
         }
     }

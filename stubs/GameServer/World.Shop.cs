@@ -82,11 +82,7 @@ namespace GameServer
                 int type = kind == ChestRewardType.RoleChip ? 1 : 2;
                 result.ID = Draw(Table(34).Where(r => (int)r["n_TYPE"] == type).Select(r => (r.ID, (int)r["n_CHEST1_CHANCE"])));
                 result.AddNum = (int)chest[kind == ChestRewardType.RoleChip ? "n_ROLECHIP_NUMBER" : "n_PETCHIP_NUMBER"];
-                Chip chip = account.Chips.FirstOrDefault(x => x.ChipID == result.ID);
-                if (chip == null)
-                    account.Chips.Add(chip = new Chip { ChipID = result.ID });
-                chip.Count = (short)Math.Min(short.MaxValue, chip.Count + result.AddNum);
-                result.Num = chip.Count;
+                result.Num = AddChip(account, result.ID, result.AddNum).Count;
             }
             return result;
         }

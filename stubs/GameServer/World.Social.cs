@@ -363,13 +363,7 @@ namespace GameServer
                     case 2: Give(actor.AddCurrency(CurrencyType.Gem, count)); break;
                     case 3: AddEP(actor, count); break;
                     case 5: result.ItemData = AddItem(account, id, count); break;
-                    case 6:
-                        Chip chip = account.Chips.FirstOrDefault(x => x.ChipID == id);
-                        if (chip == null)
-                            account.Chips.Add(chip = new Chip { ChipID = id });
-                        chip.Count += (short)count;
-                        result.ChipData = chip;
-                        break;
+                    case 6: result.ChipData = AddChip(account, id, count); break;
                 }
             }
             record.Received.Add(row.ID);

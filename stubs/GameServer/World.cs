@@ -477,6 +477,19 @@ namespace GameServer
             return item;
         }
 
+        static Chip AddChip(Account account, int chipID, int count)
+        {
+            Chip chip = account.Chips.FirstOrDefault(x => x.ChipID == chipID);
+            if (chip == null)
+                account.Chips.Add(chip = new Chip { ChipID = chipID });
+            chip.Count = (short)Math.Min(short.MaxValue, chip.Count + count);
+            return chip;
+        }
+
+        /// <summary>The pieces a round counted, added to the account's; gives the account's pieces of those kinds.</summary>
+        static List<Chip> AddChips(Account account, List<Chip> got) =>
+            (got ?? new List<Chip>()).Where(x => x != null && x.Count > 0).Select(x => AddChip(account, x.ChipID, x.Count)).ToList();
+
         // ---- tables ----
 
         static int Var(string name, int fallback) => MWKConstData.GetIntVariable(name, fallback);
