@@ -13,8 +13,7 @@ namespace UnityEngine.Internal
     /// a size (component and member empty: the number of elements of the field's unsized list), a component that
     /// the object the field holds carries (member empty), a serialized value (the member of that component), or
     /// its tag or whether it starts open (component GameObject, member tag or active), its blank children (component children,
-    /// value their positions) or the container it lies in (component parent, value the container's name). A field that the
-    /// owner does not have names a part of the prefab that the code reaches only by name (Parts).
+    /// value their positions) or the container it lies in (component parent, value the container's name).
     /// A row with an empty field gives a value of the owner component itself. An owner written "Screen.holder" is
     /// the component on a blank part named holder under a Screen (lists of one class hold other rows on each screen).
     /// </summary>
@@ -22,9 +21,7 @@ namespace UnityEngine.Internal
     {
         static List<string[]> rows;
 
-        static IEnumerable<string[]> Rows(Component owner, string field) => Rows(owner).Where(r => r[1] == field);
-
-        static IEnumerable<string[]> Rows(Component owner)
+        static IEnumerable<string[]> Rows(Component owner, string field)
         {
             if (rows == null)
             {
@@ -37,24 +34,9 @@ namespace UnityEngine.Internal
             GameObject up = owner.go.tf.parentT?.go;
             if (up != null)
                 foreach (Component c in up.components)
-                    foreach (string[] r in rows) if (r.Length >= 5 && r[0] == c.GetType().Name + "." + owner.go.name) yield return r;
+                    foreach (string[] r in rows) if (r.Length >= 5 && r[0] == c.GetType().Name + "." + owner.go.name && r[1] == field) yield return r;
             for (Type t = owner.GetType(); t != null; t = t.BaseType)
-                foreach (string[] r in rows) if (r.Length >= 5 && r[0] == t.Name) yield return r;
-        }
-
-        /// <summary>The parts the prefab held that no field of the owner names (a button wired to the owner by name): blank children named as the rows' field.</summary>
-        internal static void Parts(Component owner)
-        {
-            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            foreach (string name in Rows(owner).Select(r => r[1]).Where(f => f.Length > 0).Distinct().ToList())
-            {
-                bool field = false;
-                for (Type t = owner.GetType(); t != null && !field; t = t.BaseType) field = t.GetField(name, any) != null;
-                if (field || owner.go.tf.children.Any(x => x.go.name == name)) continue;
-                var part = new GameObject(name, owner.go.inScene) { placeholder = true, active = true };
-                part.tf.SetParent(owner.go.tf);
-                Fill(owner, name, part);
-            }
+                foreach (string[] r in rows) if (r.Length >= 5 && r[0] == t.Name && r[1] == field) yield return r;
         }
 
         /// <summary>The size of an unsized list field, when the layout gives one.</summary>

@@ -126,7 +126,6 @@ namespace UnityEngine.Internal
             if (!Wired(c.GetType())) return;
             bool top = created == 0; created++;
             Layout.Fill(c, "", c);
-            Layout.Parts(c);
             try
             {
                 foreach (FieldInfo f in Fields(c.GetType()))
