@@ -47,7 +47,7 @@ namespace Tests
                 string chest = game.Send("click UIManage/m_UIChest/grid/itemPrefab000/buyButton");
                 Shows("UIManage/m_UIChestBuySuccess/chestNameLabel: Lucky Chest", chest);
                 Assert.Matches("\"v\":5,", chest);
-                Assert.Matches("itemNameLabel: (Piece of |Double )", chest);
+                Assert.Matches("itemNameLabel: (Piece of \\w+|Double Power|Double Reward|Magnet)", chest);
                 // The draw may be one more Double Power.
                 int doublePower = chest.Contains("itemNameLabel: Double Power") ? 2 : 1;
                 game.Send("click UIManage/m_UIChestBuySuccess/cancelButton");
