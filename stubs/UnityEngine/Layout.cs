@@ -16,12 +16,14 @@ namespace UnityEngine.Internal
     /// value their positions) or the container it lies in (component parent, value the container's name).
     /// A row with an empty field gives a value of the owner component itself. An owner written "Screen.holder" is
     /// the component on a blank part named holder under a Screen (lists of one class hold other rows on each screen).
+    /// An owner with a '/' names a loaded asset, as the code asks for it ("Boss/BossTxLevel6/1": asset "1" of the bundle
+    /// Boss/BossTxLevel6), its field empty: the components, values, tag of that prefab itself.
     /// </summary>
     internal static class Layout
     {
         static List<string[]> rows;
 
-        static IEnumerable<string[]> Rows(Component owner, string field)
+        static List<string[]> All()
         {
             if (rows == null)
             {
@@ -31,6 +33,12 @@ namespace UnityEngine.Internal
                     foreach (string line in new StreamReader(s).ReadToEnd().Split('\n').Skip(1))
                         if (line.Trim().Length > 0) rows.Add(line.TrimEnd('\r').Split('\t'));
             }
+            return rows;
+        }
+
+        static IEnumerable<string[]> Rows(Component owner, string field)
+        {
+            List<string[]> rows = All();
             GameObject up = owner.go.tf.parentT?.go;
             if (up != null)
                 foreach (Component c in up.components)
@@ -60,7 +68,16 @@ namespace UnityEngine.Internal
         {
             GameObject go = held is GameObject g ? g : (held as Component)?.gameObject;
             if (go == null) return;
-            foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0))
+            Apply(go, Rows(owner, field).Where(x => x[2].Length > 0));
+        }
+
+        /// <summary>What the prefab at an asset path (a bundle's URL and the asset's name) carries itself.</summary>
+        internal static void FillAsset(string path, GameObject go) =>
+            Apply(go, All().Where(r => r.Length >= 5 && r[0].Contains('/') && r[1].Length == 0 && r[2].Length > 0 && (path == r[0] || path.EndsWith("/" + r[0]))));
+
+        static void Apply(GameObject go, IEnumerable<string[]> rs)
+        {
+            foreach (string[] r in rs)
             {
                 if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; else if (r[3] == "active") go.active = bool.Parse(r[4]); continue; }
                 if (r[2] == "parent") continue;

@@ -77,15 +77,16 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-        public AssetBundle assetBundle => done && data != null ? bundle ??= new AssetBundle(Path.GetFileNameWithoutExtension(url)) : null;
+        public AssetBundle assetBundle => done && data != null ? bundle ??= new AssetBundle(Path.GetFileNameWithoutExtension(url), url.Split('?')[0]) : null;
     }
 
-    /// <summary>A bundle whose assets are blank placeholders named after the asset asked for.</summary>
+    /// <summary>A bundle whose assets are blank placeholders named after the asset asked for, each bundle's its own (their path is the bundle's URL and the name).</summary>
     public class AssetBundle : Object
     {
-        internal AssetBundle(string name) { this.name = name; }
-        public Object Load(string name) => Placeholders.Asset(name, null);
-        public Object Load(string name, Type type) => Placeholders.Asset(name, type);
+        readonly string source;
+        internal AssetBundle(string name, string source) { this.name = name; this.source = source; }
+        public Object Load(string name) => Placeholders.Asset(source + "/" + name, null);
+        public Object Load(string name, Type type) => Placeholders.Asset(source + "/" + name, type);
         public void Unload(bool unloadAllLoadedObjects) { }
     }
 }

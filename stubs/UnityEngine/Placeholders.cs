@@ -31,8 +31,8 @@ namespace UnityEngine.Internal
             if (cache.TryGetValue((path, type), out Object hit) && !Object.IsNull(hit)) return hit;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             Object o;
-            if (type == null || type == typeof(Object) || type == typeof(GameObject)) o = Template(name);
-            else if (typeof(Component).IsAssignableFrom(type)) o = Template(name).GetComponent(type);
+            if (type == null || type == typeof(Object) || type == typeof(GameObject)) o = Template(name, null, path);
+            else if (typeof(Component).IsAssignableFrom(type)) o = Template(name, null, path).GetComponent(type);
             else if (type == typeof(Material)) o = new Material(name);
             else if (type == typeof(Texture)) o = new Texture(name);
             else if (type == typeof(AudioClip)) o = new AudioClip(name);
@@ -46,14 +46,14 @@ namespace UnityEngine.Internal
             return cache[(path, type)] = o;
         }
 
-        static GameObject Template(string name, string field = null)
+        static GameObject Template(string name, string field = null, string path = null)
         {
             var go = new GameObject(name, false) { placeholder = true };
             Type t = GameType(name) ?? PrefabType(field);
             // A prefab is an asset of its own: its placeholders don't count against the object that names it
             // (prefabs named inside prefabs share the count again).
             int outer = created; if (++templates == 1) created = 0;
-            try { if (t != null) AddBlank(go, t); }
+            try { if (t != null) AddBlank(go, t); if (path != null) Layout.FillAsset(path, go); }
             finally { if (--templates == 0) created = outer; }
             return go;
         }
