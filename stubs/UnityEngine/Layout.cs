@@ -19,12 +19,14 @@ namespace UnityEngine.Internal
     /// child "name" of what the field holds (a part no field names, e.g. a window's button), whose row reads as the field's.
     /// An owner written "Screen.holder" is the component on a blank part named holder under a Screen (lists of one class
     /// hold other rows on each screen).
+    /// An owner with a '/' names a loaded asset, as the code asks for it ("Boss/BossTxLevel6/1": asset "1" of the bundle
+    /// Boss/BossTxLevel6), its field empty: the components, values, tag of that prefab itself.
     /// </summary>
     internal static class Layout
     {
         static List<string[]> rows;
 
-        static IEnumerable<string[]> Rows(Component owner, string field)
+        static List<string[]> All()
         {
             if (rows == null)
             {
@@ -34,6 +36,12 @@ namespace UnityEngine.Internal
                     foreach (string line in new StreamReader(s).ReadToEnd().Split('\n').Skip(1))
                         if (line.Trim().Length > 0) rows.Add(line.TrimEnd('\r').Split('\t'));
             }
+            return rows;
+        }
+
+        static IEnumerable<string[]> Rows(Component owner, string field)
+        {
+            List<string[]> rows = All();
             GameObject up = owner.go.tf.parentT?.go;
             if (up != null)
                 foreach (Component c in up.components)
@@ -69,10 +77,10 @@ namespace UnityEngine.Internal
         {
             GameObject go = held is GameObject g ? g : (held as Component)?.gameObject;
             if (go == null) return;
-            foreach (string[] r in Rows(owner, field).Where(x => x[2].Length > 0)) Apply(go, r);
+            Apply(go, Rows(owner, field).Where(x => x[2].Length > 0));
             // A part of the prefab that no field names (a window's button): "field/name" is a blank child of what the field holds.
             if (field.Length > 0)
-                foreach (string[] r in Rows(owner, null).Where(x => x[1].StartsWith(field + "/") && x[2].Length > 0))
+                foreach (string[] r in Rows(owner, null).Where(x => x[1].StartsWith(field + "/") && x[2].Length > 0).ToList())
                 {
                     string name = r[1].Substring(field.Length + 1);
                     GameObject child = go.tf.children.FirstOrDefault(x => x.go.name == name)?.go;
@@ -81,40 +89,47 @@ namespace UnityEngine.Internal
                         child = new GameObject(name, go.inScene) { placeholder = true, active = true };
                         child.tf.SetParent(go.tf);
                     }
-                    Apply(child, r);
+                    Apply(child, new[] { r });
                 }
         }
 
-        static void Apply(GameObject go, string[] r)
+        /// <summary>What the prefab at an asset path (a bundle's URL and the asset's name) carries itself.</summary>
+        internal static void FillAsset(string path, GameObject go) =>
+            Apply(go, All().Where(r => r.Length >= 5 && r[0].Contains('/') && r[1].Length == 0 && r[2].Length > 0 && (path == r[0] || path.EndsWith("/" + r[0]))));
+
+        static void Apply(GameObject go, IEnumerable<string[]> rs)
         {
-            if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; else if (r[3] == "active") go.active = bool.Parse(r[4]); return; }
-            if (r[2] == "parent") return;
-            if (r[2] == "children")
+            foreach (string[] r in rs)
             {
-                // Blank children named 0, 1, 2... at the given local positions (x,y,z;x,y,z...), e.g. way points.
-                string[] at = r[4].Split(';');
-                for (int i = 0; i < at.Length; i++)
+                if (r[2] == "GameObject") { if (r[3] == "tag") go.tagName = r[4]; else if (r[3] == "active") go.active = bool.Parse(r[4]); continue; }
+                if (r[2] == "parent") continue;
+                if (r[2] == "children")
                 {
-                    var child = new GameObject(i.ToString(), go.inScene) { placeholder = true, active = true };
-                    child.tf.SetParent(go.tf);
-                    child.tf.localPosition = Vector(at[i]);
+                    // Blank children named 0, 1, 2... at the given local positions (x,y,z;x,y,z...), e.g. way points.
+                    string[] at = r[4].Split(';');
+                    for (int i = 0; i < at.Length; i++)
+                    {
+                        var child = new GameObject(i.ToString(), go.inScene) { placeholder = true, active = true };
+                        child.tf.SetParent(go.tf);
+                        child.tf.localPosition = Vector(at[i]);
+                    }
+                    continue;
                 }
-                return;
+                Component c = go.components.FirstOrDefault(x => x.GetType().Name == r[2]);
+                Type type = c != null ? null : Placeholders.GameType(r[2]) ?? typeof(Object).Assembly.GetType("UnityEngine." + r[2]);
+                if (type != null) c = Placeholders.AddMissing(go, type);
+                if (r[3].Length == 0) continue;
+                if (c == null) continue;
+                const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                FieldInfo f = c.GetType().GetField(r[3], any);
+                PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
+                Type t = f?.FieldType ?? p?.PropertyType;
+                if (t == null) continue;
+                // ".." names the object above (e.g. a button's target: the window it sits in), "../.." the one above that.
+                object v = t == typeof(Vector3) ? Vector(r[4]) : Regex.IsMatch(r[4], "^\\.\\.(/\\.\\.)*$") && t == typeof(GameObject) ? Up(go, r[4].Split('/').Length)
+                    : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
+                if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
             }
-            Component c = go.components.FirstOrDefault(x => x.GetType().Name == r[2]);
-            Type type = c != null ? null : Placeholders.GameType(r[2]) ?? typeof(Object).Assembly.GetType("UnityEngine." + r[2]);
-            if (type != null) c = Placeholders.AddMissing(go, type);
-            if (r[3].Length == 0) return;
-            if (c == null) return;
-            const BindingFlags any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            FieldInfo f = c.GetType().GetField(r[3], any);
-            PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
-            Type t = f?.FieldType ?? p?.PropertyType;
-            if (t == null) return;
-            // ".." names the object above (e.g. a button's target: the window it sits in), "../.." the one above that.
-            object v = t == typeof(Vector3) ? Vector(r[4]) : Regex.IsMatch(r[4], "^\\.\\.(/\\.\\.)*$") && t == typeof(GameObject) ? Up(go, r[4].Split('/').Length)
-                : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
-            if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
         }
     }
 }
