@@ -43,7 +43,7 @@ namespace GameFramework
         /// </summary>
         public void connect(string host, int port)
         {
-            disconnect();
+            Drop();
             TcpClient client = new TcpClient();
             try
             {
@@ -64,13 +64,26 @@ namespace GameFramework
             thread.Start();
         }
 
+        /// <summary>
+        /// Closes an open connection and reports its loss (SocketServerDisconnectServiceEvent), as when the
+        /// server closes it: a connection dropped on purpose (the D key in the round) is lost all the same.
+        /// </summary>
         public void disconnect()
+        {
+            if (Drop())
+                EventService.Instance.DispatchEvent(new SocketServerDisconnectServiceEvent());
+        }
+
+        /// <summary>Closes the connection, if one is open (true).</summary>
+        private bool Drop()
         {
             TcpClient client = mClient;
             mClient = null;
             mStream = null;
-            if (client != null)
-                client.Close();
+            if (client == null)
+                return false;
+            client.Close();
+            return true;
         }
 
         /// <summary>
@@ -123,12 +136,11 @@ namespace GameFramework
             }
             catch (Exception e)
             {
-                // Only a connection that was not closed on purpose reports the loss.
+                // A connection closed here (disconnect) has reported its loss already.
                 if (mClient == client)
                 {
                     UnityEngine.Debug.Log("[SocketConnection] " + e.Message);
                     disconnect();
-                    EventService.Instance.DispatchEvent(new SocketServerDisconnectServiceEvent());
                 }
             }
         }
