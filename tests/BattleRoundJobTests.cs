@@ -93,7 +93,7 @@ namespace Tests
                 Assert.Equal(0, bombs);
 
                 // The ducks' hits on each are seen by the other, until both fall and are offered a revive.
-                Both(() => one += Await(a, "m_pr/m_labRebirthTimes: 3", 40), () => two += Await(b, "m_pr/m_labRebirthTimes: 3", 40));
+                Both(() => one += Await(a, "m_labRebirthTimes: 3", 40), () => two += Await(b, "m_labRebirthTimes: 3", 40));
                 Shows(Partner + "m_labHp: 2", one);
                 Shows(Partner + "m_labHp: 2", two);
                 Shows("Action_PlayerDeadResult)={\"dp\":", two);
