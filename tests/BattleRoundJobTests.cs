@@ -104,7 +104,7 @@ namespace Tests
                 int coinsAfterRevive = Number(one, "res\\(BattleRevive\\)=\\{\"ad\":\\{[^}]*\"go\":(\\d+)");
                 two += Await(b, "\"_r\":370", 5);
                 Shows("Action_PlayerReviveResult)={\"rp\":", two);
-                one += Await(a, "\"_r\":372", 20);
+                Both(() => one += Await(a, "\"_r\":372", 30), () => two += Await(b, "req(Action_BattleGameOver)", 30));
                 one += a.Send("wait 1");
                 Assert.DoesNotContain("screen m_traBattleFriend", a.Screen);
 
