@@ -77,7 +77,8 @@ namespace Tests
                 string end = game.UntilLong("screen UIManage/m_UIGameResult", 30);
                 Match sent = Regex.Match(end, "req\\(CalculateScore\\)=\\{\"sc\":(\\d+),\"ex\":(\\d+)");
                 Assert.True(sent.Success, end);
-                Assert.Equal(Label(end, Hud + "m_labelScore"), sent.Groups[1].Value);
+                // At least what the HUD last showed: a bullet still flying may hit a duck after the screen was printed.
+                Assert.InRange(int.Parse(sent.Groups[1].Value), int.Parse(Label(end, Hud + "m_labelScore")), int.MaxValue);
                 // The result counts up to the score sent.
                 Shows("UIManage/m_UIGameResult/scoreLab: " + sent.Groups[1].Value, game.UntilLong("scoreLab: " + sent.Groups[1].Value, 10));
                 Shows("\"tbc\":1", end);
