@@ -86,6 +86,8 @@ namespace Tests
                 Assert.True(coins > 0, end);
 
                 game.UntilLong("homeBtn", 10);
+                // Showing off the score opens the share view, which the share SDK's stand-in answers: nothing was shared.
+                Shows("state: Cancel", game.Send("click UIManage/m_UIGameResult/mainContentGroup/showOffBtn"));
                 string menu = game.Send("click UIManage/m_UIGameResult/homeBtn");
                 Shows("screen UIManage/m_UIMainGame", menu);
                 Shows("EPLabel: 4", menu);
