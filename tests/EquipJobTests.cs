@@ -141,6 +141,44 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void WithTheFirstAndThirdSlotsOpenAPieceGoesIntoEitherAndSwapsWithTheWornOne()
+        {
+            using (GameSession game = new GameSession())
+            {
+                // Slots 1 and 3 open, a Wooden Ring worn in slot 1, two more pieces in the bag.
+                game.RegisterPrepareAndLogIn("13755500101", "secret1", "eqSwap", a =>
+                {
+                    a.Actor.EquipInUseSpace = 5;
+                    foreach (int no in new[] { 1, 5, 6 }) a.Equips.Add(new EquipData { SeqID = 900100 + no, OwnerPID = a.Actor.PID, EquipNo = no, EquipLevel = 1 });
+                    a.Roles[0].EquipSlotList = new System.Collections.Generic.List<long> { 900101, 0, 0 };
+                });
+                game.Send("click UIManage/m_UIMainGame/m_btnEquipment");
+                // The chooser shows the worn piece in slot 1 beside the empty slot 3.
+                game.Send("click " + Equip + "equipPageList/grid/itemPrefab001");
+                game.Send("wait 1");
+                Shows("exchangeBox/list/grid/itemPrefab000/equipItemPrefab(Clone)", game.Send("click " + Info + "buttonGrid/Button_01"));
+                game.Send("click " + Equip + "exchangeBox/list/grid/itemPrefab001");
+                Shows("req(ExchangeEquip)={\"ro\":1,\"ex\":3,\"eq\":900105", game.Send("click " + Equip + "exchangeBox/confirmButton"));
+                game.Send("click " + Equip + "equipPageList/grid/itemPrefab002");
+                game.Send("wait 1");
+                game.Send("click " + Info + "buttonGrid/Button_01");
+                game.Send("click " + Equip + "exchangeBox/list/grid/itemPrefab000");
+                string swapped = game.Send("click " + Equip + "exchangeBox/confirmButton");
+                Shows("res(ExchangeEquip)={\"ro\":1,\"bl\":[900106,0,900105]", swapped);
+                Assert.DoesNotContain("screen " + Info, swapped);
+
+                // Logged in again, the menu shows both worn pieces.
+                game.Send("click " + Equip + "m_backbtn");
+                game.Send("click UIManage/m_UIMainGame/m_btnEntergamesetting");
+                game.Send("click UIManage/m_UIGameSetting/m_btnLogout");
+                game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
+                string again = game.Until("screen UIManage/m_UINotice") + game.Send("click UIManage/m_UINotice/m_okbtn");
+                Shows("UIManage/m_UIMainGame/equipList[2]/equipItemPrefab(Clone)", again);
+                Assert.DoesNotContain("Exception", swapped + again);
+            }
+        }
+
         /// <summary>Strengthens in one of the three ways and closes the result after its two seconds; returns the screens meanwhile.</summary>
         static string Strengthen(GameSession game, string way)
         {

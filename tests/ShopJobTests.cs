@@ -69,6 +69,19 @@ namespace Tests
                 Shows("UIManage/m_UIMainGame/coinLabel: " + (500 + int.Parse(got)), again);
                 Shows("UIManage/m_UIMainGame/daimondLabel: 4", again);
                 Shows(Items + "grid/itemPrefab002/hasCountLab: " + doublePower, game.Send("click UIManage/m_UIMainGame/m_btnItem"));
+                game.Send("click " + Items + "m_backbtn");
+
+                // Bought again until an item is drawn: it is counted among the items at once, not as a piece.
+                GameServer.World.Running.Change("13966601001", a => a.Actor.Gem = 200);
+                game.LogInAgain();
+                game.Send("click UIManage/m_UIMainGame/m_btnChest");
+                string drawn = game.Send("click UIManage/m_UIChest/grid/itemPrefab000/buyButton");
+                for (int i = 0; i < 39 && !drawn.Contains("\"rt\":\"_CRTT\""); i++) drawn = game.Send("click UIManage/m_UIChestBuySuccess/buyButton");
+                Match item = Regex.Match(drawn, "\"rt\":\"_CRTT\",\"id\":(\\d+),\"an\":\\d+,\"n\":(\\d+)");
+                Assert.True(item.Success, drawn);
+                game.Send("click UIManage/m_UIChestBuySuccess/cancelButton");
+                game.Send("click UIManage/m_UIChest/backButton");
+                Shows(Items + $"grid/itemPrefab{int.Parse(item.Groups[1].Value) - 1:000}/hasCountLab: " + item.Groups[2].Value, game.Send("click UIManage/m_UIMainGame/m_btnItem"));
             }
         }
 
@@ -78,10 +91,9 @@ namespace Tests
             using (GameSession game = new GameSession())
             {
                 game.RegisterAndLogIn("13966601002", "secret1", "shPay");
-                // No top-up yet: the first-pay gift is refused with the server's message, and the screen leads to the shop.
+                // No top-up yet: the first-pay gift is not offered (its button shows with the gift), and the screen leads to the shop.
                 game.Send("click UIManage/m_UIMainGame/m_btnFirstPay");
-                Shows("normalContentLab: Top up first to get this gift.", game.Send("click UIManage/m_UIFirstPay/m_objGetRewardsButton"));
-                game.Send("click MessageBoxManager(Clone)/confirmButton");
+                Shows("m_objContentTwo/m_objGetRewardsButton is not shown", game.Send("click UIManage/m_UIFirstPay/m_objContentTwo/m_objGetRewardsButton"));
                 string shop = game.Send("click UIManage/m_UIFirstPay/m_okbtn");
                 Shows(Shop + "grid/itemPrefab000/m_labSellNum: 60", shop);
                 Shows(Shop + "grid/itemPrefab001/m_labSellPrice: ¥30", shop);

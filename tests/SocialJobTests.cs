@@ -151,7 +151,7 @@ namespace Tests
 
                 // Five more friend slots for the ten diamonds; then there are none left for more.
                 game.Send("click " + Menu + "/m_btnFriendList");
-                game.Send("click " + Friends + "/m_btnAddFriendMaxNum");
+                Shows("normalContentLab: Spend 10 diamonds for 5 more friend slots?", game.Send("click " + Friends + "/m_btnAddFriendMaxNum"));
                 Assert.Contains("res(BuyFriendCount)={\"c\":25", game.Send("click " + Box + "/twoButton"));
                 Assert.Equal("0/25", Label(game.Screen, Friends + "/m_labtotalShowFriendNum"));
                 game.Send("click " + Friends + "/m_btnAddFriendMaxNum");
@@ -191,7 +191,7 @@ namespace Tests
                 Assert.Contains("\"fp\":30", spin);
                 string won = game.Until("mLabShow: You won");
                 Shows(Slots + "/mLabTotalFrindShip: 30", won);
-                Assert.Matches(@"showBubble/mLabShow: You won.+ \d+", won);
+                Assert.Matches(@"showBubble/mLabShow: You won \S.* \d+", won);
 
                 // New slots for 10 of the 10 diamonds; the next refresh finds too few diamonds.
                 Shows("normalContentLab: Refresh the slots for 10 diamonds?", game.Send("click " + Slots + "/mBtnUpdate"));

@@ -193,9 +193,9 @@ public class UIChestBuySuccess : UIList
                     {
                         GameData.Instance.ActorData.Gem = (int)mChestBuy.value;
                     }
-                    // The reward is added as chips whatever the reward type, and Num is narrowed
-                    // to short.
-                    GameData.Instance.UpdateChip(mChestBuy.ID, (short)mChestBuy.Num);
+                    // Num is narrowed to short.
+                    if (mChestBuy.RewardType == ChestRewardType.Item) GameData.Instance.UpdateItem(mChestBuy.ID, (short)mChestBuy.Num);
+                    else GameData.Instance.UpdateChip(mChestBuy.ID, (short)mChestBuy.Num);
                     mChestBuy.CommandSeq = chestID;
                     UIManage.m_UIManageInstance.PopUpUI(ViewState.UIChestBuySuccess, mChestBuy);
                 }

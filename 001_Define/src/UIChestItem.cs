@@ -91,7 +91,8 @@ public class UIChestItem : UIListItem
                 {
                     SingletonSystem<GameData>.Instance.ActorData.Gem = (int)buyChestResult.value;
                 }
-                SingletonSystem<GameData>.Instance.UpdateChip(buyChestResult.ID, (short)buyChestResult.Num);
+                if (buyChestResult.RewardType == ChestRewardType.Item) SingletonSystem<GameData>.Instance.UpdateItem(buyChestResult.ID, (short)buyChestResult.Num);
+                else SingletonSystem<GameData>.Instance.UpdateChip(buyChestResult.ID, (short)buyChestResult.Num);
                 // CommandSeq carries the chest's const ID into the success popup.
                 buyChestResult.CommandSeq = this.itemData.m_ConstID;
                 UIManage.m_UIManageInstance.PopUpUI(ViewState.UIChestBuySuccess, buyChestResult);

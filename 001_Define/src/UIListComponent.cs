@@ -25,14 +25,15 @@ public class UIListComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// Setting it makes one row per element (reusing the rows there are) and redraws them all.
+    /// Setting it makes one row per element (reusing the rows there are) and redraws them all; the list keeps
+    /// the elements it drew, so a later change to the caller's list (a logout clears GameData's) shows only when set again.
     /// </summary>
     public IList dataList
     {
         get { return mDataList; }
         set
         {
-            mDataList = value;
+            mDataList = value == null ? null : new ArrayList(value);
             CreateItems();
         }
     }

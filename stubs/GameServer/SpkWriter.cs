@@ -76,7 +76,7 @@ namespace GameServer
                 string[] cells = lines[r].Split('\t');
                 for (int c = 0; c < columns.Count; c++)
                 {
-                    string cell = c < cells.Length ? cells[c].Trim() : "";
+                    string cell = c < cells.Length ? cells[c] : "";
                     try
                     {
                         WriteValue(w, columns[c].type, cell);
