@@ -82,7 +82,7 @@ namespace GameServer
             return new UseItemResult { UseItemID = item.ItemID, ItemCount = item.Count };
         }
 
-        /// <summary>Takes one of an item while the actor is in a round (of one or two players).</summary>
+        /// <summary>Takes one of an item while the actor is in a round (of one or two players); the item stone goes whole with its prize.</summary>
         Item UseUp(Account account, bool playing, int itemID)
         {
             WithActor(account);
@@ -91,7 +91,7 @@ namespace GameServer
             Item item = account.Items.FirstOrDefault(i => i.ItemID == itemID) ?? throw new Refusal(MWKResultValue.Item_ItemNotExist);
             if (item.Count <= 0)
                 throw new Refusal(MWKResultValue.Item_ItemNotEnough);
-            item.Count--;
+            item.Count = (short)(itemID == ItemStone ? 0 : item.Count - 1);
             return item;
         }
 

@@ -16,6 +16,8 @@ namespace GameServer
     public partial class World
     {
         int nextOrder = 1;
+        /// <summary>The item stone (STORE_ITEM_SETTING row 1): its count is the prize it holds, the ID of another row.</summary>
+        const int ItemStone = 1;
 
         partial void RegisterShop()
         {
@@ -29,7 +31,10 @@ namespace GameServer
             Game<ReceviedFirstPayRewardCommand>(FirstPayReward);
         }
 
-        /// <summary>One more of a STORE_ITEM_SETTING item for both its prices (coins and diamonds); n_USE_LIMIT, when set, caps how many are held.</summary>
+        /// <summary>
+        /// One more of a STORE_ITEM_SETTING item for both its prices (coins and diamonds); n_USE_LIMIT, when set, caps how many are
+        /// held. The item stone gets its prize instead, one of the other rows drawn alike (the tables give no chances).
+        /// </summary>
         Result BuyItem(BuyItemCommand c, Account account)
         {
             WithActor(account);
@@ -39,7 +44,7 @@ namespace GameServer
             if (limit > 0 && held != null && held.Count >= limit)
                 throw new Refusal(MWKResultValue.Item_ItemOverLimit);
             Pay(account.Actor, (int)row["n_NEED_GOLDEN"], (int)row["n_NEED_DIAMOND"]);
-            Item item = AddItem(account, c.ItemID, 1);
+            Item item = AddItem(account, c.ItemID, c.ItemID == ItemStone ? Draw(Table(28).Where(r => r.ID != ItemStone).Select(r => (r.ID, 1))) : 1);
             return new BuyItemResult { ActorData = account.Actor, ItemCount = item.Count };
         }
 
