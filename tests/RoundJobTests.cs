@@ -58,6 +58,19 @@ namespace Tests
             using (GameSession game = new GameSession())
             {
                 game.RegisterAndLogIn("13988800001", "secret1", "rdEnd");
+                // A friend with a weekly score of 5 heads the week's ranking (the menu fetches it when it shows again): any duck beats it.
+                const string friend = "13744400101";
+                Ask<GetVerificationCodeResult>(new GetVerificationCodeCommand { Account = friend }, null, true);
+                Ask<CreateAccountResult>(new CreateAccountCommand { Account = friend, Password = "secret1", VerificationCode = int.Parse(GameSession.Code(friend)) }, null, true);
+                string its = Ask<MobileLoginResult>(new AccountLoginCommand { Account = friend, Password = "secret1" }, null, true).NewToken;
+                Ask<CreateActorResult>(new CreateActorCommand { Name = "rdFrnd" }, its);
+                Ask<ActorLoginResult>(new ActorLoginCommand(), its);
+                GameServer.World.Running.Change(friend, f => GameServer.World.Running.Change("13988800001", p =>
+                {
+                    f.Actor.WeeklyHighScore = 5;
+                    f.Friends.Add(p.Actor.PID);
+                    p.Friends.Add(f.Actor.PID);
+                }));
                 Shows("sysAssistCount: 5", game.ToSelectFriend());
                 Shows("req(GetRandomPlayer)", game.Screen);
                 string loading = game.Send("click UIManage/m_UISelectFriend/m_okbtn");
@@ -85,6 +98,12 @@ namespace Tests
                 int coins = int.Parse(Regex.Match(end, "req\\(CalculateScore\\)=\\{[^}]*\"gd\":(\\d+)").Groups[1].Value);
                 Assert.True(coins > 0, end);
 
+                // The round lifted the player above the friend: the rank-up screen shows both, then the result's buttons.
+                string up = game.UntilLong("screen UIManage/m_UIRankMoveUp", 10);
+                Shows("/nameLab: rdEnd", up);
+                Shows("/nameLab: rdFrnd", up);
+                game.UntilLong("button UIManage/m_UIRankMoveUp/m_backbtn", 10);
+                game.Send("click UIManage/m_UIRankMoveUp/m_backbtn");
                 game.UntilLong("homeBtn", 10);
                 // Showing off the score opens the share view, which the share SDK's stand-in answers: nothing was shared.
                 Shows("state: Cancel", game.Send("click UIManage/m_UIGameResult/mainContentGroup/showOffBtn"));
@@ -92,6 +111,9 @@ namespace Tests
                 Shows("screen UIManage/m_UIMainGame", menu);
                 Shows("EPLabel: 4", menu);
                 Shows("coinLabel: " + (1000 + coins), menu);
+                // The week's ranking on the menu: the player first with the round's score.
+                Shows("m_prefriendItem(Clone)/m_labplayerID: rdEnd", menu);
+                Shows("m_prefriendItem(Clone)/m_labPlayerScroe: " + sent.Groups[1].Value, menu);
 
                 // No EP left (the other four spent from another device): the round is refused with the server's message.
                 string token = Token(end);

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Dravalix.MWKShareLib;
 using Xunit;
 using static Tests.GameSession;
@@ -22,17 +23,19 @@ namespace Tests
                 string token = RoundJobTests.Ask<MobileLoginResult>(new AccountLoginCommand { Account = helper, Password = "secret1" }, null, true).NewToken;
                 RoundJobTests.Ask<CreateActorResult>(new CreateActorCommand { Name = "irHelp" }, token);
                 game.Register(mobile, "secret1", "irPlay");
-                // Two goddess bombs, one add-item-time and an item stone holding the goddess-bomb prize (its count, 2):
-                // more than a new actor's 1000 coins buy, and a stone with a prize is won, not bought (STORE_ITEM_SETTING).
-                GameServer.World.Running.Change(mobile, a => a.Items.AddRange(new[]
-                {
-                    new Item { ItemID = 2, Count = 2 }, new Item { ItemID = 6, Count = 1 }, new Item { ItemID = 1, Count = 2 },
-                }));
+                // Two goddess bombs and one add-item-time: more than a new actor's 1000 coins buy.
+                GameServer.World.Running.Change(mobile, a => a.Items.AddRange(new[] { new Item { ItemID = 2, Count = 2 }, new Item { ItemID = 6, Count = 1 } }));
                 game.Until("screen UIManage/m_UISimpleLogin ");
                 game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
                 game.Until("screen UIManage/m_UIRanklistLastWeek");
                 game.Send("click UIManage/m_UIRanklistLastWeek/m_okbtn");
                 game.Until("res(GetActorData)");
+                // The item stone (5 diamonds) comes with the prize the server drew, its count: another STORE_ITEM_SETTING row.
+                game.Send("click UIManage/m_UIMainGame/m_btnItem");
+                string bought = game.Send("click UIManage/m_UIBuyGameItems/grid/itemPrefab000/selectContent");
+                int prize = int.Parse(Regex.Match(bought, "res\\(BuyItem\\)=.*\"ic\":(\\d+)").Groups[1].Value);
+                Assert.InRange(prize, 2, 6);
+                game.Send("click UIManage/m_UIBuyGameItems/m_backbtn");
                 // A random player chosen as the helper comes into the round with the role (its name on the screen).
                 string offered = game.ToSelectFriend();
                 string name = Label(offered, "UIManage/m_UISelectFriend/grid/itemPrefab000/nameLab");
@@ -40,17 +43,17 @@ namespace Tests
                 game.Send("click UIManage/m_UISelectFriend/grid/itemPrefab000/dragContent");
                 Shows("req(PlayGame)={\"up\":", game.Send("click UIManage/m_UISelectFriend/m_okbtn") + game.UntilLong("res(PlayGame)", 10));
 
-                // As play begins the stone and the add-item-time are used up on the server; the stone's prize is one
-                // more goddess bomb (shown beside the two owned) and the fast-item button for a few seconds.
-                string start = game.UntilLong("m_labCount: 2+1", 40);
-                Shows("req(UseItem)={\"ui\":1,", start);
-                Shows("req(UseItem)={\"ui\":6,", start);
-                Shows("res(UseItem)={\"ui\":1,\"ic\":1,", start);
-                Shows(Hud + "m_gb/m_objGoddessBomb/m_labCount: 2+1", start);
+                // As play begins the stone goes whole and the add-item-time is used on the server. The stone's prize shows:
+                // a goddess bomb beside the two owned and the fast-item button for a few seconds (2), the middle or high
+                // fast run at once (3, 4), the fast-item button (5), or the add-item-time, which spares the owned one (6).
+                string start = game.UntilLong("res(UseItem)={\"ui\":6,", 40) + game.Send("wait 1");
+                Shows("res(UseItem)={\"ui\":1,\"_q\"", start);
+                Shows("res(UseItem)={\"ui\":6," + (prize == 6 ? "\"ic\":1," : "\"_q\""), start);
+                Assert.Equal(prize == 2 ? "2+1" : "2", Label(start, Hud + "m_gb/m_objGoddessBomb/m_labCount"));
                 Shows(Hud + "m_labFriend: " + name, start);
-                Shows("button " + Hud + "m_ufi", start);
-                string fast = game.Send("click " + Hud + "m_ufi");
-                Assert.DoesNotContain("button " + Hud + "m_ufi", fast);
+                Assert.Equal(prize == 2 || prize == 5, game.Screen.Contains("button " + Hud + "m_ufi"));
+                string fast = prize == 2 || prize == 5 ? game.Send("click " + Hud + "m_ufi") : "";
+                Assert.DoesNotContain("button " + Hud + "m_ufi", game.Screen);
 
                 // Paused, the round stands still (the EXP counted by time does not move) until continued.
                 string paused = game.Send("click " + Hud + "m_gpu/m_objGamePauseButton");

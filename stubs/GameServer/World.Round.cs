@@ -14,6 +14,8 @@ namespace GameServer
         /// <summary>Revives bought in the current round, and whether the first one was paid in diamonds.</summary>
         public int Relives;
         public bool FirstReliveByGem;
+        /// <summary>The prize of the item stone held as the round started (0 when none).</summary>
+        public int StonePrize;
     }
 
     public partial class World
@@ -72,6 +74,7 @@ namespace GameServer
             account.InRound = true;
             account.Relives = 0;
             account.FirstReliveByGem = false;
+            account.StonePrize = account.Items.FirstOrDefault(i => i.ItemID == ItemStone)?.Count ?? 0;
             return new PlayGameResult { ActorData = actor, UniteFriend = helper, GainID = actor.UseGainEffect() };
         }
 
@@ -82,13 +85,23 @@ namespace GameServer
             return new UseItemResult { UseItemID = item.ItemID, ItemCount = item.Count };
         }
 
-        /// <summary>Takes one of an item while the actor is in a round (of one or two players); the item stone goes whole with its prize.</summary>
+        /// <summary>
+        /// Takes one of an item while the actor is in a round (of one or two players); the item stone goes whole with its prize.
+        /// The add-item-time that the round's stone held is asked for by that item's ID (ItemUI.AddItemTime): it is the stone's, once.
+        /// </summary>
         Item UseUp(Account account, bool playing, int itemID)
         {
             WithActor(account);
             if (!playing)
                 throw new Refusal(MWKResultValue.Game_NotInGame);
-            Item item = account.Items.FirstOrDefault(i => i.ItemID == itemID) ?? throw new Refusal(MWKResultValue.Item_ItemNotExist);
+            Item item = account.Items.FirstOrDefault(i => i.ItemID == itemID);
+            if (itemID == AddItemTime && account.StonePrize == AddItemTime)
+            {
+                account.StonePrize = 0;
+                return item ?? new Item { ItemID = itemID };
+            }
+            if (item == null)
+                throw new Refusal(MWKResultValue.Item_ItemNotExist);
             if (item.Count <= 0)
                 throw new Refusal(MWKResultValue.Item_ItemNotEnough);
             item.Count = (short)(itemID == ItemStone ? 0 : item.Count - 1);

@@ -18,6 +18,8 @@ namespace GameServer
         int nextOrder = 1;
         /// <summary>The item stone (STORE_ITEM_SETTING row 1): its count is the prize it holds, the ID of another row.</summary>
         const int ItemStone = 1;
+        /// <summary>The add-item-time (STORE_ITEM_SETTING row 6), one of the stone's prizes.</summary>
+        const int AddItemTime = 6;
 
         partial void RegisterShop()
         {
