@@ -134,6 +134,19 @@ public class PetBattleManage : MonoBehaviour
 		}
 	}
 
+	// 有宠物在战斗
+	public bool IsPetBattle(SetWhosePet whosePet)
+	{
+		foreach (PetBasicMessage pet in mListPets)
+		{
+			if (IsWhosePet(pet, whosePet) && pet.SetBattleOrRest)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	// 回收还在飞的宠物子弹
 	public void RecycleAllPetBullet(SetWhosePet whosePet)
 	{

@@ -20,7 +20,8 @@ namespace Player
     ///   --fast  runs frames as fast as possible instead of in real time.
     /// Frames are 1/30 s. After start and after each stdin line the player runs 0.5 s of frames, then more while
     /// a WWW download or a scene switch is pending (at most 10 s more), and prints every open screen.
-    /// Commands: click PATH | press PATH | release PATH | drag PATH DX DY | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS | quit (EOF = quit).
+    /// Commands: click PATH | press PATH | release PATH | drag PATH DX DY | type PATH TEXT | slide PATH VALUE | key KEYCODE | wait SECONDS |
+    /// look [PATH] (what the screen would draw there: the object and its active parts, or every active root) | quit (EOF = quit).
     /// </summary>
     public static class Program
     {
@@ -190,6 +191,19 @@ namespace Player
                     { Console.WriteLine("slide needs a path and a value: " + rest); return true; }
                     GameObject go = Find(rest.Substring(0, last).Trim());
                     if (go != null) SetOn(go, "UISlider", "sliderValue", v);
+                    return true;
+                }
+                case "look":
+                {
+                    // The round draws nothing: a user reads what stands where (each active object, its scripts and its place) instead.
+                    GameObject go = rest.Length == 0 ? null : Engine.Find(rest);
+                    if (rest.Length > 0 && go == null) Console.WriteLine("no object at " + rest);
+                    foreach (GameObject g in rest.Length == 0 ? Engine.Roots.Where(r => r.activeInHierarchy) : Active(go == null ? new GameObject[0] : new[] { go }))
+                    {
+                        Vector3 p = g.transform.position;
+                        Console.WriteLine("  object " + Engine.PathOf(g) + " [" + string.Join(", ", Engine.ComponentsOf(g).Where(c => !(c is Transform)).Select(c => c.GetType().Name))
+                            + "] at " + string.Format(CultureInfo.InvariantCulture, "{0:0.#},{1:0.#},{2:0.#}", p.x, p.y, p.z));
+                    }
                     return true;
                 }
                 default: Console.WriteLine("unknown command: " + verb); return true;
