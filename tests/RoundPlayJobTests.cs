@@ -78,6 +78,44 @@ namespace Tests
         }
 
         [Fact]
+        public void AnotherRoleCallsItsOwnSkillAndTheChosenPetShootsAndLaunchesItsMissile()
+        {
+            using (GameSession game = new GameSession())
+            {
+                // The Mermaid and the Kitty, owned and in use, as the role and pet screens leave them when bought.
+                game.RegisterPrepareAndLogIn("13733300101", "secret1", "skPet", a =>
+                {
+                    a.Roles.Add(new RoleData { ConstDataID = 6, Level = 1, EquipSlotList = new System.Collections.Generic.List<long> { 0, 0, 0 } });
+                    a.Pets.Add(new PetData { ConstDataID = 2, Level = 1 });
+                    (a.Actor.UseRoleID, a.Actor.UsePetID) = (6, 2);
+                });
+                game.ToSelectFriend();
+                game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+                Shows("\"uri\":6,\"upi\":2,", game.UntilLong("== screens (scene 1)", 20));
+
+                // The pet comes to its perch beside the role and shoots.
+                string pet = "";
+                for (int i = 0; i < 15 && !pet.Contains("[PetBullet"); i++) pet += game.Send("wait 1") + game.Send("look PetBattleManage");
+                Shows("object PetBattleManage/1(Clone) [PetBattle] at -1,-0.5,0", pet);
+                Shows("object PetBattleManage/mPreBullet(Clone) [PetBullet, BoxCollider]", pet);
+
+                // Key B: the Mermaid's whale swims in around the screen, then leaves and the skill ends.
+                string whale = game.Send("key B");
+                for (int i = 0; i < 5 && !whale.Contains("mWhale [Whale"); i++) whale += game.Send("look m_preSkill[11](Clone)/mWhale");
+                Shows("object m_preSkill[11](Clone)/mWhale [Whale, BoxCollider", whale);
+                string gone = "";
+                for (int i = 0; i < 12 && !gone.Contains("no object at m_preSkill[11](Clone)"); i++) gone += game.Send("key M") + game.Send("wait 1") + game.Send("look m_preSkill[11](Clone)");
+                Shows("no object at m_preSkill[11](Clone)", gone);
+
+                // Ten seconds into the fight the pet launches its missile.
+                string missile = "";
+                for (int i = 0; i < 10 && !missile.Contains("[ForkJi"); i++) missile += game.Send("key M") + game.Send("wait 1") + game.Send("look");
+                Shows("object m_preForkJi(Clone) [ForkJi", missile);
+                Assert.DoesNotContain("Exception", pet + whale + gone + missile);
+            }
+        }
+
+        [Fact]
         public void TheHelperTheServerNamesIsTheRoundsAssistWhenItWasChosenOrOfferedAndNoneOtherwise()
         {
             GameData data = new GameData();

@@ -17,6 +17,7 @@ namespace UnityEngine.Internal
     /// value their positions) or the container it lies in (component parent, value the container's name).
     /// A row with an empty field gives a value of the owner component itself; a field written "field/name" names a blank
     /// child "name" of what the field holds (a part no field names, e.g. a window's button), whose row reads as the field's.
+    /// A list field's rows go to every element; a field written "field[i]" holds the rows of element i alone (m_preSkill[3]).
     /// An owner written "Screen.holder" is the component on a blank part named holder under a Screen (lists of one class
     /// hold other rows on each screen).
     /// An owner with a '/' names a loaded asset, as the code asks for it ("Boss/BossTxLevel6/1": asset "1" of the bundle
