@@ -12,7 +12,7 @@ namespace UnityEngine.Internal
     /// <summary>
     /// Prefabs.tsv, one row per fact: owner (the component class with the inspector field), field, then either
     /// a size (component and member empty: the number of elements of the field's unsized list), a component that
-    /// the object the field holds carries (member empty), a serialized value (the member of that component), or
+    /// the object the field holds carries (member empty), a serialized value (the member of that component; an enum by its name), or
     /// its tag or whether it starts open (component GameObject, member tag or active), its blank children (component children,
     /// value their positions) or the container it lies in (component parent, value the container's name).
     /// A row with an empty field gives a value of the owner component itself; a field written "field/name" names a blank
@@ -127,7 +127,7 @@ namespace UnityEngine.Internal
                 if (t == null) continue;
                 // ".." names the object above (e.g. a button's target: the window it sits in), "../.." the one above that.
                 object v = t == typeof(Vector3) ? Vector(r[4]) : Regex.IsMatch(r[4], "^\\.\\.(/\\.\\.)*$") && t == typeof(GameObject) ? Up(go, r[4].Split('/').Length)
-                    : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
+                    : t.IsEnum ? Enum.Parse(t, r[4]) : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
                 if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
             }
         }
