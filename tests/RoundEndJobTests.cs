@@ -34,7 +34,9 @@ namespace Tests
                 int exp = int.Parse(sent.Groups[2].Value), coins = int.Parse(sent.Groups[3].Value);
                 // Each boss's BOSS_SETTING row (1010001, 1020001) adds its score: 1000 and 2000.
                 Assert.True(int.Parse(score) > 3000, round);
-                Assert.Equal(score, Label(round, Hud + "m_labelScore"));
+                // The result adds PLAYER_LV row 1's f_SCORE_ADD (0.01%) to the HUD's count: 1 from 5000 on.
+                int hud = int.Parse(Label(round, Hud + "m_labelScore"));
+                Assert.Equal(hud + (int)System.Math.Round(hud * 0.0001), int.Parse(score));
 
                 // PLAYER_LV row 1 asks 100 EXP: the round's EXP makes level 2 with the rest over.
                 Assert.InRange(exp, 100, 299);

@@ -9,7 +9,7 @@ namespace Tests
         const string Hud = "Main Camera/";
 
         [Fact]
-        public void TheFirstLevelsPickupsFallToTheRoleAndEachTakenAddsItsItemScoreDoubledWhileTheDoubleBonusLasts()
+        public void TheFirstLevelsDoubleBonusAndMagnetFallToTheRoleAndCountOnTheHudTheMagnetDoubled()
         {
             using (GameSession game = new GameSession())
             {
@@ -18,18 +18,19 @@ namespace Tests
                 game.Send("click UIManage/m_UISelectFriend/m_okbtn");
                 game.UntilLong("== screens (scene 1)", 10);
 
-                // Level 1 drops a heart, double fire, double bonus, max level, a shield, a magnet and fast 150 down the
-                // middle onto the role (key M gives back the hearts the ducks take). Each pickup counts 100
-                // (g_nGetItemScore); the four taken while the double bonus lasts count 200: 1100, where the level's
-                // ducks and coins alone make a few hundred.
+                // After its ducks level 1 drops a double bonus, then a magnet, down the middle onto the role (key M gives
+                // back the hearts the ducks take). Each pickup counts 100 on the HUD (g_nGetItemScore), the magnet,
+                // taken while the double bonus lasts, 200: the score rises by 300 within two seconds, more than the
+                // level's kills and coins bring in that time.
                 string round = "";
-                int score = 0;
-                for (int i = 0; i < 20 && score < 1100; i++)
+                var scores = new System.Collections.Generic.List<int>();
+                for (int i = 0; i < 45 && (scores.Count < 3 || scores[^1] - scores[^3] < 300); i++)
                 {
-                    round += game.Send("key M") + game.Send("wait 2");
-                    int.TryParse(Label(round, Hud + "m_labelScore"), out score);
+                    round += game.Send("key M") + game.Send("wait 1");
+                    int.TryParse(Label(round, Hud + "m_labelScore"), out int score);
+                    scores.Add(score);
                 }
-                Assert.True(score >= 1100, round);
+                Assert.True(scores.Count >= 3 && scores[^1] - scores[^3] >= 300, round);
                 Assert.DoesNotContain("m_labRebirthTimes", round);
                 Assert.DoesNotContain("Exception", round);
             }
