@@ -20,7 +20,7 @@ namespace UnityEngine.Internal
     /// An owner written "Screen.holder" is the component on a blank part named holder under a Screen (lists of one class
     /// hold other rows on each screen).
     /// An owner with a '/' names a loaded asset, as the code asks for it ("Boss/BossTxLevel6/1": asset "1" of the bundle
-    /// Boss/BossTxLevel6), its field empty: the components, values, tag of that prefab itself.
+    /// Boss/BossTxLevel6; "Resources/GoldDuckEvent": Resources.Load("GoldDuckEvent")), its field empty: the components, values, tag of that prefab itself.
     /// </summary>
     internal static class Layout
     {
@@ -72,6 +72,16 @@ namespace UnityEngine.Internal
             return new Vector3(v[0], v[1], v[2]);
         }
 
+        /// <summary>A serialized list: its elements, ';' between them (vectors x,y,z, enum members by name, numbers or texts).</summary>
+        static object List(string text, Type t)
+        {
+            Type e = t.GetGenericArguments()[0];
+            var list = (System.Collections.IList)Activator.CreateInstance(t);
+            foreach (string x in text.Split(';'))
+                list.Add(e == typeof(Vector3) ? Vector(x) : e.IsEnum ? Enum.Parse(e, x) : Convert.ChangeType(x, e, CultureInfo.InvariantCulture));
+            return list;
+        }
+
         /// <summary>Sets the serialized values the layout gives for what an owner's field holds.</summary>
         internal static void Fill(Component owner, string field, Object held)
         {
@@ -93,9 +103,9 @@ namespace UnityEngine.Internal
                 }
         }
 
-        /// <summary>What the prefab at an asset path (a bundle's URL and the asset's name) carries itself.</summary>
+        /// <summary>What the prefab at an asset path (a bundle's URL and the asset's name, or "Resources/" and the path Resources.Load asks for) carries itself.</summary>
         internal static void FillAsset(string path, GameObject go) =>
-            Apply(go, All().Where(r => r.Length >= 5 && r[0].Contains('/') && r[1].Length == 0 && r[2].Length > 0 && (path == r[0] || path.EndsWith("/" + r[0]))));
+            Apply(go, All().Where(r => r.Length >= 5 && r[0].Contains('/') && r[1].Length == 0 && r[2].Length > 0 && (path == r[0] || path.EndsWith("/" + r[0]) || r[0] == "Resources/" + path)));
 
         static void Apply(GameObject go, IEnumerable<string[]> rs)
         {
@@ -125,6 +135,7 @@ namespace UnityEngine.Internal
                 PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
                 Type t = f?.FieldType ?? p?.PropertyType;
                 if (t == null) continue;
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { if (f != null) f.SetValue(c, List(r[4], t)); else p.SetValue(c, List(r[4], t)); continue; }
                 // ".." names the object above (e.g. a button's target: the window it sits in), "../.." the one above that.
                 object v = t == typeof(Vector3) ? Vector(r[4]) : Regex.IsMatch(r[4], "^\\.\\.(/\\.\\.)*$") && t == typeof(GameObject) ? Up(go, r[4].Split('/').Length)
                     : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);

@@ -171,7 +171,7 @@ namespace UnityEngine.Internal
             return a;
         }
 
-        /// <summary>A field named as a prefab (m_preX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
+        /// <summary>A field named as a prefab (m_preX, mPreX, xPrefab) holds an asset, not a part of the object: it gets a template outside the scene.</summary>
         static Object Blank(GameObject parent, FieldInfo f, Type t, string name, Component owner)
         {
             // A part the prefab put in a container of its own (which the code shows and hides) goes in that container.
@@ -188,7 +188,7 @@ namespace UnityEngine.Internal
 
         static Object BlankPart(GameObject parent, FieldInfo f, Type t, string name)
         {
-            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|[Pp]refab")) return Child(parent, name, t, StartsClosed(f.DeclaringType, f, t));
+            if (!Regex.IsMatch(f.Name, "^(m_)?pre[A-Z]|^mPre[A-Z]|[Pp]refab")) return Child(parent, name, t, StartsClosed(f.DeclaringType, f, t));
             if (t == typeof(GameObject)) return Template(name, f.Name);
             t = Concrete(t); if (t == null) return null;
             GameObject go = new GameObject(name, false) { placeholder = true };
