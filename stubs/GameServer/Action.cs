@@ -414,8 +414,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The pair's damage on a shared monster: a boss (BOSS_SETTING) has twice its HP for two players, another
-        /// monster (MONSTER_SETTING) its HP. At 0 both hear of its death (P2P_S2C_BOSS_DEAD).
+        /// The pair's damage on a shared monster: a boss (BOSS_SETTING) or the gold duck (MONSTER_SETTING) has twice its
+        /// HP for two players, as each player's round counts it. At 0 both hear of its death (P2P_S2C_BOSS_DEAD).
         /// </summary>
         Action_AttackMonsterResult AttackMonster(Action_AttackMonsterCommand c, ActionPlayer p)
         {
@@ -426,7 +426,7 @@ namespace GameServer
                 if (boss != null)
                     hp = (int)boss["n_HP"] * 2L;
                 else if (monster != null)
-                    hp = (int)monster["n_HP"];
+                    hp = (int)monster["n_HP"] * 2L;
                 else
                     throw new Refusal(MWKResultValue.Battle_NoMonster);
             }
