@@ -34,7 +34,8 @@ namespace Tests
                 int exp = int.Parse(sent.Groups[2].Value), coins = int.Parse(sent.Groups[3].Value);
                 // Each boss's BOSS_SETTING row (1010001, 1020001) adds its score: 1000 and 2000.
                 Assert.True(int.Parse(score) > 3000, round);
-                Assert.Equal(score, Label(round, Hud + "m_labelScore"));
+                // At least what the HUD last showed: the HUD counts up to the score once a second, behind a last kill.
+                Assert.InRange(int.Parse(score), int.Parse(Label(round, Hud + "m_labelScore")), int.MaxValue);
 
                 // PLAYER_LV row 1 asks 100 EXP: the round's EXP makes level 2 with the rest over.
                 Assert.InRange(exp, 100, 299);
