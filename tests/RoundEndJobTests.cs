@@ -37,13 +37,15 @@ namespace Tests
                 // At least what the HUD last showed: the HUD counts up to the score once a second, behind a last kill.
                 Assert.InRange(int.Parse(score), int.Parse(Label(round, Hud + "m_labelScore")), int.MaxValue);
 
-                // PLAYER_LV row 1 asks 100 EXP: the round's EXP makes level 2 with the rest over.
-                Assert.InRange(exp, 100, 299);
+                // PLAYER_LV rows 1 and 2 ask 100 and 200 EXP: the round's EXP (most of it counted by its time, which level
+                // 2's events lengthen) makes level 2 or 3 with the rest over.
+                Assert.InRange(exp, 100, 599);
+                int level = exp < 300 ? 2 : 3;
                 string result = game.UntilLong("screen UIManage/m_UILevelUp", 20);
                 Shows("UIManage/m_UIGameResult/scoreLab: " + score, result);
-                Shows("UIManage/m_UIGameResult/levelLab: LV.2", result);
+                Shows("UIManage/m_UIGameResult/levelLab: LV." + level, result);
                 Shows("UIManage/m_UILevelUp/fromLevel: LV.1", result);
-                Shows("UIManage/m_UILevelUp/toLevel: LV.2", result);
+                Shows("UIManage/m_UILevelUp/toLevel: LV." + level, result);
 
                 // The score detail lists the totals the round computed.
                 game.Send("click UIManage/m_UILevelUp/okButton");
@@ -55,7 +57,7 @@ namespace Tests
 
                 string menu = game.Send("click UIManage/m_UIGameResult/homeBtn");
                 Shows("screen UIManage/m_UIMainGame", menu);
-                Shows("m_labLevel: LV.02", menu);
+                Shows("m_labLevel: LV.0" + level, menu);
                 Shows("coinLabel: " + (1000 + coins), menu);
                 Shows("EPLabel: 5", menu);
             }
