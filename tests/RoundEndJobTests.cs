@@ -34,17 +34,20 @@ namespace Tests
                 int exp = int.Parse(sent.Groups[2].Value), coins = int.Parse(sent.Groups[3].Value);
                 // Each boss's BOSS_SETTING row (1010001, 1020001) adds its score: 1000 and 2000.
                 Assert.True(int.Parse(score) > 3000, round);
-                // The result adds PLAYER_LV row 1's f_SCORE_ADD (0.01%) to the HUD's count: 1 from 5000 on.
+                // At least what the HUD last showed (it counts up once a second, behind a last kill) with PLAYER_LV row 1's
+                // f_SCORE_ADD (0.01%) that the result adds: 1 from 5000 on.
                 int hud = int.Parse(Label(round, Hud + "m_labelScore"));
-                Assert.Equal(hud + (int)System.Math.Round(hud * 0.0001), int.Parse(score));
+                Assert.InRange(int.Parse(score), hud + (int)System.Math.Round(hud * 0.0001), int.MaxValue);
 
-                // PLAYER_LV row 1 asks 100 EXP: the round's EXP makes level 2 with the rest over.
-                Assert.InRange(exp, 100, 299);
+                // PLAYER_LV rows 1 and 2 ask 100 and 200 EXP: the round's EXP (most of it counted by its time, which level
+                // 2's events lengthen) makes level 2 or 3 with the rest over.
+                Assert.InRange(exp, 100, 599);
+                int level = exp < 300 ? 2 : 3;
                 string result = game.UntilLong("screen UIManage/m_UILevelUp", 20);
                 Shows("UIManage/m_UIGameResult/scoreLab: " + score, result);
-                Shows("UIManage/m_UIGameResult/levelLab: LV.2", result);
+                Shows("UIManage/m_UIGameResult/levelLab: LV." + level, result);
                 Shows("UIManage/m_UILevelUp/fromLevel: LV.1", result);
-                Shows("UIManage/m_UILevelUp/toLevel: LV.2", result);
+                Shows("UIManage/m_UILevelUp/toLevel: LV." + level, result);
 
                 // The score detail lists the totals the round computed.
                 game.Send("click UIManage/m_UILevelUp/okButton");
@@ -56,7 +59,7 @@ namespace Tests
 
                 string menu = game.Send("click UIManage/m_UIGameResult/homeBtn");
                 Shows("screen UIManage/m_UIMainGame", menu);
-                Shows("m_labLevel: LV.02", menu);
+                Shows("m_labLevel: LV.0" + level, menu);
                 Shows("coinLabel: " + (1000 + coins), menu);
                 Shows("EPLabel: 5", menu);
             }
