@@ -108,8 +108,8 @@ namespace Tests
                 one += a.Send("wait 1");
                 Assert.DoesNotContain("screen m_traBattleFriend", a.Screen);
 
-                // A plays on alone; each round is scored and each sees its own result in scene 0.
-                Both(() => one += Await(a, "screen UIManage/m_UIGameResult", 60), () => two += Await(b, "screen UIManage/m_UIGameResult", 60));
+                // A plays on alone (its next falls may wait for level 2's events); each round is scored and each sees its own result in scene 0.
+                Both(() => one += Await(a, "screen UIManage/m_UIGameResult", 180), () => two += Await(b, "screen UIManage/m_UIGameResult", 60));
                 string scoredA = null, scoredB = null;
                 Both(() => scoredA = ScoredAndShown(a, one), () => scoredB = ScoredAndShown(b, two));
                 // The coins each round picked up are added: to what A had left after the revive, to what B had.

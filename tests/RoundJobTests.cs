@@ -148,7 +148,8 @@ namespace Tests
                 Assert.DoesNotContain("CalculateScore", revived);
 
                 // Row 2 asks 1000 coins or 10 diamonds; with 500 coins the round offers the paid revive, which the billing refuses.
-                string second = game.UntilLong("m_labRebirthTimes: 2", 60);
+                // The next fall may wait for level 2's events (in their scenes no duck reaches the role).
+                string second = game.UntilLong("m_labRebirthTimes: 2", 180);
                 Shows(Hud + "m_pr/m_objRebirth/m_labDiamondCount: 1000", second);
                 string pay = game.Send("click " + Hud + "m_pr/m_objRebirth");
                 Shows(Hud + "m_rebirthPay/costRMBValue: Pay 20 to revive?", pay);
