@@ -431,7 +431,11 @@ namespace GameServer
                     throw new Refusal(MWKResultValue.Battle_NoMonster);
             }
             if (hp <= 0)
+            {
+                // A player whose copy came on after the death was told (it stood in no scene then) hears of it again.
+                Push(Signed(p), MWKResultValue.P2P_S2C_BOSS_DEAD, new Action_S2C_BossDeadResult { BossNo = c.MonsterNo });
                 return new Action_AttackMonsterResult { MonsterNo = c.MonsterNo, MonsterHP = 0 };
+            }
             hp = Math.Max(0, hp - Math.Max(0, c.Damage));
             room.MonsterHP[c.MonsterNo] = hp;
             if (hp == 0)
