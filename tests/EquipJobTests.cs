@@ -170,10 +170,7 @@ namespace Tests
 
                 // Logged in again, the menu shows both worn pieces.
                 game.Send("click " + Equip + "m_backbtn");
-                game.Send("click UIManage/m_UIMainGame/m_btnEntergamesetting");
-                game.Send("click UIManage/m_UIGameSetting/m_btnLogout");
-                game.Send("click UIManage/m_UISimpleLogin/accounLoginButton");
-                string again = game.Until("screen UIManage/m_UINotice") + game.Send("click UIManage/m_UINotice/m_okbtn");
+                string again = game.LogInAgain();
                 Shows("UIManage/m_UIMainGame/equipList[2]/equipItemPrefab(Clone)", again);
                 Assert.DoesNotContain("Exception", swapped + again);
             }
