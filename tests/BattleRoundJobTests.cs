@@ -92,8 +92,8 @@ namespace Tests
                 GameServer.World.Running.Change(mobileA, x => bombs = x.Items.First(i => i.ItemID == 2).Count);
                 Assert.Equal(0, bombs);
 
-                // The ducks' hits on each are seen by the other, until both fall and are offered a revive.
-                Both(() => one += Await(a, "m_labRebirthTimes: 3", 40), () => two += Await(b, "m_labRebirthTimes: 3", 40));
+                // The ducks' hits on each (the game's key 9 stops each one's fire) are seen by the other, until both fall and are offered a revive.
+                Both(() => { a.StopFire(); one += Await(a, "m_labRebirthTimes: 3", 40); }, () => { b.StopFire(); two += Await(b, "m_labRebirthTimes: 3", 40); });
                 Shows(Partner + "m_labHp: 2", one);
                 Shows(Partner + "m_labHp: 2", two);
                 Shows("Action_PlayerDeadResult)={\"dp\":", two);
@@ -108,8 +108,8 @@ namespace Tests
                 one += a.Send("wait 1");
                 Assert.DoesNotContain("screen m_traBattleFriend", a.Screen);
 
-                // A plays on alone (its next falls may wait for level 2's events); each round is scored and each sees its own result in scene 0.
-                Both(() => one += Await(a, "screen UIManage/m_UIGameResult", 180), () => two += Await(b, "screen UIManage/m_UIGameResult", 60));
+                // A plays on alone and falls again in level 2; each round is scored and each sees its own result in scene 0.
+                Both(() => one += a.FireIntoLevelTwo() + Await(a, "screen UIManage/m_UIGameResult", 180), () => two += Await(b, "screen UIManage/m_UIGameResult", 60));
                 string scoredA = null, scoredB = null;
                 Both(() => scoredA = ScoredAndShown(a, one), () => scoredB = ScoredAndShown(b, two));
                 // The coins each round picked up are added: to what A had left after the revive, to what B had.

@@ -29,6 +29,24 @@ namespace Tests
             return false;
         }
 
+        /// <summary>Once the role fires (a duck's score counts), the game's key 9 stops its fire: the ducks reach it.</summary>
+        public void StopFire()
+        {
+            Xunit.Assert.True(UntilCounted("Main Camera/m_labelScore", 30), Screen);
+            Send("key Alpha9");
+        }
+
+        /// <summary>
+        /// The game's key 8 fires again until level 2 (level 1 ends with its boss) or a fall; key 9 then stops the fire,
+        /// and level 2's ducks reach the role. Returns all it printed.
+        /// </summary>
+        public string FireIntoLevelTwo()
+        {
+            string screens = Send("key Alpha8");
+            for (int i = 0; i < 150 && !Screen.Contains("第2关") && !Screen.Contains("m_labRebirthTimes"); i++) screens += Send("wait 1");
+            return screens + Send("key Alpha9");
+        }
+
         /// <summary>From the main menu of a new actor: the guide off (no tutorial in the round), then into the friend choice.</summary>
         public string ToSelectFriend()
         {
@@ -85,7 +103,8 @@ namespace Tests
                 // A shot duck's coin falls to the player and counts.
                 Assert.True(game.UntilCounted(Hud + "m_labelCoin", 20), game.Screen);
 
-                // Ducks that reach the player take its three hearts: the revive offer counts down, then the round is scored.
+                // Ducks that reach the player take its three hearts (the game's key 9 stops its fire): the revive offer counts down, then the round is scored.
+                game.StopFire();
                 Shows("m_labRebirthTimes: 3", game.UntilLong("m_labRebirthTimes: 3", 40));
                 string end = game.UntilLong("screen UIManage/m_UIGameResult", 30);
                 Match sent = Regex.Match(end, "req\\(CalculateScore\\)=\\{\"sc\":(\\d+),\"ex\":(\\d+)");
@@ -137,6 +156,7 @@ namespace Tests
                 game.RegisterAndLogIn("13988800002", "secret1", "rdRev");
                 game.ToSelectFriend();
                 game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+                game.StopFire();
                 // The first revive costs RELIVE row 1's first price, 500 of the 1000 coins.
                 string offer = game.UntilLong("m_labRebirthTimes: 3", 60);
                 Shows(Hud + "m_pr/m_objRebirth/m_labDiamondCount: 500", offer);
@@ -148,8 +168,8 @@ namespace Tests
                 Assert.DoesNotContain("CalculateScore", revived);
 
                 // Row 2 asks 1000 coins or 10 diamonds; with 500 coins the round offers the paid revive, which the billing refuses.
-                // The next fall may wait for level 2's events (in their scenes no duck reaches the role).
-                string second = game.UntilLong("m_labRebirthTimes: 2", 180);
+                game.FireIntoLevelTwo();
+                string second = game.UntilLong("m_labRebirthTimes: 2", 120);
                 Shows(Hud + "m_pr/m_objRebirth/m_labDiamondCount: 1000", second);
                 string pay = game.Send("click " + Hud + "m_pr/m_objRebirth");
                 Shows(Hud + "m_rebirthPay/costRMBValue: Pay 20 to revive?", pay);
