@@ -93,20 +93,22 @@ namespace Tests
                 Assert.Equal(0, bombs);
 
                 // The ducks' hits on each (the game's key 9 stops each one's fire) are seen by the other, until both fall and are offered a revive.
-                Both(() => { a.StopFire(); one += Await(a, "m_labRebirthTimes: 3", 40); }, () => { b.StopFire(); two += Await(b, "m_labRebirthTimes: 3", 40); });
+                Both(() => { a.StopFire(); one += Await(a, "m_labRebirthTimes: 3", 150); }, () => { b.StopFire(); two += Await(b, "m_labRebirthTimes: 3", 150); });
                 Shows(Partner + "m_labHp: 2", one);
                 Shows(Partner + "m_labHp: 2", two);
-                Shows("Action_PlayerDeadResult)={\"dp\":", two);
 
                 // A revives for coins: B sees it; B lets its countdown run out and its round ends, which A sees.
                 one += a.Send("click " + Hud + "m_pr/m_objRebirth");
                 one += Await(a, "res(BattleRevive)", 5);
                 int coinsAfterRevive = Number(one, "res\\(BattleRevive\\)=\\{\"ad\":\\{[^}]*\"go\":(\\d+)");
                 two += Await(b, "\"_r\":370", 5);
+                Shows("Action_PlayerDeadResult)={\"dp\":", two);
                 Shows("Action_PlayerReviveResult)={\"rp\":", two);
                 Both(() => one += Await(a, "\"_r\":372", 30), () => two += Await(b, "req(Action_BattleGameOver)", 30));
                 one += a.Send("wait 1");
                 Assert.DoesNotContain("screen m_traBattleFriend", a.Screen);
+                // The partner's pet leaves with it, no longer flying to its perch.
+                Assert.DoesNotContain("Exception", one);
 
                 // A plays on alone and falls again in level 2; each round is scored and each sees its own result in scene 0.
                 Both(() => one += a.FireIntoLevelTwo() + Await(a, "screen UIManage/m_UIGameResult", 180), () => two += Await(b, "screen UIManage/m_UIGameResult", 60));

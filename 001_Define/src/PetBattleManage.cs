@@ -179,6 +179,8 @@ public class PetBattleManage : MonoBehaviour
 					Destroy(bullet.GetObjCache);
 				}
 			}
+			// Destroy takes effect at the frame's end: hidden now, the pet no longer seeks the partner's perch.
+			pet.GetObjPetCache.SetActive(false);
 			Destroy(pet.GetObjPetCache);
 			mListPets.RemoveAt(i);
 		}
