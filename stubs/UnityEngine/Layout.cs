@@ -73,14 +73,16 @@ namespace UnityEngine.Internal
             return new Vector3(v[0], v[1], v[2]);
         }
 
-        /// <summary>A serialized list: its elements, ';' between them (vectors x,y,z, enum members by name, numbers or texts).</summary>
-        static object List(string text, Type t)
+        /// <summary>A serialized value: a vector x,y,z, an enum member by name, a number or text, or a list of these (';' between them).</summary>
+        static object Value(string text, Type t)
         {
-            Type e = t.GetGenericArguments()[0];
-            var list = (System.Collections.IList)Activator.CreateInstance(t);
-            foreach (string x in text.Split(';'))
-                list.Add(e == typeof(Vector3) ? Vector(x) : e.IsEnum ? Enum.Parse(e, x) : Convert.ChangeType(x, e, CultureInfo.InvariantCulture));
-            return list;
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (System.Collections.IList)Activator.CreateInstance(t);
+                foreach (string x in text.Split(';')) list.Add(Value(x, t.GetGenericArguments()[0]));
+                return list;
+            }
+            return t == typeof(Vector3) ? Vector(text) : t.IsEnum ? Enum.Parse(t, text) : Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
         }
 
         /// <summary>Sets the serialized values the layout gives for what an owner's field holds.</summary>
@@ -136,10 +138,8 @@ namespace UnityEngine.Internal
                 PropertyInfo p = f == null ? c.GetType().GetProperty(r[3], any) : null;
                 Type t = f?.FieldType ?? p?.PropertyType;
                 if (t == null) continue;
-                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) { if (f != null) f.SetValue(c, List(r[4], t)); else p.SetValue(c, List(r[4], t)); continue; }
                 // ".." names the object above (e.g. a button's target: the window it sits in), "../.." the one above that.
-                object v = t == typeof(Vector3) ? Vector(r[4]) : Regex.IsMatch(r[4], "^\\.\\.(/\\.\\.)*$") && t == typeof(GameObject) ? Up(go, r[4].Split('/').Length)
-                    : t.IsEnum ? Enum.Parse(t, r[4]) : Convert.ChangeType(r[4], t, CultureInfo.InvariantCulture);
+                object v = Regex.IsMatch(r[4], "^\\.\\.(/\\.\\.)*$") && t == typeof(GameObject) ? Up(go, r[4].Split('/').Length) : Value(r[4], t);
                 if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
             }
         }
