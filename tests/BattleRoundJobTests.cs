@@ -92,8 +92,15 @@ namespace Tests
                 GameServer.World.Running.Change(mobileA, x => bombs = x.Items.First(i => i.ItemID == 2).Count);
                 Assert.Equal(0, bombs);
 
-                // The ducks' hits on each (the game's key 9 stops each one's fire) are seen by the other, until both fall and are offered a revive.
-                Both(() => { a.StopFire(); one += Await(a, "m_labRebirthTimes: 3", 150); }, () => { b.StopFire(); two += Await(b, "m_labRebirthTimes: 3", 150); });
+                // The ducks' hits on each (the game's key 9 stops each one's fire) are seen by the other, until both fall and are
+                // offered a revive; a role that outlasts level 1's ducks (the partner's fire and hearts) falls in level 2.
+                string Fall(GameSession s)
+                {
+                    s.StopFire();
+                    string got = Await(s, "m_labRebirthTimes: 3", 40);
+                    return got.Contains("m_labRebirthTimes: 3") ? got : got + s.FireIntoLevelTwo() + Await(s, "m_labRebirthTimes: 3", 150);
+                }
+                Both(() => one += Fall(a), () => two += Fall(b));
                 Shows(Partner + "m_labHp: 2", one);
                 Shows(Partner + "m_labHp: 2", two);
 
