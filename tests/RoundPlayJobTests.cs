@@ -119,6 +119,42 @@ namespace Tests
         }
 
         [Fact]
+        public void TheInventorsTwoSkillsComeAndEndInTurnAndAPetUntickedStaysOutOfTheRound()
+        {
+            using (GameSession game = new GameSession())
+            {
+                // The Inventor, owned and in use; the pet in use (the Puppy) is unticked in the pets screen.
+                game.RegisterPrepareAndLogIn("13733300102", "secret1", "skInv", a =>
+                {
+                    a.Roles.Add(new RoleData { ConstDataID = 5, Level = 1, EquipSlotList = new System.Collections.Generic.List<long> { 0, 0, 0 } });
+                    a.Actor.UseRoleID = 5;
+                });
+                game.Send("click UIManage/m_UIMainGame/m_btnPet");
+                Shows("req(CancelPet)", game.Send("click UIManage/m_UIBuyPet/useCheckBox"));
+                game.Send("click UIManage/m_UIBuyPet/returnButton");
+                game.ToSelectFriend();
+                game.Send("click UIManage/m_UISelectFriend/m_okbtn");
+                Shows("\"uri\":5,", game.UntilLong("== screens (scene 1)", 20));
+                Assert.True(game.UntilCounted(Hud + "m_labeExp", 20), game.Screen);
+
+                // Key A's blast wave, then key B's magic clock: each comes, ends and frees the bars for the next.
+                string played = "";
+                foreach ((string key, string skill, string kind) in new[] { ("A", "m_preSkill[8](Clone)", "[BlastWaveSkillAI"), ("B", "m_preSkill[9](Clone)", "[MagicClockAI") })
+                {
+                    string come = game.Send("key " + key);
+                    for (int i = 0; i < 5 && !come.Contains(kind); i++) come += game.Send("look " + skill);
+                    Shows("object " + skill + " " + kind, come);
+                    string gone = "";
+                    for (int i = 0; i < 12 && !gone.Contains("no object at " + skill); i++) gone += game.Send("key M") + game.Send("wait 1") + game.Send("look " + skill);
+                    Shows("no object at " + skill, gone);
+                    played += come + gone;
+                }
+                Assert.DoesNotContain("[PetBattle]", game.Send("look PetBattleManage"));
+                Assert.DoesNotContain("Exception", played);
+            }
+        }
+
+        [Fact]
         public void TheHelperTheServerNamesIsTheRoundsAssistWhenItWasChosenOrOfferedAndNoneOtherwise()
         {
             GameData data = new GameData();

@@ -91,8 +91,9 @@ namespace Tests
             using (GameSession game = new GameSession())
             {
                 game.RegisterAndLogIn("13966601002", "secret1", "shPay");
-                // No top-up yet: the first-pay gift is not offered (its button shows with the gift), and the screen leads to the shop.
-                game.Send("click UIManage/m_UIMainGame/m_btnFirstPay");
+                // No top-up yet: the first-pay gift is not offered (its button shows with the gift), and the screen leads to the shop;
+                // its own close is its one way back.
+                Assert.DoesNotContain("button UIManage/m_UIFirstPay/m_backbtn", game.Send("click UIManage/m_UIMainGame/m_btnFirstPay"));
                 Shows("m_objContentTwo/m_objGetRewardsButton is not shown", game.Send("click UIManage/m_UIFirstPay/m_objContentTwo/m_objGetRewardsButton"));
                 string shop = game.Send("click UIManage/m_UIFirstPay/m_okbtn");
                 Shows(Shop + "grid/itemPrefab000/m_labSellNum: 60", shop);

@@ -191,7 +191,7 @@ namespace Tests
                 Assert.Contains("\"fp\":30", spin);
                 string won = game.Until("mLabShow: You won");
                 Shows(Slots + "/mLabTotalFrindShip: 30", won);
-                Assert.Matches(@"showBubble/mLabShow: You won \S.* \d+", won);
+                Assert.Matches(@"showBubble/mLabShow: You won (Coins|Energy|Diamonds|Experience) \d+", won);
 
                 // New slots for 10 of the 10 diamonds; the next refresh finds too few diamonds.
                 Shows("normalContentLab: Refresh the slots for 10 diamonds?", game.Send("click " + Slots + "/mBtnUpdate"));

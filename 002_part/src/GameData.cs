@@ -1238,11 +1238,12 @@ public class GameData : SingletonSystem<GameData>
     {
         get
         {
-            // The cached pet is reselected whenever UsePetID changes. If no pet matches, the stale
-            // previous pet is returned.
+            // The cached pet is reselected whenever UsePetID changes. If no pet matches (none in use),
+            // there is none.
             if (mPetList != null)
                 if (mCurrentPet == null || mCurrentPet.ConstDataID != mActorData.UsePetID)
                 {
+                    mCurrentPet = null;
                     for (int i = 0; i < mPetList.Count; i++)
                     {
                         if (mPetList[i].ConstDataID == mActorData.UsePetID)

@@ -11,7 +11,7 @@ namespace UnityEngine.Internal
 {
     /// <summary>
     /// Prefabs.tsv, one row per fact: owner (the component class with the inspector field), field, then either
-    /// a size (component and member empty: the number of elements of the field's unsized list), a component that
+    /// a size (component and member empty: the number of elements of the field's unsized list; 0 for a single field: the prefab left it empty), a component that
     /// the object the field holds carries (member empty), a serialized value (the member of that component; an enum by its name), or
     /// its tag or whether it starts open (component GameObject, member tag or active), its blank children (component children,
     /// value their positions) or the container it lies in (component parent, value the container's name).

@@ -147,7 +147,7 @@ namespace UnityEngine.Internal
                         f.SetValue(c, a);
                     }
                     else if (Art(ft) && Object.IsNull(v as Object)) f.SetValue(c, Asset(c.GetType().Name + "/" + f.Name, ft));
-                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f)) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c));
+                    else if (IsWirable(ft) && Object.IsNull(v as Object) && created < MaxObjectsPerWire && !HandedIn(f) && Layout.Size(c, f.Name) != 0) f.SetValue(c, Blank(WindowOf(c, f) ?? c.go, f, ft, f.Name, c));
                     else if (v == null && ft.IsArray && Layout.Size(c, f.Name) is int n) f.SetValue(c, Entries(c, f, n));
                     else if (v == null) f.SetValue(c, Default(ft));
                 }
