@@ -71,8 +71,8 @@ namespace Tests
                 Assert.Equal("Piece of Princess", Label(locked, Role + "itemNameLabel"));
                 Assert.DoesNotContain("button " + Role + "unlcokButton", locked);
                 string skill = game.Send("click " + Role + "skill1Button");
-                Assert.Equal("Rose Rain", Label(skill, Role + "skillInfoPanel/skillName"));
-                Assert.Equal("Petals hit many ducks.", Label(skill, Role + "skillInfoPanel/skillInfo"));
+                Assert.Equal("Magic Light", Label(skill, Role + "skillInfoPanel/skillName"));
+                Assert.Equal("Nine lights strike the ducks.", Label(skill, Role + "skillInfoPanel/skillInfo"));
                 game.Send("click " + Role + "skillInfoPanel/backButton");
 
                 game.Send("click " + Role + "lastButton");
