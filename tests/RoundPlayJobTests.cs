@@ -11,6 +11,21 @@ namespace Tests
     {
         const string Hud = "Main Camera/";
 
+        /// <summary>
+        /// The role's skill on key: its object (skill) or a part of it (skill + part) shows as shown says, then the skill ends
+        /// and its object goes (a heart a second keeps the role in play). Returns all it printed.
+        /// </summary>
+        static string SkillComesAndGoes(GameSession game, string key, string skill, string part, string shown)
+        {
+            string come = game.Send("key " + key);
+            for (int i = 0; i < 5 && !come.Contains("object " + skill + shown); i++) come += game.Send("look " + skill + part);
+            Shows("object " + skill + shown, come);
+            string gone = "";
+            for (int i = 0; i < 12 && !gone.Contains("no object at " + skill); i++) gone += game.Send("key M") + game.Send("wait 1") + game.Send("look " + skill);
+            Shows("no object at " + skill, gone);
+            return come + gone;
+        }
+
         [Fact]
         public void WithAHelperOwnedItemsAreUsedAsTheRoundStartsThenThePlayerPausesChangesASettingResumesAndCallsASkill()
         {
@@ -103,18 +118,13 @@ namespace Tests
                 Shows("object PetBattleManage/mPreBullet(Clone) [PetBullet, BoxCollider]", pet);
 
                 // Key B: the Mermaid's whale swims in around the screen, then leaves and the skill ends.
-                string whale = game.Send("key B");
-                for (int i = 0; i < 5 && !whale.Contains("mWhale [Whale"); i++) whale += game.Send("look m_preSkill[11](Clone)/mWhale");
-                Shows("object m_preSkill[11](Clone)/mWhale [Whale, BoxCollider", whale);
-                string gone = "";
-                for (int i = 0; i < 12 && !gone.Contains("no object at m_preSkill[11](Clone)"); i++) gone += game.Send("key M") + game.Send("wait 1") + game.Send("look m_preSkill[11](Clone)");
-                Shows("no object at m_preSkill[11](Clone)", gone);
+                string whale = SkillComesAndGoes(game, "B", "m_preSkill[11](Clone)", "/mWhale", "/mWhale [Whale, BoxCollider");
 
                 // Ten seconds into the fight the pet launches its missile.
                 string missile = "";
                 for (int i = 0; i < 10 && !missile.Contains("[ForkJi"); i++) missile += game.Send("key M") + game.Send("wait 1") + game.Send("look");
                 Shows("object m_preForkJi(Clone) [ForkJi", missile);
-                Assert.DoesNotContain("Exception", pet + whale + gone + missile);
+                Assert.DoesNotContain("Exception", pet + whale + missile);
             }
         }
 
@@ -138,17 +148,8 @@ namespace Tests
                 Assert.True(game.UntilCounted(Hud + "m_labeExp", 20), game.Screen);
 
                 // Key A's blast wave, then key B's magic clock: each comes, ends and frees the bars for the next.
-                string played = "";
-                foreach ((string key, string skill, string kind) in new[] { ("A", "m_preSkill[8](Clone)", "[BlastWaveSkillAI"), ("B", "m_preSkill[9](Clone)", "[MagicClockAI") })
-                {
-                    string come = game.Send("key " + key);
-                    for (int i = 0; i < 5 && !come.Contains(kind); i++) come += game.Send("look " + skill);
-                    Shows("object " + skill + " " + kind, come);
-                    string gone = "";
-                    for (int i = 0; i < 12 && !gone.Contains("no object at " + skill); i++) gone += game.Send("key M") + game.Send("wait 1") + game.Send("look " + skill);
-                    Shows("no object at " + skill, gone);
-                    played += come + gone;
-                }
+                string played = SkillComesAndGoes(game, "A", "m_preSkill[8](Clone)", "", " [BlastWaveSkillAI")
+                    + SkillComesAndGoes(game, "B", "m_preSkill[9](Clone)", "", " [MagicClockAI");
                 Assert.DoesNotContain("[PetBattle]", game.Send("look PetBattleManage"));
                 Assert.DoesNotContain("Exception", played);
             }
