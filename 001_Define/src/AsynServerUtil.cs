@@ -131,7 +131,7 @@ public class AsynServerUtil : IgnoreTimeScale
         }
 
         //没有等待回传的action
-        if (list.Count == 0 && uiConnecting.activeSelf)
+        if (list.Count == 0 && uiConnecting != null && uiConnecting.activeSelf)
         {
 
             TriggerMyEvent();
@@ -177,11 +177,15 @@ public class AsynServerUtil : IgnoreTimeScale
 
     void ThreadProc(System.Object stateInfo)
     {
+        ActionData ActionData = (ActionData)stateInfo;
+        ResponseState rs = ActionData.HandleAction();
         lock (stateInfo)
         {
-            ActionData ActionData = (ActionData)stateInfo;
-            ActionData.rs = ActionData.HandleAction();
-            ActionData.state = ActionState.Finished;
+            if (ActionData.state != ActionState.Finished)
+            {
+                ActionData.rs = rs;
+                ActionData.state = ActionState.Finished;
+            }
         }
 
 
