@@ -82,7 +82,7 @@ public class BaseAI : MonoBehaviour
     public void PlaytAnimationCrossFade(int stateNum, float speed)
     {
         // Only the upper bound is checked here.
-        if (stateNum > m_allState.Length - 1)
+        if (m_allState == null || stateNum > m_allState.Length - 1)
         {
             Debug.Log("Out Range");
             return;
@@ -100,7 +100,7 @@ public class BaseAI : MonoBehaviour
     /// <param name="speed">动画播放速度</param>
     public void PlaytAnimation(int stateNum, float speed)
     {
-        if (stateNum > m_allState.Length - 1)
+        if (m_allState == null || stateNum > m_allState.Length - 1)
         {
             Debug.Log("Out Range");
             return;
@@ -126,7 +126,7 @@ public class BaseAI : MonoBehaviour
     public void StopAnimation()
     {
         //有动画
-        if (!m_bNoAnimation)
+        if (!m_bNoAnimation && m_allState != null)
         {
             // Time and speed are zeroed so the pose freezes at the first frame, then Stop follows
             // 0.1 s later.
@@ -174,7 +174,7 @@ public class BaseAI : MonoBehaviour
     public string GetAnimation(int nNum)
     {
         // An out-of-range index returns an empty string instead of throwing.
-        if (nNum > m_allState.Length - 1)
+        if (m_allState == null || nNum > m_allState.Length - 1)
         {
             Debug.Log("Out Range");
             return string.Empty;
