@@ -38,6 +38,7 @@ public class BattleFriendAI : BaseAI, TextureAnimationCallBack
     private bool m_bMaxBullet = false; 
     private bool m_bFast = false;
 	private bool m_bAutomaticOn = false;
+    private bool m_bDead = false;
     private GameObject m_objFriendMessage;
     private GameObject m_objMeMessage;
 
@@ -244,6 +245,7 @@ public class BattleFriendAI : BaseAI, TextureAnimationCallBack
     /// </summary>
     public void Dead()
     {
+        m_bDead = true;
         StopFire();
         PetBattleManage.Instance.RecycleAllPetBullet(PetBattleManage.SetWhosePet.SetFriendPet);
         m_txFriendHead.material = MainManage.GetAssetManager().GetRoleDieIcon(GameData.Instance.BattleFriend.RoleID);
@@ -252,6 +254,7 @@ public class BattleFriendAI : BaseAI, TextureAnimationCallBack
     #region 复活
     public void Revive()
     {
+        m_bDead = false;
         PetBattleManage.Instance.RecycleAllPetBullet(PetBattleManage.SetWhosePet.SetFriendPet);
         ToFire();
 
@@ -458,7 +461,8 @@ public class BattleFriendAI : BaseAI, TextureAnimationCallBack
 
     public void CloseFast()
     {
-        ToFire();
+        if (!m_bDead)
+            ToFire();
         // Waits 0.1 s before resuming animation; see ContinueAnimationDelay.
         StartCoroutine(ContinueAnimationDelay(0, m_fAnimationSpeed));
         m_objFast.SetActive(false);
