@@ -49,7 +49,10 @@ public class BattleProtectTrigger : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
+		if (m_bIsShow)
+			return;
 		// Started by name so OnTriggerExit can cancel the 2 s warm-up.
+		StopCoroutine("OpenEffect");
 		StartCoroutine("OpenEffect");
     }
 
