@@ -57,6 +57,7 @@ public class HastilyRodsManage : MonoBehaviour
             List<int> listNum = null;
             // If the row is missing, num is 0 and no groups are built.
             GetHastilityRodsData(mSceneLeave,out num,out listNum,out mSpeed,out mMaxSpeed);
+            num = Mathf.Min(num, listNum.Count);
             mArrGroupParent = new Transform[num];
             mHastilyRodsPoolStack = new HastilyRodsPoolStack[num];
             GameObject tempobj = null;
@@ -226,9 +227,9 @@ public class HastilyRodsManage : MonoBehaviour
                         }
                     }
                 }
-                // Past the pre-spawned groups, spawning continues only while more than 11 blocks
-                // wait in the recycle queues; otherwise the loop waits a frame.
-                if ((nOnceInitCount < 11 && nCurGroup < nNeedPrepareGrop) || (mHastilyRodsMonsterManage.mQueueHastilyodsBricsMonster.Count + mHastilyRodsMonsterManage.mQueueHastilyodsBricshootMonster.Count > 11))
+                // Past the pre-spawned groups, spawning continues as earlier groups come into view,
+                // or while more than 11 blocks wait in the recycle queues; otherwise the loop waits a frame.
+                if ((nOnceInitCount < 11 && nCurGroup < nCurGroupIntoScreen + nNeedPrepareGrop) || (mHastilyRodsMonsterManage.mQueueHastilyodsBricsMonster.Count + mHastilyRodsMonsterManage.mQueueHastilyodsBricshootMonster.Count > 11))
                 {
                     if (mHastilyRodsPoolStack[nCurGroup].mListItemType[nGropInitCount] == HastilyodsItemType.Brics)
                     {
