@@ -447,12 +447,31 @@ namespace Define.Pet
 		private void BulletDequeue(PetBasicMessage _petBasicMessage,Vector3 bulletInitPos,GameObject preBullet)
 		{
 			PetBullet petBullet = null;
-			// A reused bullet only gets a new position. Its direction, rotation, damage and id
-			// stay as they were set when it was created.
+			Vector3 shootDir = Vector3.up;
+			// For pets 4 and 10 (3 shots each), the first shot goes right at (0.4, 1), the
+			// second left at (-0.4, 1), and the third straight up. Other pets always fire up.
+			if (_petBasicMessage.GetPetNum == 4 || _petBasicMessage.GetPetNum == 10)
+			{
+				if (_petBasicMessage.mCurShootBulletNum == _petBasicMessage.GetShootCountOnce - 1)
+				{
+					shootDir = new Vector3(0.4f,1.0f,0.0f);
+				}
+				else if (_petBasicMessage.mCurShootBulletNum == _petBasicMessage.GetShootCountOnce - 2)
+				{
+					shootDir = new Vector3(-0.4f,1.0f,0.0f);
+				}	
+			}
+			// A reused bullet gets a new position, message and rotation for this shot.
 			if (mQueuePetBullet.Count > 0)
 			{
 				petBullet = mQueuePetBullet.Dequeue();
 				petBullet.GetTraBulletCache.position = bulletInitPos;
+				petBullet.GetPetBulletMessage = new PetBulletMessage(){
+																	  mBulletId = _petBasicMessage.GetPetNum,
+																	  mDamage   = _petBasicMessage.GetPetAttackValue,
+																	  mShootDir = shootDir
+																	 };
+				petBullet.GetTraBulletCache.rotation = Quaternion.FromToRotation(Vector3.up,shootDir);
 				NGUITools.SetActive(petBullet.GetObjCache,true);			
 			}
 			else
@@ -461,20 +480,6 @@ namespace Define.Pet
 				_objCache.transform.parent   = _petBasicMessage.GetTraPetCache.parent;
 				_objCache.transform.position = bulletInitPos;
 				petBullet = _objCache.GetComponent<PetBullet>();
-				Vector3 shootDir = Vector3.up;
-				// For pets 4 and 10 (3 shots each), the first shot goes right at (0.4, 1), the
-				// second left at (-0.4, 1), and the third straight up. Other pets always fire up.
-				if (_petBasicMessage.GetPetNum == 4 || _petBasicMessage.GetPetNum == 10)
-				{
-					if (_petBasicMessage.mCurShootBulletNum == _petBasicMessage.GetShootCountOnce - 1)
-					{
-						shootDir = new Vector3(0.4f,1.0f,0.0f);
-					}
-					else if (_petBasicMessage.mCurShootBulletNum == _petBasicMessage.GetShootCountOnce - 2)
-					{
-						shootDir = new Vector3(-0.4f,1.0f,0.0f);
-					}	
-				}
 				petBullet.GetPetBulletMessage = new PetBulletMessage(){
 																	  mBulletId = _petBasicMessage.GetPetNum,
 																	  mDamage   = _petBasicMessage.GetPetAttackValue,
