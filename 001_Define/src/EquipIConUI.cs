@@ -13,10 +13,12 @@ public class EquipIConUI : MonoBehaviour {
     private string[] frameLevelSpriteName = {"copperUpperCorner","sliverUpperCorner", "goldenUpperCorner","colorUpperCorner"};
     private string[] frameSpriteName = {"copperBox","silverBox","goldenBox", "colorBox"};
     List<EquipmentCoreData> m_listEquipDatas = new List<EquipmentCoreData>();
+    private Vector3[] m_baseIConPos;
 
     public void ShowEquips()
     {
         RoleData roleData = SingletonSystem<GameData>.Instance.CurrentRole;
+        m_listEquipDatas.Clear();
 
         // Slot numbers begin at 1, so array index i matches slot i + 1.
         for (int i = 0; i < m_objEquipICon.Length; i++)
@@ -24,20 +26,26 @@ public class EquipIConUI : MonoBehaviour {
             RoleWearEquipSlotStatus slotStatus = SingletonSystem<GameData>.Instance.CheckRoleWearStatus(i + 1, roleData);
             if (slotStatus == RoleWearEquipSlotStatus.HasEquip)
             {
-                // The list is never cleared, so calling this more than once adds duplicate entries
-                // and breaks the icon layout.
+                // The list is rebuilt on every call, one entry per equipped slot.
                 m_listEquipDatas.Add(SingletonSystem<GameData>.Instance.GetEquipDataByRoleSlot(roleData, i + 1));
             }
         }
 
         Vector3 pos = Vector3.zero;
 
+        if (m_baseIConPos == null)
+        {
+            m_baseIConPos = new Vector3[m_objEquipICon.Length];
+            for (int i = 0; i < m_objEquipICon.Length; i++)
+                m_baseIConPos[i] = m_objEquipICon[i].transform.localPosition;
+        }
+
         for (int i = 0; i < m_objEquipICon.Length; i++)
         {
-            pos = m_objEquipICon[i].transform.localPosition;
+            pos = m_baseIConPos[i];
             // Each icon is moved 250 units left for every equipped item after the first. With 3
             // items, that is a 500 unit shift.
-            pos.x -= 250 * (m_listEquipDatas.Count - 1);
+            pos.x -= 250 * Mathf.Max(m_listEquipDatas.Count - 1, 0);
             m_objEquipICon[i].transform.localPosition = pos;
 
             if (m_listEquipDatas.Count > i)
