@@ -84,8 +84,8 @@ public class FriendBeyondSystem : MonoBehaviour
                 // Only a strictly higher score overtakes; a tie keeps the current friend.
                 if (mBeyondFriendScore < plScore)
                 {
-                    // This state stays set after the burst, so the next overtake waits for one
-                    // check that switches to the ring or to none.
+                    // This state stays set until the burst ends, then clears so the next friend
+                    // can be overtaken on the following check.
                     if (mCurEffectState != EffectState.FlashRingWithBlastingEffect)
                     {
                         mCurEffectState = EffectState.FlashRingWithBlastingEffect;
@@ -109,6 +109,7 @@ public class FriendBeyondSystem : MonoBehaviour
                         StartCoroutine(IEShowBlastingEffect(0.2f, 0.0f, delegate()
                                                     {
                                                         UpdateBeyondFriend();
+                                                        mCurEffectState = EffectState.NoneEffect;
                                                     }));
                     }
                 }
