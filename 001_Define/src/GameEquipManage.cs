@@ -56,11 +56,11 @@ public class GameEquipManage : MonoBehaviour
 			if (data.mEquipEffect == EquipEffect.EE_IMPROVE_BULLET_DAMAGE)
 			{
 				// A value of 1.0 or less counts as a ratio, and larger values as a flat bonus.
-				// Example: damage 100 with 0.5 adds round(1.5 * 100) = 150, giving 250. With 20 it
+				// Example: damage 100 with 0.5 adds round(0.5 * 100) = 50, giving 150. With 20 it
 				// adds 20.
 				if (data.mEquipedIncrease <= 1.0f)
 				{
-					MainManage.GetBulletManage().GetPlayerAttackDamage += Mathf.RoundToInt(((1.0f + data.mEquipedIncrease)
+					MainManage.GetBulletManage().GetPlayerAttackDamage += Mathf.RoundToInt(((data.mEquipedIncrease)
 					                                                                       * MainManage.GetBulletManage().GetPlayerAttackDamage));
 				}
 				else
