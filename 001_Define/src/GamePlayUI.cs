@@ -229,6 +229,7 @@ public class GamePlayUI : IgnoreTimeScale
     private float m_fTargetByTime = 0f;
     private int m_nAddExpByTime = 100;
     private float m_fGameTotalPlayTime = 0f;
+    private bool m_bPlayTimeCounting = false;
     
     public void AddExp(int addNum)
     {
@@ -255,6 +256,7 @@ public class GamePlayUI : IgnoreTimeScale
         // Play time carries on from the value saved in MainManage, not from zero.
         // SaveGameTotalPlayTime writes it back.
         m_fGameTotalPlayTime = MainManage.g_fGameTotalPlayTime;
+        m_bPlayTimeCounting = true;
         while (true)
         {
             m_fGameTotalPlayTime += Time.deltaTime;
@@ -877,13 +879,15 @@ public class GamePlayUI : IgnoreTimeScale
     /// <param name="pause"></param>
     void OnApplicationPause(bool pause)
     {
-        this.SaveGameTotalPlayTime();
+        if (m_bPlayTimeCounting)
+            this.SaveGameTotalPlayTime();
         if (SingletonSystem<GameData>.Instance.BattleFriend != null)
         {
             // When the app goes to the background in versus play, the game is reported as over.
             // When it comes back, the run is settled and left.
             if (pause)
             {
+                ComputeScore();
                 BattleServerWork.Instance.BattleGameOver(PlayerData.g_nNewExp, PlayerData.g_nNewScore, (result) =>
                 {
 
