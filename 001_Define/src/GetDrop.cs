@@ -523,15 +523,18 @@ public class GetDrop : MonoBehaviour, TextureAnimationCallBack
             if (!m_bFastWithoutTime)
             {
                 m_fItemFastTime -= 0.05f;
+            }
 
-                // When fast mode gets blocked partway through, it ends at once, both timed and
-                // untimed.
-                if (m_gpu.m_sm.IsStopFast())
-                {
-                    m_fItemFastTime = 0.0f;
-                    m_bFastWithoutTime = false;
-                    m_gpu.m_iu.ItemUIClose(5);
-                }
+            // When fast mode gets blocked partway through, it ends at once, both timed and
+            // untimed.
+            if (m_gpu.m_sm.IsStopFast())
+            {
+                m_fItemFastTime = 0.0f;
+                m_bFastWithoutTime = false;
+                m_gpu.m_iu.ItemUIClose(5);
+            }
+            if (!m_bFastWithoutTime)
+            {
                 m_gpu.m_iu.ItemUICDReduce(5, m_fItemFastTime);
             }
             yield return new WaitForSeconds(0.05f);
