@@ -361,7 +361,9 @@ public class GoldDuckCome : MonoBehaviour
 		if (mDamage != 0 && mGoldDuck != null)
 		{
 			int goldDuckId = mGoldDuck.GetGoldDuckId();
-			BaseServerWork<BattleServerWork>.Instance.AttackMonster(mDamage, goldDuckId, 
+			int sentDamage = mDamage;
+			mDamage = 0;
+			BaseServerWork<BattleServerWork>.Instance.AttackMonster(sentDamage, goldDuckId, 
 				delegate(ServerResultData resultData)
 				{
 					if (resultData.isResultSuccess)
@@ -373,15 +375,14 @@ public class GoldDuckCome : MonoBehaviour
 						{
 							mGoldDuckManage.ServerUpdateHp(serverHp, mGoldDuck);
 						}
-						else
+						else if (mGoldDuckManage != null && mGoldDuck != null)
 						{
 							// 調整血量
 							mGoldDuckManage.ServerUpdateHp(0, mGoldDuck);
 						}
 					}
-					// This is reset in the reply callback, so damage dealt while the request is
-					// waiting is cleared as well.
-					mDamage = 0;
+					// The sent damage was taken off when the request was made, so damage dealt
+					// while the request is waiting is kept for the next sync.
 				}
 			);
 		}
