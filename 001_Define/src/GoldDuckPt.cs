@@ -79,7 +79,8 @@ public class GoldDuckPt : MonoBehaviour
         Vector3[] rtnPosArr = new Vector3[nRtnNum];
 		for (int i = 0; i < nRtnNum; i++) 
 		{	// 跳動總數
-			int nRnd = Random.Range(nRtnNum * i, nRtnNum * (i + 1));
+			int nStep = Mathf.Min(nRtnNum, mTraHeadGoldDuck.Length / nRtnNum);
+			int nRnd = Random.Range(nStep * i, nStep * (i + 1));
             // 直接輸入 XYZ資料進去
             rtnPosArr[i] = mTraHeadGoldDuck[nRnd].position;
             rtnPosArr[i].z = 0;
