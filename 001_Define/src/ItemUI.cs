@@ -45,9 +45,9 @@ public class ItemUI : MonoBehaviour, CDFinishCallBack {
 			nItemStone = item.Count;
 		}
 		
-		// Fires when an extend-time item is owned, or when the stone count exactly equals the
+		// Fires when an extend-time item is owned, or when the stone count is at least the
 		// ITEM_STONE count constant.
-		if (SingletonSystem<GameData>.Instance.GetItemCount((int)Define.ITEM_STORE_TYPE.ADD_ITEM_TIME) > 0 || nItemStone == (int)Define.ITEM_STORE_COUNT.ITEM_STONE) {
+		if (SingletonSystem<GameData>.Instance.GetItemCount((int)Define.ITEM_STORE_TYPE.ADD_ITEM_TIME) > 0 || nItemStone >= (int)Define.ITEM_STORE_COUNT.ITEM_STONE) {
 			AddTime(3);
 			GetItemUI((int)Define.ITEM_SET.ADD_ITEM_TIME, (int)Define.ITEM_SET.ADD_ITEM_TIME_CD);
 
