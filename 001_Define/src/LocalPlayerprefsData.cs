@@ -307,14 +307,13 @@ public class LocalPlayerprefsData
         }
         DateTime lastdateTime = GetLastLoadGamblingDateTime();
 
-        // Example: last load on day D at 20:00 gives checks at D+1 03:00 and D+1 15:00. Any time
-        // after D+1 03:00 passes the first test, so the 15:00 test can only be true when the first
-        // already is.
+        // Example: last load on day D at 10:00 gives checks at D 15:00 and D+1 03:00; a load at or
+        // after D 15:00 waits for D+1 03:00.
         DateTime nextdatetime = lastdateTime.AddDays(1);
         DateTime nextdatetime3 = new DateTime(nextdatetime.Year, nextdatetime.Month, nextdatetime.Day, 3, 0, 0, 0);
-        DateTime nextdatetime15 = new DateTime(nextdatetime.Year, nextdatetime.Month, nextdatetime.Day, 15, 0, 0, 0);
+        DateTime nextdatetime15 = new DateTime(lastdateTime.Year, lastdateTime.Month, lastdateTime.Day, 15, 0, 0, 0);
 
-        if (DateTime.Now.CompareTo(nextdatetime3) >= 0 || DateTime.Now.CompareTo(nextdatetime15) >= 0)
+        if (DateTime.Now.CompareTo(nextdatetime3) >= 0 || (lastdateTime.CompareTo(nextdatetime15) < 0 && DateTime.Now.CompareTo(nextdatetime15) >= 0))
         {
             Debug.Log("update reward !");
             return true;
