@@ -176,6 +176,9 @@ namespace Tests
             GameObject receiver = new GameObject("alipay");
             receiver.transform.parent = screen.transform;
             receiver.AddComponent<Alipay>();
+            // A box that an earlier test left open goes first: a new message waits until the open one has closed.
+            UnityEngine.Object.Destroy(MainManage.GetMessageBoxManager().gameObject);
+            Engine.Frame(0f);
 
             var answers = new (string method, string answer, string message)[]
             {
@@ -191,6 +194,9 @@ namespace Tests
             {
                 Assert.Equal(new List<string> { message }, Messages(() => receiver.SendMessage(method, answer)));
                 MainManage.GetMessageBoxManager().SendMessage("ClickConfirmButton");
+                // The confirmed box shrinks away over its frames before the next answer comes.
+                for (int frame = 0; frame < 3; frame++)
+                    Engine.Frame(MessageBoxManager.OPEN_SECONDS);
             }
             // The screen hears of each end only once its message is confirmed, and never of a success.
             Assert.Equal(answers.Length, screen.Results.Count);

@@ -103,8 +103,8 @@ public class MessageBoxManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every overload ends here. The message is queued first, then NextMessage decides whether it
-    /// shows now or after the current box closes.
+    /// Every overload ends here. The message is queued first, and shows now if no box is open,
+    /// otherwise after the current box closes.
     /// </summary>
     public void AddNewMessage(string title, string content, string[] buttonNames, System.Action[] actions, PointType pointType, int number, MessageType messageType = MessageType.Normal)
     {
@@ -119,7 +119,8 @@ public class MessageBoxManager : MonoBehaviour {
         data.number = number;
         mDataQueue.Enqueue(data);
 
-        NextMessage();
+        if (mIsClosed)
+            NextMessage();
     }
 
     /// <summary>
@@ -129,6 +130,7 @@ public class MessageBoxManager : MonoBehaviour {
     void ShowMessage(MessageBoxData messageData)
     {
         mCurrentMessageData = messageData;
+        mIsClosed = false;
         titleGroup.SetActive(!string.IsNullOrEmpty(messageData.title));
         noTitleGroup.SetActive(string.IsNullOrEmpty(messageData.title));
         titleLab.text = messageData.title;
