@@ -324,7 +324,7 @@ public class NewTeaching : MonoBehaviour
                 m_bClick = false;
                 // If the reward was already claimed, the tutorial closes after one click.
                 // Otherwise a second text is shown, then the reward is requested, and the tutorial
-                // closes only if the server reports success.
+                // closes. If the server reports failure, step 15 stays saved so it runs again.
                 if (SingletonSystem<GameData>.Instance.ExtraData.ReceviedNoviceTeachingReward)
                 {
                     yield return StartCoroutine(HideGuide(15, () => { return !m_bClick; }));
@@ -347,6 +347,11 @@ public class NewTeaching : MonoBehaviour
                                 SingletonSystem<GameData>.Instance.ExtraData.ReceviedNoviceTeachingReward = true;
                                 MainManage.GetAudioManage().PlayReceiveActivityAwardsSound();
                                 PlayerPrefs.SetInt("GuideSwitchOn", 0);
+                                m_objCache.SetActive(false);
+                            }
+                            else
+                            {
+                                PlayerPrefs.SetInt("TeachingNum", 15);
                                 m_objCache.SetActive(false);
                             }
                         });
