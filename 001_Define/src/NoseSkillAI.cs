@@ -30,12 +30,12 @@ public class NoseSkillAI : BaseSkill
         }
         yield return new WaitForSeconds(2f);
 
-        // The boost is the current level times 100, for example 300 at level 3. It is subtracted
-        // again with a fresh GetCurLevel call, so a level change during KEEP_TIME leaves a
-        // different amount behind.
-        MainManage.GetBulletManage().GetPlayerAttackDamage += MainManage.GetProductionManage().GetCurLevel() * 100;
+        // The boost is the current level times 100, for example 300 at level 3. The same amount
+        // is subtracted again after KEEP_TIME, even if the level changes meanwhile.
+        var boost = MainManage.GetProductionManage().GetCurLevel() * 100;
+        MainManage.GetBulletManage().GetPlayerAttackDamage += boost;
         yield return new WaitForSeconds(m_roleSkill.n_KEEP_TIME);
-        MainManage.GetBulletManage().GetPlayerAttackDamage -= MainManage.GetProductionManage().GetCurLevel() * 100;
+        MainManage.GetBulletManage().GetPlayerAttackDamage -= boost;
         yield return new WaitForSeconds(1f);
 
         SkillEnd();
