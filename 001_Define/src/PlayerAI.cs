@@ -373,7 +373,8 @@ public class PlayerAI : BaseAI, TextureAnimationCallBack {
 		}
 		m_traCharacter.localEulerAngles = m_v3EulerAngles;
 		m_bResetting = true;
-		StartCoroutine(Reset());		
+		StopCoroutine("Reset");
+		StartCoroutine("Reset");		
 	}
 	
 	IEnumerator Reset() {
