@@ -104,12 +104,15 @@ public class PlumBulletShape : BaseBulletShape
 		//初始为0速度
 		for (int i = 0; i < m_listBB.Count; i++)
 		{
-			// Every bullet stops and goes back onto the rotate layer, so the whole pattern then
+			// Every bullet still on the move layer stops and goes back onto the rotate layer, so the whole pattern then
 			// orbits instead of flying outward.
-			m_listBB[i].m_speed = 0;
+			if (m_listObjBullets[i].activeSelf && m_listTraBullets[i].parent == m_traMove)
+			{
+				m_listBB[i].m_speed = 0;
 
-			//转换为转动层的子对象
-			m_listTraBullets[i].parent = m_traRotate;
+				//转换为转动层的子对象
+				m_listTraBullets[i].parent = m_traRotate;
+			}
 		}
 		
 		yield return null;
