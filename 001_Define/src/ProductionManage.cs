@@ -359,8 +359,8 @@ public class ProductionManage : MonoBehaviour
 					{
 						// The server picks the event so both sides of a friend battle get the same
 						// one. m_nRandomEventNum counts how many have been taken and goes up only
-						// on success. On failure no event runs, yet true is still returned and
-						// production stays stopped.
+						// on success. On failure no event runs and production goes on with the
+						// next entry.
 						BaseServerWork<BattleServerWork>.Instance.GetRandomEvent(m_nRandomEventNum,(ServerResultData ssr)=>
 						                                                         {
 							if(ssr.isResultSuccess)
@@ -369,6 +369,10 @@ public class ProductionManage : MonoBehaviour
 								var result = ssr.result as Action_BattleGetRandomEventResult;
 								productionMonsterData.m_nLittleType = result.RandomEventNo;
 								ToProductionMonster(productionMonsterData, nMonsterNum);
+							}
+							else
+							{
+								ContinueProduction();
 							}
 						});
 						// Returning true here stops the main chain before the reply comes in. The
