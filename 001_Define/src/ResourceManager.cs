@@ -39,7 +39,7 @@ public class ResourceManager : Singleton<ResourceManager> {
         get
         {
             // WWW needs a URL, not a plain file path, to read from persistent storage.
-            return "file:/" + Application.persistentDataPath;
+            return (Application.persistentDataPath.StartsWith("/") ? "file://" : "file:/") + Application.persistentDataPath;
         }
     }
 
@@ -298,8 +298,14 @@ public class ResourceManager : Singleton<ResourceManager> {
         if (!mAssetDatas.ContainsKey(assetStr))
         {
             // If LoadAsset adds nothing (the name is not in the manifest, or the read failed), the
-            // indexer on the next line throws KeyNotFoundException.
+            // callback receives null.
             yield return StartCoroutine(LoadAsset(assetStr));
+        }
+        if (!mAssetDatas.ContainsKey(assetStr))
+        {
+            if (callback != null)
+                callback(null);
+            yield break;
         }
         yield return StartCoroutine(mAssetDatas[assetStr].LoadAsync(loadName, typeof(T)));
 
