@@ -70,6 +70,7 @@ public class SceneManage : MonoBehaviour
     private int m_nCurLevel;
     private int m_nUsingScene;
     private int m_nCurSceneScore;
+    private int m_nLastTotalScore;
     private bool m_bBossTime;
     private bool m_bSkillOff;
     private bool m_bStopFast;
@@ -449,8 +450,8 @@ public class SceneManage : MonoBehaviour
         // The scenery scroll stops while the boss fights.
         m_sceneBase.StopRun();
         MainManage.GetBulletManage().SetBossLv(nBossNum);
-        // Needs m_nCurLevel in 1..24 to match the list filled by InitBoss.
-        GameObject boss = m_listBoss[m_nCurLevel - 1];
+        // Wraps across the list filled by InitBoss, so levels past 24 start again from the first boss.
+        GameObject boss = m_listBoss[(m_nCurLevel - 1) % m_listBoss.Count];
         boss.SetActive(true);
         BossAI bossAI = boss.GetComponent<BossAI>();
         // The boss is initialised with an empty table.
@@ -509,9 +510,11 @@ public class SceneManage : MonoBehaviour
 
     void GetCurSceneScore()
     {
-        // Stores the current total score minus the value held so far. ShowSceneRate compares this
+        // Stores the current total score minus the total at the previous victory. ShowSceneRate compares this
         // result against the rating thresholds.
-        m_nCurSceneScore = MainManage.GetGamePlayUI().GetScore() - m_nCurSceneScore;
+        int nTotalScore = MainManage.GetGamePlayUI().GetScore();
+        m_nCurSceneScore = nTotalScore - m_nLastTotalScore;
+        m_nLastTotalScore = nTotalScore;
     }
 
     void Collect()
