@@ -577,9 +577,11 @@ public class ServerService : Singleton<ServerService>
 						ShowErrorMessage (resultData.command.CommandServiceName, message, () => {
 								command.CommandSeq = mwkcommand.CommandSeq;
 								// Only game-server commands are resent after a timeout; on the
-								// other servers the callback is never called.
+								// other servers the callback is called with the error.
 								if (resultData.serverType == ServerType.GameServer) {
 										SendToGameServer (mwkcommand, resultData.serverCallback);
+								} else {
+										SendCallbackHandler (resultData);
 								}
 						}, isShowError);
 				} else {
