@@ -62,15 +62,15 @@ public class TextSliderDrag : MonoBehaviour
                 {
                     if (Input.GetTouch(0).phase == TouchPhase.Ended)
                     {
-                        // On touch devices deltaPosition is stored, not the position.
-                        m_v2TouchPosEnd = Input.GetTouch(0).deltaPosition;
+                        // On touch devices the touch position is stored.
+                        m_v2TouchPosEnd = Input.GetTouch(0).position;
                     }
                 }
                 if (m_v2TouchPosBegin == Vector2.zero)
                 {
                     if (Input.GetTouch(0).phase == TouchPhase.Began)
                     {
-                        m_v2TouchPosBegin = Input.GetTouch(0).deltaPosition;
+                        m_v2TouchPosBegin = Input.GetTouch(0).position;
                     }
                 }
             }

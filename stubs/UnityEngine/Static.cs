@@ -89,6 +89,7 @@ namespace UnityEngine
 
     public struct Touch
     {
+        public Vector2 position { get; internal set; }
         public Vector2 deltaPosition { get; internal set; }
         public TouchPhase phase { get; internal set; }
     }
