@@ -179,7 +179,7 @@ public class UIBattleWaitList : UIList {
     private void InviteBattle()
     {
         UIManage.m_UIManageInstance.m_UIPromptBounced.ClosePropBounce();
-        if (dataList != null && SelectIndex != -1)
+        if (dataList != null && SelectIndex != -1 && dataList[SelectIndex] != null)
         {
             //玩家选择的朋友
             FriendData friend = (FriendData)dataList[SelectIndex];
