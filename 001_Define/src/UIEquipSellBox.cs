@@ -23,6 +23,7 @@ public class UIEquipSellBox : UIPopUpWindow
 
     public void Open(EquipmentCoreData data, RoleData roleData, Action callback)
     {
+        base.Open();
         mCallback = callback;
         if (equipItem == null)
         {
