@@ -89,14 +89,15 @@ public class UIGameScoreDetaileItem : UIListItemComponent
                 equipmentCoreData = SingletonSystem<GameData>.Instance.GetEquipDataByRoleSlot(SingletonSystem<GameData>.Instance.CurrentRole, 3);
                 break;
         }
-        // The equipment item is created once and reused, but it is hidden above and never set
-        // active again here.
+        // The equipment item is created once and reused, and shown again here after being hidden
+        // above.
         if (equipmentCoreData != null)
         {
             if (this.mEquipItems == null)
             {
                 this.mEquipItems = UIManage.m_UIManageInstance.GreateEquipItem(this.equipParentTrans);
             }
+            this.mEquipItems.gameObject.SetActive(true);
             this.mEquipItems.SetData(equipmentCoreData, SingletonSystem<GameData>.Instance.CurrentRole, true);
         }
     }
