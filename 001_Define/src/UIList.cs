@@ -101,8 +101,8 @@ public class UIList : UIBaseMoney
 			mListItems [i].OnDelete ();
 			mRecyclePool.Recycle (mListItems [i].gameObject);
 		}
-		dataList = null;
 		mListItems.Clear ();
+		dataList = null;
 	}
 
 	//将遮罩面板归位到顶部
@@ -115,6 +115,10 @@ public class UIList : UIBaseMoney
 	private void CreateItems ()
 	{
 		if (mDataList == null) {
+			for (int i = 0; i < mListItems.Count; i++) {
+				mRecyclePool.Recycle (mListItems [i].gameObject);
+			}
+			mListItems.Clear ();
 			return;
 		}
 		
