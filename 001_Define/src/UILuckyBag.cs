@@ -127,8 +127,11 @@ public class UILuckyBag : UIBaseMoney
             if (state)
             {
                 mBuyResult = datas as BuyEquipLuckyBagResult;
-
-                StartCoroutine(OpenRandomPanel());
+                // A reveal that is still running shows the result itself; one that has ended gets a new one.
+                if (!randomPanel.activeSelf)
+                {
+                    StartCoroutine(OpenRandomPanel());
+                }
             }
             else
             {
