@@ -120,7 +120,7 @@ public class UIRankMoveUp : UIBasic
         go = mPool.Get(parentTrans);
         go.name = string.Format("{0:D3}", lastScoreNum);
         mMoveItem = go.GetComponent<RankMoveUpItem>();
-        mMoveItem.InitializeData(isDown ? RankMoveUpItem.MoveType.Down : RankMoveUpItem.MoveType.Up,
+        mMoveItem.InitializeData(isDown ? RankMoveUpItem.MoveType.Up : RankMoveUpItem.MoveType.Down,
                 GameData.Instance.SelfFriendData, mCurrentRankIndex + 1);
 
         grid.Reposition();
@@ -144,9 +144,9 @@ public class UIRankMoveUp : UIBasic
         TweenScale.Begin(mMoveItem.gameObject, animationScaleSeconds, Vector3.one * animationScale);
         yield return new WaitForSeconds(animationScaleSeconds);
 
-        // Walks upward from the second last item; each passed friend swaps one cell with the
+        // Walks upward from the last item; each passed friend swaps one cell with the
         // player.
-        for (int i = mItems.Count - 2; i >= 0; i--)
+        for (int i = mItems.Count - 1; i >= 0; i--)
         {
             RankMoveUpItem item = mItems[i];
             if (item.rankIndex > mCurrentRankIndex)
