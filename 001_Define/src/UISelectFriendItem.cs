@@ -153,6 +153,7 @@ public class UISelectFriendItem : UIListItem {
             // seconds.
             string sTime = UIHelper.GetColdDownTime(Singleton<ServerTimeSystem>.Instance.ServerTime, mFriendData.UniteTime, mResetTime * 60.0f, out ts);
 
+            totalTimeInterval = TimeSpan.FromSeconds(mResetTime * 60.0f);
             double percent = ts.TotalSeconds / totalTimeInterval.TotalSeconds;
 
             timeSlider.sliderValue = float.Parse((percent).ToString());
