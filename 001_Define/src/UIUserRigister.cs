@@ -367,7 +367,7 @@ public class UIUserRigister : UIBasic
             if (state)
             {
                 m_btnsendConfirmNum.collider.enabled = false;
-                StartCoroutine(IEAutoCodeTime());
+                StartCoroutine("IEAutoCodeTime");
             }
             else
             {
