@@ -188,9 +188,9 @@ public class AchievementManager : SingletonSystem<AchievementManager>
         mSortList.Sort(CompareList);
 
         mHasNew = false;
-        // This throws if nothing is stored yet, which happens when the sortList getter runs before
-        // any UpdateList.
-        for (int i = 0; i < SingletonSystem<GameData>.Instance.AchievementList.Count; i++)
+        // Nothing is stored yet when the sortList getter runs before any UpdateList, and hasNew
+        // then stays false.
+        for (int i = 0; SingletonSystem<GameData>.Instance.AchievementList != null && i < SingletonSystem<GameData>.Instance.AchievementList.Count; i++)
         {
             if (SingletonSystem<GameData>.Instance.AchievementList[i].enState == AchievementData.State.Ready)
             {
