@@ -107,7 +107,7 @@ public class DailyQuestManager : SingletonSystem<DailyQuestManager>
   
     /// <summary>
     /// Rebuilds the list from every MISSION_SETTING row, whether or not the player has progress for
-    /// it. This needs DailyQuestList to be non-null, because the loop below reads its Count.
+    /// it. When DailyQuestList is null the flag stays false.
     /// </summary>
     void SortList()
     {
@@ -119,7 +119,7 @@ public class DailyQuestManager : SingletonSystem<DailyQuestManager>
         mSortList.Sort(CompareList);
 
         // Stops at the first claimable quest, since one is enough to set the flag.
-        for (int i = 0; i < GameData.Instance.DailyQuestList.Count; i++)
+        for (int i = 0; GameData.Instance.DailyQuestList != null && i < GameData.Instance.DailyQuestList.Count; i++)
         {
             if (GameData.Instance.DailyQuestList[i].enState == DailyQuestData.State.CanGet)
             {
