@@ -123,6 +123,11 @@ namespace Tests
             Assert.Equal("Attack +0%", sword.mEquipEffectInstructions);
             Assert.Equal(EquipmentWearState.Initiative, sword.mWearState);
 
+            // Strengthened, the piece the game keeps takes its new level's value.
+            data.UpdateEquipmentData(Piece(30, 3, 3));
+            Assert.Equal("Attack +3%", charm.mEquipEffectInstructions);
+            Assert.Equal(3f, charm.mEquipedIncrease);
+
             // The catalogue shows every piece at level 1.
             Assert.Equal(new[] { "Attack +0.5%", "Attack +2%", "Attack +1%", "Attack +1.5%" }, data.GetLocalAllEquipmentData().Select(e => e.mEquipEffectInstructions));
         }

@@ -248,8 +248,8 @@ public class GameData : SingletonSystem<GameData>
 
     public void UpdateEquipmentData(EquipData equip)
     {
-        // An upsert by SeqID. When the entry already exists, only the raw data is swapped;
-        // quality, text and increase stay as they were built at the old level.
+        // An upsert by SeqID. When the entry already exists, the raw data is swapped and the
+        // increase and effect text are rebuilt for the new level; location and wear state stay.
         EquipmentCoreData equipData = GetEquipData(equip.SeqID);
         if (equipData == null)
         {
@@ -257,7 +257,10 @@ public class GameData : SingletonSystem<GameData>
         }
         else
         {
+            EquipmentCoreData refreshed = CreateEquipmentCoreData(equip);
             equipData.mEquipData = equip;
+            equipData.mEquipedIncrease = refreshed.mEquipedIncrease;
+            equipData.mEquipEffectInstructions = refreshed.mEquipEffectInstructions;
         }
     }
 
@@ -353,10 +356,10 @@ public class GameData : SingletonSystem<GameData>
             // Each slot has its own unlock rule: slot 1 needs a given role's level, slot 2 the
             // player's level, slot 3 the number of roles owned. Any other slot ID never unlocks.
             case 1:
-                // GetRoleData returns null if that role is not owned, and reading .Level on it
-                // then throws.
+                // GetRoleData returns null if that role is not owned, and the slot then stays
+                // locked.
                 mainRole = GetRoleData(DataSetting.EQUIP_LOCK1_ROLE_ID);
-                if (mainRole.Level >= DataSetting.EQUIP_LOCK1_ROLE_LEVEL)
+                if (mainRole != null && mainRole.Level >= DataSetting.EQUIP_LOCK1_ROLE_LEVEL)
                 {
                     return true;
                 }
@@ -534,8 +537,8 @@ public class GameData : SingletonSystem<GameData>
             if (mFriendList[i].PID == pid)
             {
                 // The ranking lists are trimmed by reference before the entry leaves mFriendList.
-                // This works only while the lists still share the same objects, and UpdateFriend
-                // breaks that sharing.
+                // This works only while the lists still share the same objects, which UpdateFriend
+                // keeps by replacing the entry in every list.
                 mWeekRankFriendList.Remove(mFriendList[i]);
                 mHistoryRankFriendList.Remove(mFriendList[i]);
                 mFriendList.RemoveAt(i);
@@ -552,15 +555,23 @@ public class GameData : SingletonSystem<GameData>
         {
             if (mFriendList[i].PID == friend.PID)
             {
-                // Only mFriendList gets the new object. The ranking lists keep the old instance,
-                // so they re-sort on stale scores, and a later RemoveFriend cannot find the new
-                // object in them.
+                // The new object replaces the old instance in mFriendList and in every ranking
+                // list, so they re-sort on fresh scores and stay shared for RemoveFriend.
+                ReplaceFriendInList(mLastWeekRandFriendList, mFriendList[i], friend);
+                ReplaceFriendInList(mWeekRankFriendList, mFriendList[i], friend);
+                ReplaceFriendInList(mHistoryRankFriendList, mFriendList[i], friend);
                 mFriendList[i] = friend;
                 break;
             }
         }
         RefreshFriendRank();
         ValueChange();
+    }
+
+    private void ReplaceFriendInList(List<FriendData> list, FriendData oldFriend, FriendData newFriend)
+    {
+        int index = list.IndexOf(oldFriend);
+        if (index >= 0) list[index] = newFriend;
     }
 
     public void UpdateFriendEPTime(int pid, DateTime dt)
