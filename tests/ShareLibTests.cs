@@ -86,7 +86,11 @@ namespace Tests
             Assert.Equal(DateTime.Today.AddDays(1), passed.StartTime);
             Assert.False(passed.CheckActivity());
 
-            Assert.False(new BossGameActivity(ActivityType.BossGame, AllDay(1)).CheckActivity());
+            // A day's only opening, running as the activity is made, is kept open; so is one set for today's weekday.
+            Assert.True(new BossGameActivity(ActivityType.BossGame, AllDay(1)).CheckActivity());
+            ActivityTimeRecord weekly = AllDay(1);
+            weekly.n_OPEN_WEEK = DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)DateTime.Today.DayOfWeek;
+            Assert.True(new BossGameActivity(ActivityType.BossGame, weekly).CheckActivity());
             today.ForceEnd = true;
             Assert.False(today.CheckActivity());
         }

@@ -347,9 +347,9 @@ namespace Dravalix.MWKShareLib
                 }
                 else
                 {
-                    // A target day equal to or before today moves to next week. Example: on
+                    // A target day before today moves to next week. Example: on
                     // Wednesday (3), a value of 1 gives 1-3+7 = 5 days ahead, to Monday.
-                    if (record.n_OPEN_WEEK > (int)tmpTime.DayOfWeek)
+                    if (record.n_OPEN_WEEK >= (int)tmpTime.DayOfWeek)
                         dayOffset = record.n_OPEN_WEEK - (int)tmpTime.DayOfWeek;
                     else
                         dayOffset = record.n_OPEN_WEEK - (int)tmpTime.DayOfWeek + 7;
@@ -369,10 +369,6 @@ namespace Dravalix.MWKShareLib
             // n_OPEN_COUNT is reached.
             while (startTime.CompareTo(tmpTime) < 0)
             {
-                //累加次數
-                nowCount++;
-                //若已已經結束次數,結束不再開啟
-                if (nowCount >= record.n_OPEN_COUNT) break;
                 DateTime tmpEndTime = startTime.AddMinutes(record.n_END_MINUTE);
                 // If the current window has started but not ended and isPassStartTime is false,
                 // that running window is kept instead of skipped.
@@ -381,10 +377,11 @@ namespace Dravalix.MWKShareLib
                     //判斷是否過了今天開啟時間但沒有到結束時間
                     break;
                 }
-                else
-                {
-                    startTime = startTime.AddMinutes(record.n_END_MINUTE + record.n_COOLDOWN_MINUTE);
-                }
+                //累加次數
+                nowCount++;
+                //若已已經結束次數,結束不再開啟
+                if (nowCount >= record.n_OPEN_COUNT) break;
+                startTime = startTime.AddMinutes(record.n_END_MINUTE + record.n_COOLDOWN_MINUTE);
             }
             endTime = startTime.AddMinutes(record.n_END_MINUTE);
         }
