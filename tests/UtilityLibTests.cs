@@ -87,6 +87,7 @@ namespace Tests
         {
             Assert.True(Utility.IsEmail("player@mail.example"));
             Assert.False(Utility.IsEmail("player.mail.example"));
+            Assert.False(Utility.IsEmail("player@mail.example and more"));
             Assert.True(Utility.IsMobilePhone("13912345678"));
             Assert.False(Utility.IsMobilePhone("23912345678"));
             Assert.True(Utility.IsEmailOrMobile("13912345678"));

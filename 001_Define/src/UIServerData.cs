@@ -222,8 +222,7 @@ public class UIServerData : MonoBehaviour
 	
 	public static bool IsEmailAddress(string str)
 	{
-		string pattern = @"\w+@\w+(\.\w+)+";
-		if(System.Text.RegularExpressions.Regex.IsMatch(str, pattern))
+		if(UtilityLib.Utility.IsEmail(str))
 			return true;
 		return false;
 	}		

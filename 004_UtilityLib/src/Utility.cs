@@ -49,7 +49,7 @@ namespace UtilityLib
         /// </summary>
         public static bool IsEmail(string str)
         {
-            const string patter = @"\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*";
+            const string patter = @"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$";
             return Regex.IsMatch(str, patter);
         }
 
