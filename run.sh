@@ -9,12 +9,12 @@ cd "$(dirname "$0")"
 DATA="$(mkdir -p "${UNITY_PLAYER_DATA:-playerdata}" && cd "${UNITY_PLAYER_DATA:-playerdata}" && pwd)"
 LOG="${MWK_SERVER_LOG:-$DATA/server.log}"
 SERVER=stubs/GameServer/bin/Debug/net10.0/GameServer.dll
-GAME=001_Define/bin/Debug/net10.0/Game.dll
+GAME=Game/bin/Debug/net10.0/Game.dll
 
 dotnet build MWKClient.slnx -nologo -v q
 dotnet build stubs/GameServer/GameServer.csproj -nologo -v q
-if ! dotnet build 001_Define/Game.csproj -nologo -v q; then
-    echo "run.sh: the game (001_Define/Game.csproj) does not compile yet; nothing to run." >&2
+if ! dotnet build Game/Game.csproj -nologo -v q; then
+    echo "run.sh: the game (Game/Game.csproj) does not compile yet; nothing to run." >&2
     exit 1
 fi
 

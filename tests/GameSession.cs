@@ -100,7 +100,7 @@ namespace Tests
             {
                 RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, StandardOutputEncoding = Encoding.UTF8,
             };
-            foreach (string a in new[] { Path.Combine(Repo, "stubs", "Player", bin, "Player.dll"), "--game", Path.Combine(Repo, "001_Define", bin, "Game.dll"), "--data", dataDir })
+            foreach (string a in new[] { Path.Combine(Repo, "stubs", "Player", bin, "Player.dll"), "--game", Path.Combine(Repo, "Game", bin, "Game.dll"), "--data", dataDir })
                 start.ArgumentList.Add(a);
             start.Environment["MWK_LOGIN_URL"] = loginUrl;
             foreach ((string key, string value) in env) start.Environment[key] = value;
