@@ -115,19 +115,13 @@ public class UIList : UIBaseMoney
 	private void CreateItems ()
 	{
 		if (mDataList == null) {
-			for (int i = 0; i < mListItems.Count; i++) {
-				mRecyclePool.Recycle (mListItems [i].gameObject);
-			}
-			mListItems.Clear ();
+			RecycleItems ();
 			return;
 		}
 		
 		if (isNeedCreateItem) {
 			//创建和删除列表项
-			for (int i = 0; i < mListItems.Count; i++) {
-				mRecyclePool.Recycle (mListItems [i].gameObject);
-			}
-			mListItems.Clear ();
+			RecycleItems ();
 			Transform parentItem = grid.transform;
 			for (int i = 0; i < mDataList.Count; i++) {
 				GameObject itemObj = mRecyclePool.Get (parentItem);
@@ -148,6 +142,15 @@ public class UIList : UIBaseMoney
 		}
 		//刷新每个列表项
 		RefreshItems ();
+	}
+
+	// Returns every list item to the pool.
+	private void RecycleItems ()
+	{
+		for (int i = 0; i < mListItems.Count; i++) {
+			mRecyclePool.Recycle (mListItems [i].gameObject);
+		}
+		mListItems.Clear ();
 	}
 
 	private void RefreshItems ()
