@@ -176,9 +176,8 @@ namespace Tests
             GameObject receiver = new GameObject("alipay");
             receiver.transform.parent = screen.transform;
             receiver.AddComponent<Alipay>();
-            // A box that an earlier test left open goes first: a new message waits until the open one has closed.
-            UnityEngine.Object.Destroy(MainManage.GetMessageBoxManager().gameObject);
-            Engine.Frame(0f);
+            // A box of its own, as one that an earlier test left open would hold back the first message.
+            typeof(MainManage).GetField("m_MessageBoxManager", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
 
             var answers = new (string method, string answer, string message)[]
             {
@@ -194,9 +193,9 @@ namespace Tests
             {
                 Assert.Equal(new List<string> { message }, Messages(() => receiver.SendMessage(method, answer)));
                 MainManage.GetMessageBoxManager().SendMessage("ClickConfirmButton");
-                // The confirmed box shrinks away over its frames before the next answer comes.
-                for (int frame = 0; frame < 3; frame++)
-                    Engine.Frame(MessageBoxManager.OPEN_SECONDS);
+                // The confirmed box shrinks away before the next answer comes: its tween ends (no frames run here).
+                TweenScale closing = MainManage.GetMessageBoxManager().boxGroup.GetComponent<TweenScale>();
+                closing.onFinished(closing);
             }
             // The screen hears of each end only once its message is confirmed, and never of a success.
             Assert.Equal(answers.Length, screen.Results.Count);
