@@ -26,6 +26,8 @@ namespace Tests
                 Shows(Items + "grid/itemPrefab002/nameLab: Double Power", shop);
                 Shows(Items + "grid/itemPrefab002/moneyLab: 500", shop);
                 Shows(Items + "grid/itemPrefab006/nameLab: Lucky Chest", shop);
+                // No pieces yet: no puzzle button.
+                Assert.DoesNotContain("button " + Items + "puzzleButton", shop);
 
                 string bought = game.Send("click " + Items + "grid/itemPrefab002/selectContent");
                 Shows("res(BuyItem)", bought);

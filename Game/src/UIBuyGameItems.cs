@@ -93,17 +93,17 @@ public class UIBuyGameItems : UIList {
 
     bool IsPuzzleNull()
     {
-        if (SingletonSystem<GameData>.Instance.ChipList == null || SingletonSystem<GameData>.Instance.ChipList.Count <= 0)
+        if (SingletonSystem<GameData>.Instance.ChipList != null && SingletonSystem<GameData>.Instance.ChipList.Count > 0)
         {
             foreach (Chip item in SingletonSystem<GameData>.Instance.ChipList)
             {
                 if (item.Count > 0)
                 {
-                    return true;
+                    return false;
                 }
             }
         }
-        return false;
+        return true;
     }
 
     void UpdatePuzzleButton() 
