@@ -31,6 +31,10 @@ namespace Tests
             Assert.Equal(6, actor.GetRealEnergyPoint());
             TimeSpan left = actor.GetEnergyPointCountdown(DateTime.Now);
             Assert.InRange(left.TotalSeconds, 110, 121);
+            // Added EP takes in what has recovered: that is not counted again, and the period under way goes on.
+            Assert.Equal(7, actor.AddEnergyPoint(1));
+            Assert.Equal(7, actor.GetRealEnergyPoint());
+            Assert.InRange(actor.GetEnergyPointCountdown(DateTime.Now).TotalSeconds, 110, 121);
 
             actor.LastUpdateEPTime = DateTime.Now.AddDays(-1);
             Assert.Equal(10, actor.GetRealEnergyPoint());
@@ -64,6 +68,15 @@ namespace Tests
             int max;
             Assert.False(MWKConstData.GetValue<int>("PLAYER_LV", 99, "n_EXP", out max));
             Assert.Equal(5, MWKConstData.GetIntVariable("RecoveryEnergyTime", 5));
+        }
+
+        [Fact]
+        public void ActorCopiesItsBalancesToAnother()
+        {
+            Actor copy = new Actor { Gold = 1, Gem = 1 };
+            new Actor { Gold = 500, Gem = 7 }.CopyTo(copy);
+            Assert.Equal(500, copy.Gold);
+            Assert.Equal(7, copy.Gem);
         }
 
         static ActivityTimeRecord AllDay(int openCount)

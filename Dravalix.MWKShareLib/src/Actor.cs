@@ -30,6 +30,7 @@ public class Actor : BaseAttribute
             return;
 
         t.PID = this.PID;
+        t.Gold = this.Gold;
         t.Gem = this.Gem;
         t.UseRoleID = this.UseRoleID;
         t.UsePetID = this.UsePetID;
@@ -196,16 +197,19 @@ public class Actor : BaseAttribute
     }
 
     /// <summary>
-    /// Folds the pending recovery into the stored value and clamps at short.MaxValue. It does not
-    /// move LastUpdateEPTime and does not clamp to the level cap.
+    /// Folds the pending recovery into the stored value and clamps at short.MaxValue. It moves
+    /// LastUpdateEPTime as DecrementEnergyPoint does, so the folded recovery is not counted again;
+    /// it does not clamp to the level cap.
     /// </summary>
     public short AddEnergyPoint(short addValue)
     {
+        TimeSpan left = this.GetEnergyPointCountdown(DateTime.Now);
         int NewVal = this.GetRealEnergyPoint() + addValue;
         if (NewVal > Int16.MaxValue)
             NewVal = Int16.MaxValue;
 
         this.EnergyPoint = (short)NewVal;
+        this.LastUpdateEPTime = left == TimeSpan.Zero ? DateTime.Now : DateTime.Now - (TimeSpan.FromMinutes(MWKConstData.GetIntVariable("RecoveryEnergyTime", 5)) - left);
         return this.EnergyPoint;
     }
     #endregion // -- Game Server only function --

@@ -454,17 +454,11 @@ namespace GameServer
                 throw new Refusal(result);
         }
 
-        /// <summary>Counts the EP recovered so far into EnergyPoint (recovery restarts now), then adds.</summary>
+        /// <summary>Adds EP (AddEnergyPoint counts the EP recovered so far in first).</summary>
         static void AddEP(Actor actor, int add)
         {
             if (add <= 0)
                 return;
-            short real = actor.GetRealEnergyPoint();
-            if (real != actor.EnergyPoint)
-            {
-                actor.EnergyPoint = real;
-                actor.LastUpdateEPTime = DateTime.Now;
-            }
             actor.AddEnergyPoint((short)add);
         }
 
