@@ -65,6 +65,30 @@ namespace Tests
         }
 
         [Fact]
+        public void APatchListThatCannotBeFetchedShowsTheNetworkErrorAndOkFetchesItAgain()
+        {
+            Engine.Configure(Path.Combine(Path.GetTempPath(), "mwk-patch-" + Guid.NewGuid().ToString("N")));
+            // A box of its own, as one that an earlier test left open would hold the message back.
+            typeof(MainManage).GetField("m_MessageBoxManager", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            ResourceManager.Instance.DownloadURL = "http://127.0.0.1:" + ClosedPort() + "/";
+            LoadAssetManager loader = new UnityEngine.GameObject("loader").AddComponent<LoadAssetManager>();
+            List<string> lines = new List<string>();
+            Action<string> output = Engine.Output;
+            Engine.Output = lines.Add;
+            try
+            {
+                // What the list's download hands over when the patch server cannot be reached (no frames run here).
+                typeof(LoadAssetManager).GetMethod("DownloadOutputCallback", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(loader, new object[] { "Connection refused", null });
+                Assert.Contains("Warning: AddNewMessage=网络异常,建议确认网络通畅后重试.", lines);
+                MainManage.GetMessageBoxManager().SendMessage("ClickConfirmButton");
+            }
+            finally { Engine.Output = output; }
+            Assert.Contains(lines, l => l.StartsWith(ResourceManager.Instance.DownloadURL + "OutPutFile.txt?p="));
+            loader.StopAllCoroutines();
+        }
+
+        [Fact]
         public void LocalSavesKeepMailStatusAndLoginTimePerActor()
         {
             Engine.Configure(Path.Combine(Path.GetTempPath(), "mwk-saves-" + Guid.NewGuid().ToString("N")));

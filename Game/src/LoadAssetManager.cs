@@ -51,8 +51,8 @@ public class LoadAssetManager: Singleton <LoadAssetManager>
     }
 
     /// <summary>
-    /// An empty message means the download succeeded. On failure the message is only logged and the
-    /// progress callback is never called.
+    /// An empty message means the download succeeded. On failure the message is logged and the
+    /// network error box is shown; its OK downloads the list again.
     /// </summary>
     void DownloadOutputCallback(string message, DownLoadAssetUtil.OutPutData outputeData)
     {
@@ -64,6 +64,7 @@ public class LoadAssetManager: Singleton <LoadAssetManager>
         else
         {
             Debug.Log(message);
+            MainManage.GetMessageBoxManager().AddNewMessage(string.Empty, "网络异常,建议确认网络通畅后重试.", "OK", DownloadOutputData);
         }
     }
 
