@@ -302,12 +302,13 @@ namespace Tests
             public void Dispose() => listener.Stop();
         }
 
-        /// <summary>Runs frames of the server service (its events) until done, at most 20 s.</summary>
+        /// <summary>Runs frames of the server service (its events, then the engine's frame with its coroutines) until done, at most 20 s.</summary>
         static void Pump(Func<bool> done)
         {
             for (int i = 0; i < 400 && !done(); i++)
             {
                 EventService.Instance.update();
+                UnityEngine.Internal.Engine.Frame(0.05f);
                 Thread.Sleep(50);
             }
         }

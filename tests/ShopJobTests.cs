@@ -202,6 +202,9 @@ namespace Tests
             // The screen hears of each end only once its message is confirmed, and never of a success.
             Assert.Equal(answers.Length, screen.Results.Count);
             Assert.DoesNotContain(true, screen.Results);
+            // Gone from the scene, so that no later test's frames start it (UIManage's Start initialises the server service).
+            foreach (GameObject made in new[] { manage.gameObject, manage.m_UIPromptBounced.gameObject, screen.gameObject })
+                made.SetActive(false);
         }
 
         [Fact]
@@ -242,6 +245,7 @@ namespace Tests
             Assert.False(ok);
             Assert.Equal(new List<string> { "Diamonds: not enough. Buy more?" }, Messages(() => ok = manage.CheckEnoughMoney(CurrencyType.Gem, 4)));
             Assert.False(ok);
+            manage.gameObject.SetActive(false);
         }
     }
 

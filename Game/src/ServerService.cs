@@ -32,7 +32,7 @@ public class ServerService : Singleton<ServerService>
 		private string mActionServerIP = string.Empty;
 		private int mActionServerPort;
 		/// <summary>
-		/// Used as milliseconds by Thread.Sleep, so this waits 1 second after reconnecting.
+		/// In milliseconds, so this waits 1 second after reconnecting.
 		/// </summary>
 		private int mWaitActionConnectSeconds = 1000;
 
@@ -200,11 +200,10 @@ public class ServerService : Singleton<ServerService>
 												Debug.Log ("       Enter mReSendResultData = resultData:" + resultData.command.CommandServiceName);
 										}
 										ConnectToActionServer (mActionServerIP, mActionServerPort);					
-										// Blocks the calling thread for the wait time so the
+										// Waits the wait time, while frames go on, so the
 										// socket has a chance to connect before the login goes
 										// out.
-										Thread.Sleep (GetWaitActioniServerConnectTime ());	
-										BaseServerWork<ActorServerWork>.Instance.SendActorLoginToActionServer ((ServerResultData serverResultData) => {
+										StartCoroutine (AfterConnectWait (() => BaseServerWork<ActorServerWork>.Instance.SendActorLoginToActionServer ((ServerResultData serverResultData) => {
 					
 												if (serverResultData.isResultSuccess) {
 														// Called after a successful login;
@@ -214,10 +213,18 @@ public class ServerService : Singleton<ServerService>
 														ReConnectCount = 0;
 														mReSendResultData = null;
 												}
-										});
+										})));
 								}		
 						}	
 				}, isShowError);
+		}
+
+		private System.Collections.IEnumerator AfterConnectWait (Action action)
+		{
+				float until = Time.realtimeSinceStartup + GetWaitActioniServerConnectTime () / 1000f;
+				while (Time.realtimeSinceStartup < until)
+						yield return null;
+				action ();
 		}
 
 		public void ResendToActionServer (ServerResultData resultData)
